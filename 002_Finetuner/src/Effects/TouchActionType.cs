@@ -1,0 +1,12 @@
+namespace Finetuner.Effects
+{
+    public enum TouchActionType
+    {
+        Entered,
+        Pressed,
+        Moved,
+        Released,
+        Exited,
+        Cancelled
+    }
+}

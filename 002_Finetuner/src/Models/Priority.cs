@@ -1,0 +1,9 @@
+namespace Finetuner.Models
+{
+    public enum Priority
+    {
+        Low,
+        Medium,
+        High,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Finetuner.Services.AssemblyService
+{
+    public interface IAssemblyManagementService
+    {
+        string GetAppVersion();
+        string GetBuildVersion();
+        string GetProductName();
+        string GetUniqueProductNumber();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Finetuner.Services.Country
+{
+    public interface ICountryService
+    {
+        IEnumerable<CountryInfo> GetAllCountriesInfo();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Finetuner.Services.Feedback.Adapters
+{
+    public interface IConnectivityService
+    {
+        Task<bool> IsConnected();
+    }
+}

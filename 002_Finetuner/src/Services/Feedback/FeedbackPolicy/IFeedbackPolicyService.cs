@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Finetuner.Services.Feedback.Models;
+
+namespace Finetuner.Services.Feedback.FeedbackPolicy
+{
+    public interface IFeedbackPolicyService
+    {
+        IEnumerable<FeedbackCondition> GetDisplayDialogConditions();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Finetuner.Services.Feedback
+{
+    public interface IFeedbackService
+    {
+        Task ShowFeedbackDialogIfConditionsAreMet();
+    }
+}

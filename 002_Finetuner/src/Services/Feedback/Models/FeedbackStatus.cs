@@ -1,0 +1,10 @@
+namespace Finetuner.Services.Feedback.Models
+{
+    public enum FeedbackStatus
+    {
+        None,
+        Negative,
+        Neutral,
+        Positive
+    }
+}

@@ -1,0 +1,16 @@
+namespace Welsarex.Asgard.Backend.Models.Common
+{
+    /// <summary>
+    /// No member has value 0, so a default instance matches no named device.
+    /// </summary>
+    public enum MedicalDeviceType
+    {
+        Opus1 = 1000,
+        Opus2 = 1001,
+        Opus3 = 1002,
+        Opus4 = 1003,
+        Button3 = 1006,
+        WirelessRelay = 2000,
+        MFiCover = 2001
+    }
+}

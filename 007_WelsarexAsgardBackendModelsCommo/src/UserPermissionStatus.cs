@@ -1,0 +1,12 @@
+namespace Welsarex.Asgard.Backend.Models.Common
+{
+    /// <summary>
+    /// Requested is 0, so a new default status is a pending request.
+    /// </summary>
+    public enum UserPermissionStatus
+    {
+        Requested = 0,
+        Granted = 1,
+        Rejected = 2
+    }
+}

@@ -1,0 +1,12 @@
+namespace Welsarex.Priririo.Finetuner.Core.Common
+{
+    /// <summary>
+    /// Direction of a step change; NotSet means no direction was given.
+    /// </summary>
+    public enum Direction
+    {
+        NotSet,
+        Up,
+        Down
+    }
+}

@@ -1,0 +1,43 @@
+using Welsarex.Priririo.Finetuner.Core.Hardware.Processors;
+using System;
+using System.Collections.Generic;
+using CommonEnum = Dradedor.Core.CommonTypes;
+
+static class EnumExtensions
+{
+    /// <summary>
+    /// Keys are the member names of the common enum, so only exact, case-sensitive names match.
+    /// </summary>
+    static readonly IReadOnlyDictionary<string, ImplantType> _string2ImplantType = new Dictionary<string, ImplantType>()
+    {
+        { nameof(CommonEnum.ImplantType.ND), ImplantType.ND },
+        { nameof(CommonEnum.ImplantType.C1), ImplantType.C1 },
+        { nameof(CommonEnum.ImplantType.Helmholtz), ImplantType.Helmholtz },
+        { nameof(CommonEnum.ImplantType.Gamma), ImplantType.Gamma },
+        { nameof(CommonEnum.ImplantType.Waikiki), ImplantType.Waikiki },
+        { nameof(CommonEnum.ImplantType.Athena), ImplantType.Athena },
+        { nameof(CommonEnum.ImplantType.EpicCit), ImplantType.EpicCit },
+        { nameof(CommonEnum.ImplantType.EpicSti), ImplantType.EpicSti }
+    };
+
+    /// <summary>
+    /// An unknown name throws ArgumentOutOfRangeException. A null name throws ArgumentNullException
+    /// from the dictionary, which is not caught.
+    /// </summary>
+    public static ImplantType ToImplantType(string implantTypeString)
+    {
+        try
+        {
+            return _string2ImplantType[implantTypeString];
+        }
+        catch (KeyNotFoundException)
+        {
+            throw new ArgumentOutOfRangeException(nameof(implantTypeString), "Implant Type out of range.");
+        }
+    }
+
+    public static ImplantType ToImplantType(this CommonEnum.ImplantType signalProcessingImplantType)
+    {
+        return signalProcessingImplantType;
+    }
+}

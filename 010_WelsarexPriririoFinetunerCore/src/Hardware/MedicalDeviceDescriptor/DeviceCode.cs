@@ -1,0 +1,12 @@
+namespace Welsarex.Priririo.Finetuner.Core.Hardware.MedicalDeviceDescriptor
+{
+    /// <summary>
+    /// Codes of the device kinds; values start at 1.
+    /// </summary>
+    public enum DeviceCode
+    {        
+        WirelessRelay = 1,
+        WirelessRelayProcessor = 2,
+        BluetoothProcessor = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common
+{
+    /// <summary>
+    /// Byte order of multi-byte values.
+    /// </summary>
+    public enum Endianness
+    {
+        Little = 0,
+        Big = 1        
+    }
+}

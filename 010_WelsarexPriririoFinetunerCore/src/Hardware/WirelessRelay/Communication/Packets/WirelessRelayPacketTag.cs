@@ -1,0 +1,11 @@
+namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets
+{
+	/// <summary>
+	/// First byte that tells a command packet apart from an acknowledgement packet.
+	/// </summary>
+	public enum WirelessRelayPacketTag : byte
+	{
+		Command = 0xAB,
+		Acknowledgement = 0x57
+	}
+}

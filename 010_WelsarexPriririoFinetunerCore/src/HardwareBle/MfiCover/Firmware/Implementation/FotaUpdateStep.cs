@@ -1,0 +1,18 @@
+namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Implementation
+{
+    /// <summary>
+    /// Steps follow declaration order from Initialize (0) to Finished (8).
+    /// </summary>
+    public enum FotaUpdateStep
+    {
+        Initialize = 0,
+        Search,
+        InitialConnect,
+        Establish,
+        Authenticate,
+        UpdateFotaImage,
+        UpdateAppImage,
+        RebootToBootloader,
+        Finished
+    }
+}

@@ -1,0 +1,13 @@
+namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
+{
+    /// <summary>
+    /// Active and its variants name devices in use that may still be disabled or unpaired.
+    /// </summary>
+    public enum DeviceState
+    {
+	    Active,
+	    ActiveDisabled,
+	    ActiveNotPaired,
+	    Inactive
+    }
+}

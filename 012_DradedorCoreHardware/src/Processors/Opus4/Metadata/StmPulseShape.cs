@@ -1,0 +1,11 @@
+namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
+{
+    /// <summary>
+    /// Explicit int values 0 and 1.
+    /// </summary>
+    public enum StmPulseShape : int
+    {
+        Biphasic = 0, 
+        Triphasic = 1
+    }
+}

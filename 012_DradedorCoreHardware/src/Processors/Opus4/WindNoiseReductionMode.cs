@@ -1,0 +1,12 @@
+namespace Dradedor.Core.Hardware.Processors.Opus4
+{
+    /// <summary>
+    /// Explicit stored values 0 to 2.
+    /// </summary>
+    public enum WindNoiseReductionMode : byte
+    {
+        Off = 0,
+        Mild = 1,
+        Strong = 2
+    }
+}

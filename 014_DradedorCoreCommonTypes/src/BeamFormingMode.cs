@@ -1,0 +1,12 @@
+namespace Dradedor.Core.CommonTypes
+{
+    /// <summary>
+    /// Only Adaptive allows a threshold level in BeamForming.
+    /// </summary>
+    public enum BeamFormingMode
+    {
+        Omni,
+        Fixed,
+        Adaptive,
+    }
+}

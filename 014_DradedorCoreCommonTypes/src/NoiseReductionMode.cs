@@ -1,0 +1,12 @@
+namespace Dradedor.Core.CommonTypes
+{
+    /// <summary>
+    /// Off is zero and so is the default.
+    /// </summary>
+    public enum NoiseReductionMode
+    {
+        Off,
+        Mild,
+        Strong,
+    }
+}

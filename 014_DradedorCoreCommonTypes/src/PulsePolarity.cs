@@ -1,0 +1,11 @@
+namespace Dradedor.Core.CommonTypes
+{
+    /// <summary>
+    /// CathodicFirst is zero and so is the default.
+    /// </summary>
+    public enum PulsePolarity
+    {
+        CathodicFirst,
+        AnodicFirst
+    }
+}

@@ -1,0 +1,11 @@
+namespace Dradedor.Core.CommonTypes
+{
+    /// <summary>
+    /// Numbering starts at 1, so zero matches no member.
+    /// </summary>
+    public enum RemoteControlType
+    {
+        FineTuner = 1,
+        FineTunerEcho,
+    }
+}

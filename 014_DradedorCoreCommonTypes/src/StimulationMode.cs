@@ -1,0 +1,11 @@
+namespace Dradedor.Core.CommonTypes
+{
+    /// <summary>
+    /// Sequential is zero and so is the default.
+    /// </summary>
+    public enum StimulationMode
+    {
+        Sequential,
+        Simultaneous
+    }
+}

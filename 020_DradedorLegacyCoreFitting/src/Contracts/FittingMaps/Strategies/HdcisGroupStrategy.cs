@@ -1,0 +1,22 @@
+using Dradedor.Legacy.Core.CommonTypes;
+using Dradedor.Legacy.Core.Utility.Common;
+
+namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
+{
+    /// <summary>
+    /// Grouped HDCIS variant, always monopolar, with no settings beyond the shared base ones.
+    /// </summary>
+    public class HdcisGroupStrategy : StrategyBase
+    {
+        public HdcisGroupStrategy(
+            bool isMaxStimulationRateUsed = true,
+            double stimulationRate = 2000,
+            PulseShape pulseShape = default,
+            double interPhaseGap = 2.1e-6,
+            Optional<StimulationCalculationResults> stimulationCalculationResults = default) : 
+            base(isMaxStimulationRateUsed, stimulationRate, pulseShape, interPhaseGap, stimulationCalculationResults) {}
+
+        public override StrategyType Type => StrategyType.HdcisGroup;
+        public override StimulationMode StimulationMode => StimulationMode.Monopolar;
+    }
+}

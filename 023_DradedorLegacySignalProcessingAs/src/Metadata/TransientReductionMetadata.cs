@@ -1,0 +1,22 @@
+namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
+{
+    /// <summary>
+    /// Transient reduction defaults: off, with a suppression time of 50 ms.
+    /// </summary>
+    public class TransientReductionMetadata
+    {
+        public TrOperationMode OperationMode { get; set; } = TrOperationMode.Off;
+
+        public uint DetectorSensitivity { get; set; } = 0;
+
+        public uint SuppressionExtend { get; set; } = 0;
+
+        public uint SuppressionTimeInMs { get; set; } = 50;
+
+        public uint FadingMode { get; set; } = 0;
+
+        public TransientReductionMetadata()
+        {
+        }
+    }
+}

@@ -1,0 +1,299 @@
+namespace Dradedor.SignalProcessing.Asp2.Metadata
+{
+    /// <summary>
+    /// The numeric values are stored in settings fields, so existing numbers must not be
+    /// renumbered.
+    /// </summary>
+    public enum AmsNrOperationMode
+    {
+        Off = 0,
+        On = 1,
+        SyncToAsicNr = 2,
+    }
+
+    public enum AmsOperationMode
+    {
+        NineBandsDefault = 0,
+        SevenBandsConfig1 = 1,
+        EightBandsConfig1 = 2,
+        EightBandsConfig2 = 3,
+        SevenBandsLegacy = 4,
+    }
+
+    public enum BfAbfAutoLevelThreshold
+    {
+        Low = 0,
+        Moderate = 1,
+        High = 2,
+    }
+
+    public enum BfOperationMode
+    {
+        Omni = 0,
+        Natural = 1,
+        Adaptive = 2,
+        AutoAbf = 3,
+    }
+
+    public enum BoostGain
+    {
+        BOOSTGAIN_0DB = 0,
+        BOOSTGAIN_3DB = 1,
+        BOOSTGAIN_6DB = 2,
+        BOOSTGAIN_9DB = 3,
+    }
+
+    public enum CpChannelOperationMode
+    {
+        Off = 0,
+        Env = 1,
+        Csss = 2,
+        Cfs = 3,
+        Bbp = 4,
+        EnvLp = 5,
+    }
+
+    public enum CpGatingOperationMode
+    {
+        Off = 0,
+        On = 1,
+        Syllable = 2,
+        Gap = 3,
+        F0 = 4,
+    }
+
+    public enum LateralConfiguration
+    {
+        RightUnilateral = 0,
+        RightBiLateral = 1,
+        LeftBilateral = 2,
+        LeftUnilateral = 3,
+        FactorySettings = 4,
+    }
+
+    public enum MapMaplawOperationMode
+    {
+        Isophone1 = 0,
+        Isophone2 = 1,
+        Isophone2Fft = 2,
+        Preemphasis = 3,
+        Preemphasis1 = 4,
+        Preemphasis2 = 5,
+        SShaped = 6,
+        Legacy = 7,
+    }
+
+    public enum MapVolumeOperationMode
+    {
+        IBK = 0,
+        RTI = 1,
+        Linear = 2,
+    }
+
+    /// <summary>
+    /// Values 1 and 2 are not defined, so do not assume the values run without gaps.
+    /// </summary>
+    public enum MaplawCompressionMode
+    {
+        LookupTable = 0,
+        ChannelSpecific = 3,
+    }
+
+    public enum MixInputSignals
+    {
+        MICROPHONE = 0,
+        DIRECT_AUDIO_INPUT = 1,
+        MIXED = 2,
+    }
+
+    public enum MsfOperationMode
+    {
+        NORMAL = 0,
+        OFF = 1,
+        PASSTHROUGH = 2,
+        ZEROOUT = 3,
+    }
+
+    public enum NrOperationMode
+    {
+        Off = 0,
+        On = 1,
+    }
+
+    public enum PreampGain
+    {
+        PGAIN_BYPASS = 0,
+        PGAIN_12DB = 1,
+        PGAIN_15DB = 2,
+        PGAIN_18DB = 3,
+        PGAIN_21DB = 4,
+        PGAIN_24DB = 5,
+        PGAIN_27DB = 6,
+        PGAIN_30DB = 7,
+    }
+
+    public enum RemoteControlInterface
+    {
+        Off = 0,
+        Telecoil = 1,
+        WirelessModule = 2,
+    }
+
+    /// <summary>
+    /// Only value 0 is defined.
+    /// </summary>
+    public enum ScParameterSet
+    {
+        SET_20180618 = 0,
+    }
+
+    public enum ScSceneType
+    {
+        Silence = 0,
+        Background = 1,
+        Music = 2,
+        Speaker = 3,
+        SpeechPlusNoise = 4,
+        /// <summary>
+        /// Value 5 is defined as Reserved, which keeps the numbering fixed.
+        /// </summary>
+        Reserved = 5,
+    }
+
+    public enum ScSwitchingMode
+    {
+        Aggressive = 0,
+        Moderate = 1,
+    }
+
+    public enum StmDatawordProtocol
+    {
+        Dp40X = 0,
+        Dp40C = 1,
+        Dp40Plus = 2,
+        Dp40PlusPlus = 3,
+        Dp40PlusPlusExtended = 4,
+        Dp40PlusPlusModified = 5,
+    }
+
+    public enum StmEmsMode
+    {
+        Off = 0,
+        Normal_5kHz = 1,
+        Normal_20kHz = 2,
+        ALawCompressed_5kHz = 3,
+        ALawCompressed_20kHz = 4,
+    }
+
+    public enum StmImplantOperationMode
+    {
+        Sequential = 0,
+        Simultaneous = 1,
+    }
+
+    public enum StmImplantType
+    {
+        C40 = 0,
+        C40PLUS = 1,
+        CONCERTO = 2,
+        PULSAR = 3,
+        SONATA = 4,
+        SYNCHRONY = 5,
+        FUTURE = 6,
+    }
+
+    public enum StmInterPhaseGap
+    {
+        Ipg2_1 = 0,
+        Ipg10 = 1,
+        Ipg20 = 2,
+        Ipg30 = 3,
+    }
+
+    public enum StmNofMInput
+    {
+        Envelope = 0,
+        NrGain = 1,
+        Maplaw = 2,
+        CurrentValue = 3,
+    }
+
+    public enum StmNofMMode
+    {
+        Normal = 0,
+        PreferLfChs = 1,
+    }
+
+    public enum StmPulseShape
+    {
+        Biphasic = 0,
+        Triphasic = 1,
+    }
+
+    public enum StmSignumFirstPhase
+    {
+        Anodic = 0,
+        Cathodic = 1,
+    }
+
+    public enum TrOperationMode
+    {
+        Off = 0,
+        TransientReduction = 1,
+        OnsetEnhancement = 2,
+        OnsetSuppression = 3,
+        HighLevelEnhancement = 4,
+        HighLevelSuppression = 5,
+    }
+
+    public enum WnrMode
+    {
+        Off = 0,
+        Mild = 1,
+        Strong = 2,
+    }
+
+    public enum ZcLimitationMode
+    {
+        Upperbound = 0,
+        CenterFrequencyNextChannel = 1,
+        UpperboundNextChannel = 2,
+        FsHalf = 3,
+    }
+
+    public enum ZcOperationMode
+    {
+        ZC = 0,
+        Limitation = 1,
+        Smoothing = 2,
+        Mixture = 3,
+    }
+
+    public enum ZcSignalEventAmplitudeThreshold
+    {
+        Low = 0,
+        Middle = 1,
+        High = 2,
+    }
+
+    public enum ZcSignalEventMode
+    {
+        Onset = 0,
+        HighAmplitude = 1,
+        OnsetHighAmplitude = 2,
+    }
+
+    public enum ZcSignalEventOnsetThreshold
+    {
+        Low = 0,
+        Middle = 1,
+        High = 2,
+    }
+
+    public enum ZcSmoothingMode
+    {
+        Soft = 0,
+        Moderate = 1,
+        Strong = 2,
+    }
+}
