@@ -1,9 +1,11 @@
-using Dradedor.Core.Utility.Common.Hash;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Digests;
 
 namespace Dradedor.Core.Utility.Common.Contracts.Hash
 {
+    // Inside the namespace so Crc4/Crc8/Crc16Ccitt bind to the Hash algorithms, not the top-level HashAlgorithm ones.
+    using Dradedor.Core.Utility.Common.Hash;
+
     /// <summary>
     /// Each call returns a new algorithm instance. Changing a default below changes the output for
     /// every caller that uses the parameterless overload, so stored checksums would no longer
