@@ -50,22 +50,28 @@ namespace Dradedor.Legacy.Core.CommonTypes {
         Dib2I100Coil,
         ComTPlusPCoil,
         DCoil,
-        DCoilT
+        DCoilT,
+        // Names the hardware code uses for the coils above: the coil factory, the button
+        // processor and the descriptive data (a DCoilT block means a small coil) each test for them.
+        DcoilT = DCoilT, ButtonCoil = DCoilT, Button3MultiTransmitterCoil = DCoilT, RecipientProcessorCoil = DCoilT,
+        Small = DCoilT, Large = DCoil,
+        HandyImpl = 8
     }
 
     /// <summary>Referes to the protocol the device uses to communicate, which in turn is dependant on the device product series.</summary>
     public enum DataProtocolType {
-        Dp40X, Dp40C, Dp40Plus, Dp40PlusPlus, Dp40PlusPlusExtended, Dp40PlusPlusModified
+        Dp40X, Dp40C, Dp40Plus, Dp40PlusPlus, Dp40PlusPlusExtended, Dp40PlusPlusModified,
+        Proto1, Proto2, Proto3
     }
 
     /// <summary>Whether the device being fitted is a receiver (coil) or a stimulator (processor).</summary>
-    public enum DeviceType { Coil, Processor }
+    public enum DeviceType { Coil, Processor, ProcessorCoil = Coil }
 
     /// <summary>Indicates what ear a implant/hearing aid relates to.</summary>
     public enum EarSide { Left, Right }
 
     /// <summary>The type of the EEPROM, other types such as the 24C25 EEPROM aren't supported, and currently there are none implemented.</summary>
-    public enum EepromType { AT24CM01UUMT = 0 }
+    public enum EepromType { AT24CM01UUMT = 0, SpiMx25r6435F = AT24CM01UUMT }
 
     /// <summary>Type of the elctrode array, e.g. Standard8, Flex28</summary>
     /// <remarks>Remarks about enum members (short):<br />
@@ -87,7 +93,9 @@ namespace Dradedor.Legacy.Core.CommonTypes {
         ABI = 1,
         Split8, Split12, Compressed8, Compressed12, Medium, Standard8, Standard12,
         Form19, Form24,
-        Flex20, Flex24, Flex26, Flex28, FlexSoft, Flex34
+        Flex20, Flex24, Flex26, Flex28, FlexSoft, Flex34,
+        Mg8Stark8, Mg8Norm, Mg9Stark9, Mg9Norm, Mg12, Mg13, Mg14, Mg15, Mg16, Mg18, Mg21, Mg24Standard, Mg24Flexible,
+        Btnt21, Btnt24, Pulsar324
     }
 
     /// <summary>Describes the etiology of the patient's hearing problem.</summary>
@@ -147,7 +155,13 @@ namespace Dradedor.Legacy.Core.CommonTypes {
         Pulsar = 5,
         Sonata = 6,
         FL2 = 7,
-        Rim = 8    //and newer
+        Rim = 8,    //and newer
+        Duet = 9,
+        Duet2 = 10,
+        SonataTi100 = 11,
+        Sonata2 = 12,
+        Naida = 13,
+        Naida2 = 14
     }
 
     ///<summary>describes the source the initial MCL levels were derived from, currently only used for internal research</summary>
@@ -192,7 +206,34 @@ namespace Dradedor.Legacy.Core.CommonTypes {
         ButtonProcessor3Me1550,
         ButtonProcessor3Me1551,
         ButtonProcessor3Me1552,
-        ButtonProcessor3Me1553
+        ButtonProcessor3Me1553,
+        Naida4GylRite,
+        Naida4GylLeft,
+        Naida4PwrRite,
+        Naida4PwrLeft,
+        Naida4UpRite,
+        Naida4UpLeft,
+        Naida4CiLeft,
+        Naida4CiRite,
+        AsteriaOpus4GylRite,
+        AsteriaOpus4GylLeft,
+        AsteriaOpus4PwrRite,
+        AsteriaOpus4PwrLeft,
+        Piccolo2,
+        Asp2AkuStandard,
+        Asp2AkuAutomotive,
+        Asp2CrsFionaStandard,
+        Asp2CrsFionaAutomotive,
+        Asp2CrsKappaWc,
+        Asp2CrsKappaStandard,
+        Asp2CrsKappaAutomotive,
+        Asp2CrsUC2Standard,
+        Asp2CrsUC2Automotive,
+        Fi10Legacy,
+        Fi10Extension,
+        // The button processor as the hardware code names it on its way from connection to device.
+        Asp2WinCrsButton3 = ButtonProcessor,
+        Button3 = ButtonProcessor
     }
 
     /// <summary>Defines the pulse shape in a biphasic pulse stimulation.</summary>
@@ -210,7 +251,7 @@ namespace Dradedor.Legacy.Core.CommonTypes {
     }
 
     /// <summary>The type of remote control of the processor, if it is different from the processor the IFP is running on top of - if it isn't we could determine the specific type of the remote, but there is currently no need to</summary>
-    public enum RemoteControlType { FineTuner = 1, FineTunerEcho }
+    public enum RemoteControlType { FineTuner = 1, FineTunerEcho, Button3 }
 
     ///<summary>describes how Fast Behaviour Channels are fired - sequentially or simultaneously</summary>
     public enum StimulationMode { Sequential, Simultaneous }
@@ -236,7 +277,7 @@ namespace Dradedor.Legacy.Core.CommonTypes {
     }
 
     /// <summary>distinguishes the volume modes for OPUS 2</summary>
-    public enum VolumeMode { IBK = 0, RTI }
+    public enum VolumeMode { IBK = 0, RTI, Custom }
 
     /// <summary>describes the Wind Noise Reduction mode for an OPUS 3 processor.</summary>
     public enum WindNoiseReductionMode {
@@ -260,7 +301,8 @@ namespace Dradedor.Legacy.Core.CommonTypes {
     public static class ProcessorTypeExtensions {
         private static readonly ICollection<ProcessorType> opus4Types = new ProcessorType[] {
              ProcessorType.Opus4Me1510, ProcessorType.Opus4Me1511, ProcessorType.Opus4Me1512, ProcessorType.Opus4Me1513,
-             ProcessorType.Opus4EasMe1520, ProcessorType.Opus4EasMe1521, ProcessorType.Opus4EasMe1522, ProcessorType.Opus4EasMe1523
+             ProcessorType.Opus4EasMe1520, ProcessorType.Opus4EasMe1521, ProcessorType.Opus4EasMe1522, ProcessorType.Opus4EasMe1523,
+             ProcessorType.AsteriaOpus4GylRite, ProcessorType.AsteriaOpus4GylLeft, ProcessorType.AsteriaOpus4PwrRite, ProcessorType.AsteriaOpus4PwrLeft
          };
         public static bool IsOpus4(this ProcessorType type) => opus4Types.Contains(type);
 

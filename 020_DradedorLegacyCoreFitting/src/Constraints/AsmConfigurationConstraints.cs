@@ -14,7 +14,7 @@ namespace Dradedor.Legacy.Core.Fitting.Constraints
             WindNoiseReductionMode? windNoiseReductionMode)
         {
             // Disabled means the fitter chooses each feature, so all four must be given.
-            if (automaticSceneMode == AutomaticSceneMode.Disabled)
+            if (automaticSceneMode == AutomaticSceneMode.Off)
             {
                 if (!beamForming.HasValue ||
                     !noiseReductionMode.HasValue ||

@@ -8,7 +8,7 @@ namespace Dradedor.Legacy.Core.Fitting.HardwareDescriptions.Constraints
     internal static class ProcessorCoilConstraints
     {
         /// <summary>
-        /// Data logging is allowed only with an OpusXs coil. If logging is off, nothing is checked,
+        /// Data logging is allowed only with a DCoilT coil. If logging is off, nothing is checked,
         /// even when the coil is absent.
         /// </summary>
         public static void ValidateDataLoggingForCoil(
@@ -21,7 +21,7 @@ namespace Dradedor.Legacy.Core.Fitting.HardwareDescriptions.Constraints
             {
                 if (processorCoilDescription.HasValue)
                 {
-                    if (processorCoilDescription.Value.Type != CoilType.OpusXs)
+                    if (processorCoilDescription.Value.Type != CoilType.DCoilT)
                     {
                         throw new ArgumentException(
                             $"Processor coil ({processorCoilDescription.Value.Type}) does not support datalogging.");

@@ -31,11 +31,11 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.Configurations.Programs
                         hardwareDescription,
                         fittingMapCompressionRatio,
                         0.75,
-                        AutomaticSceneMode.Disabled,
-                        new BeamForming(BeamFormingMode.Adaptive),
-                        NoiseReductionMode.Off,
-                        TransientReductionMode.Off,
-                        WindNoiseReductionMode.Off);
+                        AutomaticSceneMode.Off,
+                        new BeamForming(BeamFormingMode.Adaptive, BeamFormingAdaptiveThresholdLevel.Low),
+                        CommonTypes.NoiseReductionMode.Off,
+                        CommonTypes.TransientReductionMode.Off,
+                        CommonTypes.WindNoiseReductionMode.Off);
         }
 #pragma warning restore CA1062
         /// <summary>

@@ -39,9 +39,9 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Maplaws
         }
 
         /// <summary>
-        /// The name Ssharped is used as declared in MaplawType.
+        /// The S-shaped map law is MaplawType.SshapedClassic (3).
         /// </summary>
-        public override MaplawType Type => MaplawType.Ssharped;
+        public override MaplawType Type => MaplawType.SshapedClassic;
         public Point Anchor1 { get; }
         public Point Anchor2 { get; }
     }

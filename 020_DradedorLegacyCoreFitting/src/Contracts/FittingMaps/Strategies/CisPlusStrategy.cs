@@ -3,7 +3,7 @@ using Dradedor.Legacy.Core.CommonTypes;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// CIS+ strategy, always monopolar; defaults give a 2000 stimulation rate and a 2.1e-6
+    /// CIS+ strategy, always sequential; defaults give a 2000 stimulation rate and a 2.1e-6
     /// inter-phase gap.
     /// </summary>
     public class CisPlusStrategy : StrategyBase
@@ -19,7 +19,7 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
         /// <summary>
         /// Type and mode are fixed by the class, so they cannot disagree with the chosen strategy.
         /// </summary>
-        public override StrategyType Type => StrategyType.CisPlus;
-        public override StimulationMode StimulationMode => StimulationMode.Monopolar;
+        public override StrategyType Type => StrategyType.CisPlusStrategy;
+        public override StimulationMode StimulationMode => StimulationMode.Sequential;
     }
 }

@@ -4,7 +4,7 @@ using Dradedor.Legacy.Core.Utility.Common;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// FS1 strategy, always monopolar, with an added CSSS frequency limit that defaults to 300 and
+    /// FS1 strategy, always sequential, with an added CSSS frequency limit that defaults to 300 and
     /// whose maximum is used by default.
     /// </summary>
     public class Fs1Strategy : StrategyBase
@@ -23,8 +23,8 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
             CsssFrequencyLimit = csssFrequencyLimit;
         }
 
-        public override StrategyType Type => StrategyType.Fs1;
-        public override StimulationMode StimulationMode => StimulationMode.Monopolar;
+        public override StrategyType Type => StrategyType.Fs1Strategy;
+        public override StimulationMode StimulationMode => StimulationMode.Sequential;
         public bool IsMaxCsssLimitUsed { get; }
         public double CsssFrequencyLimit { get; }
     }

@@ -4,7 +4,7 @@ using Dradedor.Legacy.Core.Utility.Common;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// Parallel FS2 variant; the only bipolar one besides HdcisParallel, and it carries CIC alpha
+    /// Parallel FS2 variant; the only simultaneous one besides HdcisParallel, and it carries CIC alpha
     /// and beta, both 0 by default.
     /// </summary>
     public class Fs2ParallelStrategy : StrategyBase
@@ -23,8 +23,8 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
             CicBeta = cicBeta;
         }
 
-        public override StrategyType Type => StrategyType.Fs2Parallel;
-        public override StimulationMode StimulationMode => StimulationMode.Bipolar;
+        public override StrategyType Type => StrategyType.Fs2ParallelStrategy;
+        public override StimulationMode StimulationMode => StimulationMode.Simultaneous;
         public double CicAlpha { get; }
         public double CicBeta { get; }
     }

@@ -4,7 +4,7 @@ using Dradedor.Legacy.Core.Utility.Common;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// FS2 strategy, always monopolar, with no settings beyond the shared base ones.
+    /// FS2 strategy, always sequential, with no settings beyond the shared base ones.
     /// </summary>
     public class Fs2Strategy : StrategyBase
     {
@@ -16,7 +16,7 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
             Optional<StimulationCalculationResults> stimulationCalculationResults = default) : 
             base(isMaxStimulationRateUsed, stimulationRate, pulseShape, interPhaseGap, stimulationCalculationResults) {}
 
-        public override StrategyType Type => StrategyType.Fs2;
-        public override StimulationMode StimulationMode => StimulationMode.Monopolar;
+        public override StrategyType Type => StrategyType.Fs2Strategy;
+        public override StimulationMode StimulationMode => StimulationMode.Sequential;
     }
 }

@@ -4,7 +4,7 @@ using Dradedor.Legacy.Core.Utility.Common;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// Parallel HDCIS variant, bipolar, with CIC alpha and beta that default to 0, the same layout
+    /// Parallel HDCIS variant, simultaneous, with CIC alpha and beta that default to 0, the same layout
     /// as Fs2ParallelStrategy.
     /// </summary>
     public class HdcisParallelStrategy : StrategyBase
@@ -24,8 +24,8 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
         }
             
 
-        public override StrategyType Type => StrategyType.HdcisParallel;
-        public override StimulationMode StimulationMode => StimulationMode.Bipolar;
+        public override StrategyType Type => StrategyType.HdcisParallelStrategy;
+        public override StimulationMode StimulationMode => StimulationMode.Simultaneous;
         public double CicAlpha { get; }
         public double CicBeta { get; }
     }

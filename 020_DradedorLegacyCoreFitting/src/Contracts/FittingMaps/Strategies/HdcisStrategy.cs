@@ -4,7 +4,7 @@ using Dradedor.Legacy.Core.Utility.Common;
 namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
 {
     /// <summary>
-    /// HDCIS strategy, always monopolar, with no settings beyond the shared base ones.
+    /// HDCIS strategy, always sequential, with no settings beyond the shared base ones.
     /// </summary>
     public class HdcisStrategy : StrategyBase
     {
@@ -16,7 +16,7 @@ namespace Dradedor.Legacy.Core.Fitting.Contracts.FittingMaps.Strategies
             Optional<StimulationCalculationResults> stimulationCalculationResults = default) : 
             base(isMaxStimulationRateUsed, stimulationRate, pulseShape, interPhaseGap, stimulationCalculationResults) {}
 
-        public override StrategyType Type => StrategyType.Hdcis;
-        public override StimulationMode StimulationMode => StimulationMode.Monopolar;
+        public override StrategyType Type => StrategyType.HdcisStrategy;
+        public override StimulationMode StimulationMode => StimulationMode.Sequential;
     }
 }
