@@ -14,6 +14,10 @@ namespace Welsarex.Asgard.Backend.Models.Common
         MissingMandatoryUserData,
         MissingMandatoryUserPolicies,
         MissingApiKey,
-        InvalidApikey
+        InvalidApikey,
+        AppIdorVersionIdInv,
+
+        // The user key sent in X-User-Key is the backend token.
+        BackendTokenInvalid = InvalidUserkey
     }
 }

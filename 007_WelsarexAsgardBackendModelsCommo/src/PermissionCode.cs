@@ -39,6 +39,72 @@ namespace Welsarex.Asgard.Backend.Models.Common
 
         ReceiveBatteryLowNotifications = 3001,          // Functionality to receive notifications if the device battery is low.
         ReceiveRemoteControlChangeNotifications = 3002, // Functionality to receive notifications if changes are made on the device.
-        ReceiveDeviceLostNotifications = 3003           // Functionality to receive notifications if the device is lost or out of range.
+        ReceiveDeviceLostNotifications = 3003,          // Functionality to receive notifications if the device is lost or out of range.
+
+        // Codes the app and the notifications use. The remote-control names the app uses for the
+        // 2000s codes stand for those codes.
+        ViewConnectPermissions = 1002,
+        ModifyConnectPermissions = 1003,
+        AllowView = 1004,
+        AllowModify = 1005,
+        PERMISSION_CAN_USE_GUARDIANS_MANAGING = 1006,
+        PERMISSION_CAN_USE_GUARDIANS_MANAGING_PERMISSION_CHANGE = 1007,
+        PERMISSION_CAN_SHARE_CONNECTION = 1008,
+
+        PERMISSION_CAN_CONTROL_BABY_UNIT_VOLUME = CanChangeVolume,
+        Mobile_Hearing_Aid_Volume = CanChangeVolume,
+        VolumePermissionCode = CanChangeVolume,
+        PERMISSION_CAN_CONTROL_BABY_UNIT_SENSITIVITY = CanChangeSensitivity,
+        Mobile_Hearing_Aid_Sensitivity = CanChangeSensitivity,
+        SensitivityPermissionCode = CanChangeSensitivity,
+        PERMISSION_CAN_CONTROL_BABY_UNIT_PROGRAM = CanChangeProgram,
+        Mobile_Hearing_Aid_Program_Selection = CanChangeProgram,
+        ProgramPermissionCode = CanChangeProgram,
+        PERMISSION_CAN_CONTROL_MIC_MONITOR_MODE = CanChangeMicMonitorMode,
+        Mobile_Hearing_Aid_Microphone_Monitor = CanChangeMicMonitorMode,
+        PERMISSION_CAN_CONTROL_BABY_UNIT_INPUT = CanChangeInput,
+        Mobile_Hearing_Aid_Inputs = CanChangeInput,
+        PERMISSION_CAN_USE_AUDIO_STREAMING = CanUseAudioStreaming,
+        Mobile_Hearing_Aid_Audio_Streaming = CanUseAudioStreaming,
+        RemoteProcessorControl = 2007,
+        VolumeSensitiveMutePermissionCode = 2008,
+        ActivatedPermissionCode = 2009,
+        ActivatedStatusPermissionCode = 2010,
+        ManageMedicalDeviceSlot1 = 2101,
+        ManageMedicalDeviceSlot2 = 2102,
+        ManageMedicalDeviceSlot3 = 2103,
+        ManageMedicalDeviceSlot4 = 2104,
+        ManageMedicalDeviceSlot5 = 2105,
+        ManageMedicalDeviceSlot6 = 2106,
+
+        // Administration and assignment roles.
+        IsUserAdministrator = 4000,
+        IsDataAdministrator = 4001,
+        ManageAssignments = 4002,
+        UpdateMasterdata = 4003,
+        CreateAssignment = 4004,
+        UpdateAssignment = 4005,
+        DeleteAssignment = 4006,
+        TriggerAssignment = 4007,
+        ReadAssignment = 4008,
+        UpdateMasterdataTerm = 4103,
+        CreateAssignmentTerm = 4104,
+        DeleteAssignmentTerm = 4106,
+        TriggerAssignmentTerm = 4107,
+
+        // Processor service functions.
+        ReadProcessorInformation = 5000,
+        ModifyProcessorInformation = 5001,
+        CancelCompletedAndInProgressJobs = 5002,
+        InitiateBasicDataDigests = 5003,
+        FetchBasicDataDigests = 5004,
+        ModifyBasicDataDigests = 5005,
+        InitiateHiprecDataDigests = 5006,
+        ModifyHiprecDataDigests = 5007,
+        RequestRemoteAssistance = 5008,
+        ModifyIsobusDeviceDescriptions = 5009,
+        PerformFirmwareUpdates = 5010,
+        ReadLogFiles = 5011,
+        ReadUserInformation = 5012
     }
 }

@@ -7,6 +7,12 @@ namespace Welsarex.Asgard.Backend.Models.Common
     {
         Unaccepted      = 0,
         Accepted        = 1,
-        Rejected        = 2
+        Rejected        = 2,
+
+        // Names the app uses for the same states.
+        Unhandled       = Unaccepted,
+        Accept          = Accepted,
+        Decline         = Rejected,
+        Declined        = Rejected
     }
 }

@@ -8,6 +8,8 @@ namespace Welsarex.Asgard.Backend.Models.Common
         GenericResource = 0,
         FileResource = 1,
         LinkResource = 2,
-        PolicyResource = 3
+        PolicyResource = 3,
+        Link = LinkResource,
+        Policy = PolicyResource
     }
 }

@@ -7,6 +7,9 @@ namespace Welsarex.Asgard.Backend.Models.Common
     {
         Requested = 0,
         Granted = 1,
-        Rejected = 2
+        Rejected = 2,
+        NotGranted = 3,
+        REVOKED = 4,
+        GRANTED = Granted
     }
 }

@@ -9,6 +9,13 @@ namespace Welsarex.Asgard.Backend.Models.Common
         Enabled         = 1,
         Disabled        = 2,
         MissingData     = 3,
-        MissingPolicies = 4
+        MissingPolicies = 4,
+
+        // Names the app uses: Undefined is no state stored yet; the others name the states above.
+        Undefined       = -1,
+        Active          = Enabled,
+        Confirmed       = Enabled,
+        Incomplete      = MissingData,
+        PolicyPartlyAccepted = MissingPolicies
     }
 }

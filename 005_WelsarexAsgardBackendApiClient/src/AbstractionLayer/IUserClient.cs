@@ -94,6 +94,13 @@ namespace Welsarex.Asgard.Backend.ApiClient.AbstractionLayer
         /// <param name="userId"></param>
         /// <param name="linkedUserId"></param>
         /// <returns></returns>
+        /// <summary>
+        /// The request form of LinkToUser: the linked user may be named by e-mail.
+        /// </summary>
+        Task<LinkToExistingUserResponse> LinkPermissionRequestToUsers(LinkToExistingUserRequest linkRequest);
+
+        Task<PermissionRequestResult> SendPermissionRequest(PermissionRequestResult permissionRequest);
+
         Task<bool> RemoveLinkedUserFromUser(long userId, long linkedUserId);
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace Welsarex.Asgard.Backend.ApiClient.HttpApiClient
 		/// Tuple element names do not exist at runtime, so Json.NET writes the fields as Item1,
 		/// Item2 and Item3.
 		/// </summary>
-		public async Task<bool> UpdateInitialValues(List<(long goalId, int initalValue, DateTime timestamp)> updatedValues)
+		public async Task<bool> UpdateInitialValues(List<(long goalId, int updatedTrailingValue, DateTime updatedProgressStart)> updatedValues)
 		{
 			if (!updatedValues.Any())
 			{

@@ -184,6 +184,33 @@ namespace Welsarex.Asgard.Backend.ApiClient.HttpApiClient
             return result;
         }
 
+        public async Task<LinkToExistingUserResponse> LinkPermissionRequestToUsers(LinkToExistingUserRequest linkRequest)
+        {
+            if (linkRequest.UserId <= 0)
+            {
+                throw new ArgumentException($"{nameof(linkRequest.UserId)} must be > 0");
+            }
+
+            var url = $"Users/{linkRequest.UserId}/LinkedUsers/Existing";
+            var result = await Client.Post<LinkToExistingUserRequest, LinkToExistingUserResponse>(url, linkRequest);
+            return result;
+        }
+
+        /// <summary>
+        /// Stores the request for its recipient, UserId, and returns it as stored.
+        /// </summary>
+        public async Task<PermissionRequestResult> SendPermissionRequest(PermissionRequestResult permissionRequest)
+        {
+            if (permissionRequest.UserId <= 0)
+            {
+                throw new ArgumentException($"{nameof(permissionRequest.UserId)} must be > 0");
+            }
+
+            var url = $"Users/{permissionRequest.UserId}/PermissionRequests";
+            var result = await Client.Post(url, permissionRequest);
+            return result;
+        }
+
         public async Task<bool> RemoveLinkedUserFromUser(long userId, long linkedUserId)
         {
             if (userId <= 0)

@@ -75,6 +75,13 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Banks
         }
 
         /// <summary>
+        /// Root bank without a parent.
+        /// </summary>
+        public Bank() : this(null)
+        {
+        }
+
+        /// <summary>
         /// Bank without specification of size
         /// </summary>
         public Bank(Bank parent)

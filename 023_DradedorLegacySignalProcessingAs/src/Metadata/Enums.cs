@@ -19,7 +19,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
 	public enum NrOperationMode
 	{
 		Off,
-		On
+		On,
+		Auto
 	}
 
 	public enum AmsNrOperationMode
@@ -161,7 +162,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
 
 	public enum ScParameterSet
 	{
-		SET_20180618
+		SET_20180618,
+		Disabled
 	}
 
 	public enum LateralConfiguration
@@ -251,7 +253,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
 		Ipg2_1,
 		Ipg10,
 		Ipg20,
-		Ipg30
+		Ipg30,
+		Ipg0
 	}
 
 	public enum StmImplantType

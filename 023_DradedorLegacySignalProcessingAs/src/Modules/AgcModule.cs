@@ -181,7 +181,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             // Maps default sensitivity linearly between maximum (0) and minimum (63). For example,
             // max 100, min 0 and default 50 give 31.5, which rounds to 32. Equal minimum and
             // maximum divide by zero.
-            Def_thr = (uint)Math.Round((100 - agcMd.SensitivityDefault - (100 - agcMd.SensitivityMaximum)) / (100 - agcMd.SensitivityMinimum - (100 - agcMd.SensitivityMaximum)) * 63, MidpointRounding.AwayFromZero);
+            Def_thr = (uint)Math.Round((double)(100 - agcMd.SensitivityDefault - (100 - agcMd.SensitivityMaximum)) / (100 - agcMd.SensitivityMinimum - (100 - agcMd.SensitivityMaximum)) * 63, MidpointRounding.AwayFromZero);
             Def_thr = Math.Min(63, Math.Max(0, Def_thr));
 
             //------------------------------ Process parameters ------------------------------

@@ -88,10 +88,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             var datawordProtocol = stimulationMetadata.DatawordProtocol;
             switch (datawordProtocol)
             {
-                case StmDatawordProtocol.BipolarDoublets:
-                case StmDatawordProtocol.Monopolar:
-                case StmDatawordProtocol.Sequential:
-                case StmDatawordProtocol.QuintuplePulse:
+                case StmDatawordProtocol.Dp40Plus:
+                case StmDatawordProtocol.Dp40PlusPlus:
+                case StmDatawordProtocol.Dp40PlusPlusExtended:
+                case StmDatawordProtocol.Dp40PlusPlusModified:
                     // Eight-electrode protocols map channels 0..8 one-to-one onto electrodes 0..8;
                     // channels 9..11 take 10, 12 and 14, so all twelve channels get a first
                     // electrode.
@@ -102,8 +102,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                     controlParameters.VcFirstElectrode[10].Set(12);
                     controlParameters.VcFirstElectrode[11].Set(14);
                     break;
-                case StmDatawordProtocol.FullInterleaved:
-                case StmDatawordProtocol.HalfInterleaved:
+                case StmDatawordProtocol.Dp40X:
+                case StmDatawordProtocol.Dp40C:
                     // Interleaved protocols use only eight channels on even electrodes, e.g.
                     // channel 3 gets 6 and channel 7 gets 14; channels 8..11 are parked at 15.
                     for (int channel = 0; channel < 8; ++channel)

@@ -105,10 +105,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             switch (operationMode_p)
             {
                 case BfOperationMode.Omni:
-                    bank.Alg_Bf.Set(BfOperationMode.Omni);
+                    bank.Alg_Bf.Set((int)BfOperationMode.Omni);
                     break;
                 case BfOperationMode.Natural:
-                    bank.Alg_Bf.Set(BfOperationMode.Natural);
+                    bank.Alg_Bf.Set((int)BfOperationMode.Natural);
                     // Natural restores the same front/back split that both hardware branches
                     // already set. Omni sets only the mode and keeps whatever weights the hardware
                     // branch chose.
@@ -116,7 +116,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                     bank.BfBackWeight.Set(0.4444444444444444);
                     break;
                 case BfOperationMode.Adaptive:
-                    bank.Alg_Bf.Set(BfOperationMode.Adaptive);
+                    bank.Alg_Bf.Set((int)BfOperationMode.Adaptive);
 
                     bank.BfFrontWeight.Set(0.9999998807907104);
                     bank.BfBackWeight.Set(0.0);
@@ -126,7 +126,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                     bank.AbfActivatorPowerThreshold.Set(-120);
                     break;
                 case BfOperationMode.AutoAbf:
-                    bank.Alg_Bf.Set(BfOperationMode.Adaptive);
+                    bank.Alg_Bf.Set((int)BfOperationMode.Adaptive);
                     bank.BfFrontWeight.Set(0.9999998807907104);
                     bank.BfBackWeight.Set(0.0);
                     break;

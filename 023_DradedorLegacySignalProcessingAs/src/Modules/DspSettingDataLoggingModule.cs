@@ -16,7 +16,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             DspSettingParameterSet bank)
         {
             // Disable PowEst weightcurve per default, it is set from the metadata below
-            bank.Alg_PowestWeightcurve.Set(enable_p: false);
+            bank.Alg_PowestWeightcurve.Set(false);
 
             // Specified default 0 dB SPL_peak = 108.4 dB SPL_RMS in the PowEst tone used in noiseRoom measurements
             // Equivalent periodic calibration level of 0 dB SPL_peak is achieved by converting to these PowEst values used in ASIC

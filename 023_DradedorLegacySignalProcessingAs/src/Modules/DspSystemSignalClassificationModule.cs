@@ -29,7 +29,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                 // Every value in this case is a fixed constant, and the tables depend on each
                 // other. Class counts, matrix sizes and the slow and fast copies must stay
                 // consistent, so change them together and never one entry alone.
-                case ScParameterSet.EnabledSimplifiedIIR4Tones:
+                case ScParameterSet.SET_20180618:
                     {
                         // Each biquad section takes B0, B1, B2, A1, A2 and a ScaleFactor. In this
                         // set the ScaleFactor is -1 for most sections and 0 for a few (Filter03

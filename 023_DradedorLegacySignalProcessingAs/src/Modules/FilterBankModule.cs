@@ -81,7 +81,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             var mu_group = new double[MAX_FILTERS_];
             var nrSfbEnabled = new UInt32[SFB_CHNS_];
 
-            var sfb_delaycomp_smallscaling = new double[SFB_CHNS_] { 0.75, 0.75, 0.75, 0.75, 0.75, 0.75 };
+            var sfb_delaycomp_smallscaling = new double[(int)SFB_CHNS_] { 0.75, 0.75, 0.75, 0.75, 0.75, 0.75 };
 
             for (int x = 0; x < MAX_FILTERS_; x++)
             {
@@ -2006,11 +2006,12 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                 var minimum = SimplexFunction.FindMinimumNelderMead(
                    new SimplexFunction.Function(
                        x => optimize_FB(x, fDown_Hz, fUp_Hz, ds_plus1, n, DBboundary_, sampling_rate_Hz, sideLobes_dB, sl, lambda, clen, ch1)),
-                   dim: 2,
-                   maxFunctionEvaluations: 20,
-                   initialPoint: initialPoint,
-                   sideLength: 0.2,
-                   goalValue: 20.0
+                   2,
+                   20,
+                   initialPoint,
+                   0.2,
+                   null,
+                   20.0
                    );
                 coords[0] = minimum.Coords[0];
                 coords[1] = minimum.Coords[1];
@@ -2356,9 +2357,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                 // Scalars compare with a relative tolerance of one double epsilon, while the
                 // arrays compare exactly.
                 var comparer = new FloatComparer(
-                    epsilon: 2.220446049250313E-16,
-                    comparisonMethod: FloatComparer.ComparisonMethod.Relative,
-                    comparableFloorTreshold: Double.Epsilon);
+                    precision: 2.220446049250313E-16,
+                    method: FloatComparer.ComparisonMethod.Relative,
+                    zeroCutOff: Double.Epsilon);
 
                 return obj is InputParameters parameters &&
                        AreEqual(initCoords, parameters.initCoords) &&

@@ -34,7 +34,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
 
                 // Computes the decimation factor from ScnrRate, bounded to 53..255. For example, a
                 // rate of 250 gives 80 - 1 = 79.
-                nrPs.Ds.Set((int)Math.Min(255, Math.Max(53, Math.Floor(20000 / nrMd.ScnrRate) - 1)));
+                nrPs.Ds.Set((int)Math.Min(255, Math.Max(53, Math.Floor(20000.0 / nrMd.ScnrRate) - 1)));
 
                 // Calculate number of Active Channels
                 uint numActiveChannels = 0;

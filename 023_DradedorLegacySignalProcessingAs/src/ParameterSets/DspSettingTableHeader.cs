@@ -16,7 +16,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             this.NumberOfPayloadTables = new UnsignedIntField(this, 16, 1, 25, 1);
             // The checksum is built after both fields so it covers the header layout; the CRC-16
             // CCITT polynomial 0x1021 starts from 0xFFFF.
-            var checksum = new Crc16CcittChecksum(this, lsb: 0, msb: 4, poly: 0x1021, initialValue: 0xFFFF);
+            var checksum = new Crc16CcittChecksum(this, 0, 4, 0x1021, 0xFFFF);
         }
     } 
 }

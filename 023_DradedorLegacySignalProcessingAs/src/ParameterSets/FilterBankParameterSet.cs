@@ -53,14 +53,14 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
                 {
                     // Each coefficient is a signed 10-bit fixed-point value, sign-extended when
                     // read back.
-                    Coeffi[channel][column] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.FixedPointNumberField(this, FixedPointArithmetic.FixedPointNumberFormat.FixedPointNumber10b1, 0.0, signExtend: true);
+                    Coeffi[channel][column] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.FixedPointNumberField(this, FixedPointArithmetic.FixedPointNumberFormat.FixedPointNumber10b1, 0.0);
                 }
                 // Pads each coefficient row to whole bytes: 29 x 10 = 290 bits, plus 6 = 296 bits,
                 // or 37 bytes.
                 IncreaseSize(6);
                 for (column = 0; column < coeffNumberOfElements; column++)
                 {
-                    Coeffq[channel][column] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.FixedPointNumberField(this, FixedPointArithmetic.FixedPointNumberFormat.FixedPointNumber10b1, 0.0, signExtend: true);
+                    Coeffq[channel][column] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.FixedPointNumberField(this, FixedPointArithmetic.FixedPointNumberFormat.FixedPointNumber10b1, 0.0);
                 }
                 // Same 6-bit pad after the Q row, so every channel takes 74 bytes of coefficients.
                 IncreaseSize(6);
@@ -77,10 +77,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             // channel.
             for (int channel = 0; channel < numberOfChannels; channel++)
             {
-                DSFactor[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, bitsPerField: 3);
+                DSFactor[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, 3);
                 // Five bits could reach 31, so the range is capped at the row length of 29.
-                KernelLength[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, bitsPerField: 5,
-                    minimumValue: 0, maximumValue: coeffNumberOfElements);
+                KernelLength[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, 5,
+                    0, coeffNumberOfElements);
             }
             EnableChannels = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.BoolField[numberOfChannels];
             Delay = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField[numberOfChannels];
@@ -88,7 +88,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             for (int channel = 0; channel < numberOfChannels; channel++)
             {
                 EnableChannels[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.BoolField(this);
-                Delay[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, bitsPerField: 5);
+                Delay[channel] = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.UnsignedIntField(this, 5);
             }
             // The checksums come last and are recomputed from the coefficients on every image
             // read.

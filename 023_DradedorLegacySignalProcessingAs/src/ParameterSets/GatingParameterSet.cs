@@ -41,7 +41,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             // An unsigned 8-bit format with no fractional bits, so the coefficient holds whole
             // numbers 0 to 255.
             IirCoefficient = Banks.Field.FixedPointNumberField.CreateArray(this, 12,
-                new FixFmt.UnsignedFixedPointNumberFormat(bitwidth: 8, fractionalLength: 0), 0.0);
+                new FixFmt.UnsignedFixedPointNumberFormat(8, 8), 0.0);
         }
         #endregion // Constructors
     }

@@ -44,7 +44,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             RevisionInfo = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.ByteArrayField(this, 32, null, true);
             // A CRC-16 with polynomial 0x1021 covers addresses 0 to 41 of this image. It is
             // calculated and stored in reversed order, so it must stay after the fields it covers.
-            CheckSum = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.ChecksumField(this, new Utility.Crc16Ccitt(0x1021, 0xE0E4, true, true), 16, startAddress: 0, endAddress: 41, reverseCalculation: true, reverseStore: true);
+            CheckSum = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.ChecksumField(this, new Utility.Crc16Ccitt(0x1021, 0xE0E4, true, true), 16, 0, 41, true, true);
             // A fixed two-byte trailer placed after the checksum, outside the range that checksum
             // covers.
             FactoryIndicator = new Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field.ByteArrayField(this, 2, new byte[2] { 0xFA, 0xCD }, true);
@@ -56,7 +56,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
         /// </summary>
         public MasterTrimPattern(byte[] image) : this()
         {
-            SetFromImage(image, keepStream: true);
+            SetFromImage(image, true);
         }
         #endregion // Constructors
 

@@ -101,16 +101,16 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
                 Gain[i] = new FixedPointNumberField[11];
                 for (int j = 0; j < Gain[i].Length; j++)
                 {
-                    Gain[i][j] = new FixedPointNumberField(this, FixedPointNumberFormat.FixedPointNumber8b1, 0.1, isMutable: true);
+                    Gain[i][j] = new FixedPointNumberField(this, FixedPointNumberFormat.FixedPointNumber8b1, 0.1);
                 }
             }
             NrEnabled = BoolField.CreateArray(this, 12, defaultValue: false);
             SrSplitEnabled = BoolField.CreateArray(this, 6, defaultValue: false);
             UnsignedFixedPointNumberFormat format = new UnsignedFixedPointNumberFormat(8, 12);
-            CounterTerminal = new FixedPointNumberField(this, format, 0.0, isMutable: true);
+            CounterTerminal = new FixedPointNumberField(this, format, 0.0);
             UnsignedFixedPointNumberFormat format2 = new UnsignedFixedPointNumberFormat(8, 1);
-            MinGain = new FixedPointNumberField(this, format2, 0.0, isMutable: true);
-            MaxGain = new FixedPointNumberField(this, format2, 0.0, isMutable: true);
+            MinGain = new FixedPointNumberField(this, format2, 0.0);
+            MaxGain = new FixedPointNumberField(this, format2, 0.0);
             Mode = BoolField.CreateArray(this, 12, defaultValue: false);
             ChnSupprEn = BoolField.CreateArray(this, 6, defaultValue: false);
             PdSel = new BoolField(this, defaultValue: false);
@@ -132,37 +132,37 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             // This order is part of the layout, so merging these loops into two would move fields.
             for (int k = 0; k < 6; k++)
             {
-                As[k] = new FixedPointNumberField(this, format3, 0.0, isMutable: true);
+                As[k] = new FixedPointNumberField(this, format3, 0.0);
             }
             for (int l = 0; l < 6; l++)
             {
-                Gs[l] = new FixedPointNumberField(this, format3, 0.0, isMutable: true);
+                Gs[l] = new FixedPointNumberField(this, format3, 0.0);
             }
             for (int m = 6; m < As.Length; m++)
             {
-                As[m] = new FixedPointNumberField(this, format3, 0.0, isMutable: true);
+                As[m] = new FixedPointNumberField(this, format3, 0.0);
             }
             for (int n = 6; n < Gs.Length; n++)
             {
-                Gs[n] = new FixedPointNumberField(this, format3, 0.0, isMutable: true);
+                Gs[n] = new FixedPointNumberField(this, format3, 0.0);
             }
             Ds = new UnsignedIntField(this, 8, 0u);
             UnsignedFixedPointNumberFormat format4 = new UnsignedFixedPointNumberFormat(8, 4);
-            MinBs = new FixedPointNumberField(this, format4, 0.0, isMutable: true);
+            MinBs = new FixedPointNumberField(this, format4, 0.0);
             VMin = new UnsignedIntField(this, 16, 0u);
-            MaxBs = new FixedPointNumberField(this, format2, 0.0, isMutable: true);
+            MaxBs = new FixedPointNumberField(this, format2, 0.0);
             VMax = new UnsignedIntField(this, 8, 0u);
             ThrSmoothing = FixedPointNumberField.CreateArray(this, 12, new UnsignedFixedPointNumberFormat(8, 1), 0.0);
             ThrMultiplicative = FixedPointNumberField.CreateArray(this, 12, new UnsignedFixedPointNumberFormat(8, 5), 0.0);
             // A negative fractional bit count, so the stored integer is a coarser multiple of the
             // value (scaled by 2^-3) instead of a finer one.
             UnsignedFixedPointNumberFormat format5 = new UnsignedFixedPointNumberFormat(8, -3);
-            HtSlope = new FixedPointNumberField(this, format5, 0.0, isMutable: true);
+            HtSlope = new FixedPointNumberField(this, format5, 0.0);
             SignedFixedPointNumberFormat format6 = new SignedFixedPointNumberFormat(8, 10);
-            HtPt = new FixedPointNumberField(this, format6, 0.0, isMutable: true);
-            HtSmoothing = new FixedPointNumberField(this, format2, 0.0, isMutable: true);
+            HtPt = new FixedPointNumberField(this, format6, 0.0);
+            HtSmoothing = new FixedPointNumberField(this, format2, 0.0);
             Bc = FixedPointNumberField.CreateArray(this, 12, new UnsignedFixedPointNumberFormat(8, 3), 0.0);
-            SnrSm = new FixedPointNumberField(this, format2, 0.0, isMutable: true);
+            SnrSm = new FixedPointNumberField(this, format2, 0.0);
             Dg = FixedPointNumberField.CreateArray(this, 12, new UnsignedFixedPointNumberFormat(8, 0), 0.0);
             Smg = FixedPointNumberField.CreateArray(this, 12, new UnsignedFixedPointNumberFormat(8, 0), 0.0);
             SetSel = UnsignedIntField.CreateArray(this, 12, 2, 0u);
@@ -176,7 +176,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
                     // Two padding bits go before each 14-bit point, so every point occupies a
                     // 16-bit slot in the image.
                     IncreaseSize(2);
-                    ScpwlPoints[num][num2] = new FixedPointNumberField(this, format7, 0.0, isMutable: true);
+                    ScpwlPoints[num][num2] = new FixedPointNumberField(this, format7, 0.0);
                 }
             }
             SignedFixedPointNumberFormat format8 = new SignedFixedPointNumberFormat(16, 8);
@@ -186,7 +186,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
                 ScpwlCoefficients[num3] = new FixedPointNumberField[10];
                 for (int num4 = 0; num4 < ScpwlCoefficients[num3].Length; num4++)
                 {
-                    ScpwlCoefficients[num3][num4] = new FixedPointNumberField(this, format8, 0.0, isMutable: true);
+                    ScpwlCoefficients[num3][num4] = new FixedPointNumberField(this, format8, 0.0);
                 }
             }
             // Every update rate defaults to 5 and not 0.
@@ -197,7 +197,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
                 // Six checksums over consecutive 11-byte blocks starting at this set's offset.
                 // Block i begins at size + 11*i, for example block 2 at size + 22. The length is
                 // later overwritten through L.
-                Crc4[num5] = new Crc4Checksum(this, size + num5 * 11, 11, 3, 0, isMutable: false);
+                Crc4[num5] = new Crc4Checksum(this, size + num5 * 11, 11, 3, 0);
             }
         }
 

@@ -353,7 +353,9 @@ namespace Welsarex.Core.Data.Storage
 
         protected virtual CryptoStreamCreator CreateCryptoStream()
         {
-            return (stream, option) => new DropThroughPipeStream(stream);
+            // No encryption by default: reading copies the rest of the input, writing goes straight
+            // to the output (a copy there would swallow the written data).
+            return (stream, option) => option == CryptoStreamOption.Read ? new DropThroughPipeStream(stream) : stream;
         }
 
         protected virtual PackageStreamCreator CreatePackageStream()
@@ -410,6 +412,8 @@ namespace Welsarex.Core.Data.Storage
             public DropThroughPipeStream(Stream inputStream) : base(BufferSize)
             {
                 inputStream.CopyTo(this);
+                // Rewound so the copy can be read from its start.
+                Position = 0;
             }
         }
 

@@ -14,5 +14,14 @@ namespace Welsarex.Core.Data.Storage
                 return value;
             return null;
         }
+
+        /// <summary>
+        /// A name already present takes the added value.
+        /// </summary>
+        public void AddRange(IEnumerable<KeyValuePair<string, string>> values)
+        {
+            foreach (var value in values)
+                this[value.Key] = value.Value;
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field
     public class ByteArrayField : Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank
     {
         private readonly ByteArrayInterpreter interpreter;
-        public ByteArrayField(Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank parent, int numBytes, byte[] value, bool msbFirst = true) : base(parent)
+        public ByteArrayField(Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank parent, int numBytes, byte[] value = null, bool msbFirst = true) : base(parent)
         {
             // The interpreter is created before the size grows; it reads the size only when used.
             interpreter = new ByteArrayInterpreter(this, msbFirst);

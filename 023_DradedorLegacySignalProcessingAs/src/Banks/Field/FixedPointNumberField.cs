@@ -24,7 +24,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field
             Set(value);
         }
 
-        public FixedPointNumberField(Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank parent, FixedPointNumberFormat format, double value, bool msbFirst = true) : this(parent, format, value, format.MinimumValue, format.MaximumValue, msbFirst)
+        public FixedPointNumberField(Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank parent, FixedPointNumberFormat format, double value = 0.0, bool msbFirst = true) : this(parent, format, value, format.MinimumValue, format.MaximumValue, msbFirst)
         {
         }
 

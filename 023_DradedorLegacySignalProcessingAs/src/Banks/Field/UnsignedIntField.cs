@@ -33,12 +33,26 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Banks.Field
         /// <summary>
         /// Creates count fields in order, each using the full range of its width.
         /// </summary>
-        public static UnsignedIntField[] CreateArray(Bank parent, int count, int itemNumBits, int defVal = 0)
+        public static UnsignedIntField[] CreateArray(Bank parent, int count, int itemNumBits, int defaultValue = 0)
         {
             UnsignedIntField[] fields = new UnsignedIntField[count];
             for (int i = 0; i < count; ++i)
-                fields[i] = new UnsignedIntField(parent, itemNumBits, defVal);
+                fields[i] = new UnsignedIntField(parent, itemNumBits, defaultValue);
             return fields;
+        }
+
+        public UnsignedIntField(Dradedor.Legacy.SignalProcessing.Asp2.Banks.Bank parent, int numBits, uint defaultValue) : this(parent, numBits, (int)defaultValue)
+        {
+        }
+
+        public static UnsignedIntField[] CreateArray(Bank parent, int count, int itemNumBits, uint defaultValue)
+        {
+            return CreateArray(parent, count, itemNumBits, (int)defaultValue);
+        }
+
+        public void Set(uint value)
+        {
+            Set((int)value);
         }
 
         public void Set(int value)
