@@ -174,6 +174,13 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Dp40PlusPlus = 3,
         Dp40PlusPlusExtended = 4,
         Dp40PlusPlusModified = 5,
+        // The same protocols under the names the default electrode map uses.
+        Legacy33 = Dp40X,
+        Safe = Dp40C,
+        Bands20 = Dp40Plus,
+        Basic21 = Dp40PlusPlus,
+        Advanced16to21 = Dp40PlusPlusExtended,
+        Advanced21to16 = Dp40PlusPlusModified,
     }
 
     public enum StmEmsMode
@@ -183,6 +190,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Normal_20kHz = 2,
         ALawCompressed_5kHz = 3,
         ALawCompressed_20kHz = 4,
+        None = Off,
     }
 
     public enum StmImplantOperationMode
@@ -200,6 +208,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         SONATA = 4,
         SYNCHRONY = 5,
         FUTURE = 6,
+        None = 7,
     }
 
     public enum StmInterPhaseGap
@@ -208,6 +217,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Ipg10 = 1,
         Ipg20 = 2,
         Ipg30 = 3,
+        Ipg0 = 4,
     }
 
     public enum StmNofMInput

@@ -50,7 +50,7 @@ namespace Dradedor.SignalProcessing.Asp2.Modules
 
                 // Ds is floor(20000 / ScnrRate) - 1, clamped to 53..255. For example, ScnrRate 100
                 // gives 199, and ScnrRate 50 gives 399, which clamps to 255.
-                nrPs.Ds.Set((int)Math.Min(255, Math.Max(53, Math.Floor(20000 / nrMd.ScnrRate) - 1)));
+                nrPs.Ds.Set((int)Math.Min(255, Math.Max(53, Math.Floor(20000.0 / nrMd.ScnrRate) - 1)));
 
                 //calculate number of active channels
                 uint numAcCh = 0;

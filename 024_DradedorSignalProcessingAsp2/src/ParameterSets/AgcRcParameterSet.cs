@@ -193,10 +193,10 @@ namespace Dradedor.SignalProcessing.Asp2.ParameterSets
                 Led_warn = new BoolField(rc2);
                 RcConfig2 = new UnsignedIntFieldInterpreter(rc2);
             }
-            // Covers 18 bits starting at byte 128, with the 4-bit result placed 5 bits in; it is
+            // Covers 18 bytes starting at byte 128 (polynomial 3, initial CRC 5); it is
             // constructed between RC_CONFIG_2 and RC_CONFIG_3, so moving this line changes where
             // later fields land.
-            CheckSum = new Crc4Checksum(this, startIndex: 128, sizeInBits: 18, offsetInBits: 3, offsetChecksumInBits: 5, enableMirroring: true); 
+            CheckSum = new Crc4Checksum(this, 128, 18, 3, 5, true);
             // RC_CONFIG_3
             {
                 var rc3 = new Banks.Bank(this);

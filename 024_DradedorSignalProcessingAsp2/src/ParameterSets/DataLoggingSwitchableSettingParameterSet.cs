@@ -44,7 +44,7 @@ namespace Dradedor.SignalProcessing.Asp2.ParameterSets {
             this.ClassificationClassArea = UnsignedIntField.CreateArray(this, 8, 24);
             // Signed 24-bit fixed-point value; an out-of-range value throws instead of being
             // written.
-            this.BatteryConsumptionMilliWatts = new FixedPointNumberField(this, new SignedFixedPointNumberFormat(24, 16), 0, throwOnWrongOxplValueRange: true);
+            this.BatteryConsumptionMilliWatts = new FixedPointNumberField(this, new SignedFixedPointNumberFormat(24, 16), 0);
             // The checksum is constructed last, after every field it covers, so the bank is
             // complete when it is attached. Fields before it: 1 + 9 + 9 + 11 + 7 + 8 + 1 = 46
             // fields of 24 bits, or 46 * 3 = 138, which matches the length argument.

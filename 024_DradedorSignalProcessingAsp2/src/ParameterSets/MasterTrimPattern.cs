@@ -55,7 +55,7 @@ namespace Dradedor.SignalProcessing.Asp2.ParameterSets
               this,
               new Crc16Ccitt(0x1021, 0xE0E4, true),
               16,
-              lastByteLengthOfHashInput: 41);
+              0, 41);
             // Defaults to the two bytes 0xFA, 0xCD when no image is loaded.
             this.FactoryIndicator = new ByteArrayField(this, 2, new byte[2] { 0xFA, 0xCD }, true);
         }

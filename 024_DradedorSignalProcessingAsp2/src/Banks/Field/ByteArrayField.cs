@@ -10,7 +10,7 @@ namespace Dradedor.SignalProcessing.Asp2.Banks.Field
     {
         private readonly ByteArrayInterpreter interpreter;
 
-        public ByteArrayField(Bank parent, int numBytes, byte[] value, bool msbFirst = true) : base(parent)
+        public ByteArrayField(Bank parent, int numBytes, byte[] value = null, bool msbFirst = true) : base(parent)
         {
             interpreter = new ByteArrayInterpreter(this, msbFirst);
 

@@ -22,7 +22,7 @@ namespace Dradedor.SignalProcessing.Asp2.Banks.Field
             Set(value);
         }
 
-        public FixedPointNumberField(Bank parent, FixedPointNumberFormat format, double value, bool msbFirst = true) : this(parent, format, value, format.MinimumValue, format.MaximumValue, msbFirst)
+        public FixedPointNumberField(Bank parent, FixedPointNumberFormat format, double value = 0, bool msbFirst = true) : this(parent, format, value, format.MinimumValue, format.MaximumValue, msbFirst)
         {
         }
 
