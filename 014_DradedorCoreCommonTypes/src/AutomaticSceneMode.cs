@@ -8,5 +8,11 @@ namespace Dradedor.Core.CommonTypes
         Off,
         Mild,
         Strong,
+        SceneRecognition,
+        Adaptive,
+        AutoSenseBasic,
+        ScInControl,
+        WnrInControl,
+        Disabled = Off,
     }
 }

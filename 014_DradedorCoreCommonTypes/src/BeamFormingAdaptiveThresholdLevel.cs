@@ -10,5 +10,7 @@ namespace Dradedor.Core.CommonTypes
         /// </summary>
         Low,
         High = 2,
+        Automatic,
+        MusicAndSpeechInNoise,
     }
 }

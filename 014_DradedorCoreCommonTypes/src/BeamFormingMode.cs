@@ -8,5 +8,8 @@ namespace Dradedor.Core.CommonTypes
         Omni,
         Fixed,
         Adaptive,
+        Directional,
+        Automatic,
+        Omnidirectional = Omni,
     }
 }

@@ -1,7 +1,7 @@
 namespace Dradedor.Core.CommonTypes
 {
     /// <summary>
-    /// The last three members are Dp40PlusPlus-compatible and allow the shorter minimum phase
+    /// Dp40PlusPlus, Dp40PlusPlusExtended and Dp40PlusPlusModified are Dp40PlusPlus-compatible and allow the shorter minimum phase
     /// duration.
     /// </summary>
     public enum DataProtocolType
@@ -11,6 +11,12 @@ namespace Dradedor.Core.CommonTypes
         Dp40Plus,
         Dp40PlusPlus,
         Dp40PlusPlusExtended,
-        Dp40PlusPlusModified
+        Dp40PlusPlusModified,
+        cc40,
+        cc40Plus,
+        dp40PlusPlus_PairedPulse,
+        S04,
+        S08,
+        S12,
     }
 }

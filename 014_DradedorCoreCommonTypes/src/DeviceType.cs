@@ -6,6 +6,7 @@ namespace Dradedor.Core.CommonTypes
     public enum DeviceType
     {
         Coil,
-        Processor
+        Processor,
+        ProcessorCoil = Coil,
     }
 }

@@ -6,6 +6,7 @@ namespace Dradedor.Core.CommonTypes
     public enum EarSide
     {
         Left,
-        Right
+        Right,
+        EitherOrLeft = Left,
     }
 }

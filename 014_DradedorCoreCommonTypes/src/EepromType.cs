@@ -5,6 +5,7 @@ namespace Dradedor.Core.CommonTypes
     /// </summary>
     public enum EepromType
     {
-        AT24CM01UUMT
+        AT24CM01UUMT,
+        I2CBus,
     }
 }

@@ -20,6 +20,18 @@ namespace Dradedor.Core.CommonTypes
         Flex26,
         Flex28,
         FlexSoft,
-        Flex34
+        Flex34,
+        Hifocus1J,
+        Hifocus1H,
+        Hifocus1Sj,
+        Hifocus1Adv,
+        Hifocus1,
+        HifocusIdeal,
+        Hifocus1Jr,
+        Flex22,
+        Contour,
+        Hifocus1J2,
+        Standard,
+        Straight,
     };
 }

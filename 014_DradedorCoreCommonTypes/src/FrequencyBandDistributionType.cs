@@ -22,6 +22,19 @@ namespace Dradedor.Core.CommonTypes
         OtoplanOrganOfCorti,
         OtoplanOrganOfCortiUserDefined,
         OtoplanSpiralGanglion,  
-        OtoplanSpiralGanglionUserDefined
+        OtoplanSpiralGanglionUserDefined,
+        LogarithmicByChannel,
+        LogarithmicBlocks,
+        LinLogByChannel,
+        LinLogBlocks,
+        TonotopicByChannel,
+        TonotopicBlocks,
+        LinearIncreasingByChannel,
+        LinearIncreasingBlocks,
+        LogarithmicFSByChannel,
+        LogarithmicFSBlocks,
+        Unknown,
+        // The Greenwood function is the cochlea's tonotopic map.
+        GreenwoodFunction = TonotopicByChannel,
     }
 }

@@ -7,5 +7,6 @@ namespace Dradedor.Core.CommonTypes
     {
         Logarithmic = 1,
         SshapedClassic = 3,
+        SShaped = 4,
     }
 }

@@ -7,5 +7,13 @@ namespace Dradedor.Core.CommonTypes
     {
         DCoil,
         DCoilT,
+        BalconyCoil,
+        NativeSolid,
+        TouchIntegrated,
+        MagicCoilOnTheRun,
+        D_Coil_T = DCoilT,
+        DCOIL_T = DCoilT,
+        DCoilR = DCoil,
+        BW_DCOIL = DCoil,
     }
 }

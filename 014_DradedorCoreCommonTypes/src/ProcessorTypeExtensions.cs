@@ -40,6 +40,7 @@ namespace Dradedor.Core.CommonTypes
             ProcessorType.Opus4EasMe1521,
             ProcessorType.Opus4EasMe1522,
             ProcessorType.Opus4EasMe1523,
+            ProcessorType.Opus4,
         };
 
 
@@ -49,6 +50,7 @@ namespace Dradedor.Core.CommonTypes
             ProcessorType.ButtonProcessor3Me1551,
             ProcessorType.ButtonProcessor3Me1552,
             ProcessorType.ButtonProcessor3Me1553,
+            ProcessorType.Button3,
         };
 
         /// <summary>

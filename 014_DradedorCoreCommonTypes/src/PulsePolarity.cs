@@ -6,6 +6,11 @@ namespace Dradedor.Core.CommonTypes
     public enum PulsePolarity
     {
         CathodicFirst,
-        AnodicFirst
+        AnodicFirst,
+        Undefined,
+        StimulationFirst,
+        Negative = CathodicFirst,
+        Positive = AnodicFirst,
+        Anodic = AnodicFirst,
     }
 }

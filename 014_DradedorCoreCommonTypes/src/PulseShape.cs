@@ -6,6 +6,9 @@ namespace Dradedor.Core.CommonTypes
     public enum PulseShape
     {
         Biphasic,
-        Triphasic
+        Triphasic,
+        Monophasic,
+        Rectangular,
+        BalancedBiphasic,
     }
 }

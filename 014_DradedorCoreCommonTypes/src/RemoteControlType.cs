@@ -7,5 +7,8 @@ namespace Dradedor.Core.CommonTypes
     {
         FineTuner = 1,
         FineTunerEcho,
+        Button3,
+        ButtonV1,
+        LnsV1,
     }
 }

@@ -6,6 +6,10 @@ namespace Dradedor.Core.CommonTypes
     public enum StimulationMode
     {
         Sequential,
-        Simultaneous
+        Simultaneous,
+        Mp1,
+        Parallel,
+        ContinuousInterleavedSampling,
+        ConditionalInterleavedSampling,
     }
 }

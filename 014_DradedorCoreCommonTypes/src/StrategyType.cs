@@ -11,6 +11,20 @@ namespace Dradedor.Core.CommonTypes
         Fs2Strategy,
         Fs2ParallelStrategy,
         HdcisGroupsStrategy,
-        HdcisParallelStrategy
+        HdcisParallelStrategy,
+        Cis,
+        Default,
+        HDCIS_STAR,
+        FS4,
+        FS4_p,
+        FSP,
+        CisPlus = CisPlusStrategy,
+        Hdcis = HdcisStrategy,
+        Fs1 = Fs1Strategy,
+        Fs2 = Fs2Strategy,
+        Fs2Parallel = Fs2ParallelStrategy,
+        HdcisGroup = HdcisGroupsStrategy,
+        HdcisParallel = HdcisParallelStrategy,
+        HDCIS = HdcisStrategy,
     }
 }

@@ -7,5 +7,9 @@ namespace Dradedor.Core.CommonTypes
     {
         IBK = 0,
         RTI = 1,
+        Linear,
+        Ingegneria,
+        PulseAmplitude,
+        TotalPulseWidth,
     }
 }

@@ -8,5 +8,8 @@ namespace Dradedor.Core.CommonTypes
         Off,
         Mild,
         Strong,
+        Auto,
+        Moderate,
+        Disabled = Off,
     }
 }

@@ -16,7 +16,7 @@ namespace Dradedor.Core.Fitting.Contracts.FittingMaps
   /// This is an immutable fitting map. All of its hardware-dependent checks run before any property
   /// is assigned.
   /// </summary>
-  public class FittingMap
+  public partial class FittingMap
   {
     /// <summary>
     /// This constructor assigns a fresh identity on every call.

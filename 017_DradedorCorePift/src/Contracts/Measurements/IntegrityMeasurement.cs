@@ -191,7 +191,7 @@ namespace Dradedor.Core.Pift.Contracts.Measurements
 
             // Counts missing readings on the internal channels. The total is 1 for the Umax
             // reading, plus 3 for group 0 on channels 9, 11 and 13, plus 4 channels times 4 groups
-            // (6 to 9). That gives 21, the count meaning no reading came back at all.
+            // (6 to 9). That gives 20, the count meaning no reading came back at all.
             if (measurementResults[5][0].RawVoltage == null)
             {
                 failureCount++;
@@ -210,7 +210,7 @@ namespace Dradedor.Core.Pift.Contracts.Measurements
                 }
             }
 
-            if (failureCount == 21)
+            if (failureCount == 20)
                 return PiftCouplingState.Poor;
             if (failureCount > 0)
                 return PiftCouplingState.Weak;

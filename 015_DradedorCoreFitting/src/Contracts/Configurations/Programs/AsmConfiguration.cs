@@ -15,7 +15,7 @@ namespace Dradedor.Core.Fitting.Contracts.Configurations.Programs {
     /// </summary>
     public static AsmConfiguration CreateForFitting(HardwareDescription hardwareDescription, double fittingMapCompressionRatio)
       => new AsmConfiguration(hardwareDescription, fittingMapCompressionRatio, 0.75, AutomaticSceneMode.SceneRecognition,
-        new BeamForming(BeamFormingMode.Adaptive, null), NoiseReductionMode.Comfort, TransientReductionMode.Comfort, WindNoiseReductionMode.Auto);
+        new BeamForming(BeamFormingMode.Adaptive, null), CommonTypes.NoiseReductionMode.Comfort, CommonTypes.TransientReductionMode.Comfort, CommonTypes.WindNoiseReductionMode.Auto);
 
     /// <summary>
     /// Creates a new <see cref="AsmConfiguration"/> instance.

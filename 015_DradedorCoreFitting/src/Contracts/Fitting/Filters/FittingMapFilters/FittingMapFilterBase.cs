@@ -6,6 +6,7 @@ using Dradedor.Core.Fitting.Contracts.FittingMaps.Certificates;
 using Dradedor.Core.Fitting.Contracts.FittingMaps.Maplaws;
 using Dradedor.Core.Fitting.Contracts.FittingMaps.Strategies;
 using Dradedor.Core.Fitting.Contracts.MapConstraints;
+using Dradedor.Core.Fitting.HardwareDescriptions;
 using Dradedor.Core.Utility.Filters.Contracts;
 
 namespace Dradedor.Core.Fitting.Contracts.Fitting.Filters.FittingMapFilters
@@ -60,21 +61,19 @@ namespace Dradedor.Core.Fitting.Contracts.Fitting.Filters.FittingMapFilters
             strategyObject = input.Strategy;
             frequencyBandDistributionType = input.FrequencyBandDistributionType;
             maplaw = input.Maplaw;
-            // Reads through Strategy and its calculation results, so a map with no strategy or no
-            // results fails here.
-            strategyType = input.Strategy.StrategyType;
+            // Reads through Strategy, so a map with no strategy fails here.
+            strategyType = input.Strategy.Type;
             thrToMclLockPercentage = input.Properties.ThrLock;
             hardwareDescription = input.HardwareDescription;
 
             // Pseudo input parameters - not public properties of the object, but are needed for
             // property control and need to live somewhere.
             stimulationRegimeCertificates = input.StimulationRegimeCertificates.ToList();
-            strategyRate = input.Strategy.Rate;
-            strategyPulseShape = input.Strategy.StimulationCalculationResults.PulseShape;
-            strategyPhaseDuration = input.Strategy.StimulationCalculationResults.PhaseDuration;
-            strategyInterPhaseGap = input.Strategy.StimulationCalculationResults.InterPhaseGap;
-            strategyPulsePolarity = input.Strategy.StimulationCalculationResults.PulsePolarity;
-            strategyChannelSelectionMode = input.Strategy.StimulationCalculationResults.ChannelSelectionMode;
+            strategyRate = input.Strategy.StimulationRate;
+            strategyPulseShape = input.Strategy.PulseShape;
+            // The strategy holds no phase duration or channel selection mode; those fields stay unset.
+            strategyInterPhaseGap = input.Strategy.InterPhaseGap;
+            strategyPulsePolarity = input.Strategy.PulsePolarity;
         }
 
         /// <summary>
@@ -83,8 +82,9 @@ namespace Dradedor.Core.Fitting.Contracts.Fitting.Filters.FittingMapFilters
         /// <returns>The output assembled using the properties.</returns>
         protected FittingMap Assemble()
         {
-            // Only channels, distribution type, map law, certificates, properties and hardware
-            // reach the new map; other fields affect the output only through AssembleStrategy.
+            // Only channels, distribution type, map law, certificates, properties (with the THR lock)
+            // and hardware reach the new map; other fields affect the output only through AssembleStrategy.
+            fittingMapProperties.ThrLock = thrToMclLockPercentage;
             return new FittingMap(fittingChannels,
                 AssembleStrategy(),
                 frequencyBandDistributionType,

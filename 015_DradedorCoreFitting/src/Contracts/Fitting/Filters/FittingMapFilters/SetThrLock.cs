@@ -18,7 +18,7 @@ namespace Dradedor.Core.Fitting.Contracts.Fitting.Filters.FittingMapFilters
         {
             Disassemble(input);
 
-            // Stored in the filter but not passed to Assemble, which reuses the input properties.
+            // Assemble writes it into the properties of the new map.
             thrToMclLockPercentage = newThrToMclLockPercentage;
 
             return Assemble();
