@@ -58,6 +58,17 @@ namespace Dradedor.Core.Pift
         /// <summary>
         /// Telemetry signal range between 0 and 6546mV.
         /// </summary>
-        PiftOnlyZeroTo6546milliV = 10
+        PiftOnlyZeroTo6546milliV = 10,
+
+        // The ranges under the names the Hardware telemetry commands use (by their voltage span).
+        OneAndTwoPointTwoVolts = ZeroTo8800milliV,
+        OneAndTwoPointTwoVoltsWithModifiedProtTime = ZeroTo4400milliV,
+        OneAndTwoPointTwoVoltsWithMostModifiedProtTime = ZeroTo2200milliV,
+        OneAndTwoPointTwoVoltsWithMaxModifiedProtTime = ZeroTo1100milliV,
+        FourPointFourVolts = ZeroTo550milliV,
+
+        Square0400Mv = 11,
+        Square2000Mv = 12,
+        RMaxDiv2 = Square0400Mv
     }
 }

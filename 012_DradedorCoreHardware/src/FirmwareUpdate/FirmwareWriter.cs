@@ -36,7 +36,7 @@ namespace Dradedor.Core.Hardware.FirmwareUpdate
 
             // AES-128 in CBC mode with PKCS#7 padding; the key store has to supply a 16-byte key
             // and a 16-byte IV.
-            var cipher = SymmetricCipherFactory.AES(128, key, iv, BlockCipherMode.CBC, BlockPaddingMode.Pkcs7);
+            var cipher = SymmetricCipherFactory.AES(128, key, iv, BlockCipherMode.CBC, BlockPaddingMode.PKCS7);
 
             return cipher.Decrypt(cipherImage);
         }

@@ -9,7 +9,7 @@ namespace Dradedor.Core.Hardware.FirmwareUpdate
     /// </summary>
     internal interface IConfigurationMigrationService
     {
-        (Configuration, bool) MigrateConfiguration(
+        (Configuration configuration, bool didMigrate) MigrateConfiguration(
             IDeviceDescriptor device,
             Configuration currentConfiguration,
             int sourceRevision,

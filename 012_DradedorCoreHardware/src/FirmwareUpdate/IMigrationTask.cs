@@ -7,6 +7,6 @@ namespace Dradedor.Core.Hardware.FirmwareUpdate
     /// </summary>
     internal interface IMigrationTask
     {
-        (Configuration, bool) MigrateConfiguration(Configuration currentConfiguration);
+        (Configuration configuration, bool didMigrate) MigrateConfiguration(Configuration currentConfiguration);
     }
 }

@@ -1,5 +1,4 @@
 using Dradedor.Core.Hardware.Coils;
-using Dradedor.Core.Hardware.Exceptions;
 
 namespace Dradedor.Core.Hardware.HardwareAccess
 {

@@ -13,7 +13,6 @@ using Dradedor.Core.Hardware.Contracts.Processors;
 using Dradedor.Core.Hardware.Contracts.Processors.Asp2.DataLogging;
 using Dradedor.Core.Hardware.Contracts.Processors.Status;
 using Dradedor.Core.Hardware.Contracts.Services;
-using Dradedor.Core.Hardware.Exceptions;
 using Dradedor.Core.Hardware.Processors;
 using Dradedor.Core.Utility.Common;
 

@@ -6,7 +6,6 @@ using Dradedor.Core.CommonTypes;
 using Dradedor.Core.Hardware.Contracts.Implants;
 using Dradedor.Core.Hardware.Contracts.Measurements;
 using Dradedor.Core.Hardware.Contracts.TelemetryFittingModule;
-using Dradedor.Core.Hardware.Exceptions;
 using Dradedor.Core.Hardware.Processors.TelemetryFittingModule;
 using Dradedor.Core.Pift;
 using Dradedor.Core.Pift.Contracts;

@@ -13,7 +13,6 @@ using Dradedor.Core.Hardware.Processors.TelemetryFittingModule;
 using Dradedor.Core.Pift;
 using Dradedor.Core.Pift.Contracts;
 using Dradedor.Core.Utility.Logging;
-using Dradedor.Core.Utility.Logging.Extensions;
 // ReSharper disable InconsistentlySynchronizedField
 // ReSharper disable NotAccessedField.Local
 
@@ -67,7 +66,7 @@ namespace Dradedor.Core.Hardware.Measurements
                         implant,
                         piftLightweightJob.PiftMeasurementSettings.PiftSettings,
                         piftLightweightJob.PiftMeasurementSettings.TelemetryModeSettings,
-                        batchMode: true,
+                        readStaticDataWord: true,
                         cancellationToken: cancellationToken));
 
                 var measurementSetups = piftLightweightJob.Measurements.Where(x => x.SelectLoadStimulationBurst == null).ToList();
@@ -79,7 +78,7 @@ namespace Dradedor.Core.Hardware.Measurements
                         measurementSetups,
                         implant,
                         piftLightweightJob.PiftMeasurementSettings.PiftSettings,
-                        batchMode: true,
+                        readStaticDataWord: true,
                         cancellationToken: cancellationToken));
 
                 // Only plain voltage readings are checked for saturation. Burst results are
@@ -103,7 +102,7 @@ namespace Dradedor.Core.Hardware.Measurements
                         remeasureSetups,
                         implant,
                         piftLightweightJob.PiftMeasurementSettings.PiftSettings,
-                        batchMode: true,
+                        readStaticDataWord: true,
                         cancellationToken: cancellationToken));
 
                 // Originals come first and remeasures follow. Saturated originals are kept, so a

@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using Dradedor.Core.CommonTypes;
-using Dradedor.Core.CommonTypes.Exceptions;
-using Dradedor.Core.Fitting.Logging;
 using Dradedor.Core.Hardware.Contracts.HardwareAccess;
 using Dradedor.Core.Hardware.Contracts.Implants;
 using Dradedor.Core.Hardware.Contracts.Measurements;
@@ -17,7 +15,6 @@ using Dradedor.Core.Pift.Contracts.Callbacks;
 using Dradedor.Core.Pift.Contracts.Services;
 using PiftMeasurement = Dradedor.Core.Pift.PiftMeasurement;
 using Dradedor.Core.Utility.Logging;
-using PiftCommonMeasurement = Dradedor.Core.Hardware.Contracts.Measurements.PiftCommonMeasurement;
 
 // ReSharper disable InconsistentlySynchronizedField
 // ReSharper disable NotAccessedField.Local
@@ -50,7 +47,7 @@ namespace Dradedor.Core.Hardware.Measurements
             {PiftWorkflowProgress.GettingSerialNumber, "Getting serial number"},
             {PiftWorkflowProgress.MeasuringImplantVoltage, "Measuring implant voltage"},
             {PiftWorkflowProgress.MeasuringMatrix, "Measuring matrix"},
-            {PiftWorkflowProgress.MeasuringMatrixIntegrity, "Measuring integrity"},
+            {PiftWorkflowProgress.MeasuringIntegrity, "Measuring integrity"},
             {PiftWorkflowProgress.MeasuringPolarizationResistance, "Measuring polarization resistance"}
         };
 
@@ -123,14 +120,14 @@ namespace Dradedor.Core.Hardware.Measurements
             }
 
             var loadStimulationBurstSettings = new LoadStimulationBurstSettings(
-                keepAlive: 28,     
-                connectionLoss: 0,
-                pulseShape: PulseShape.BalancedBiphasic,
-                pulsePolarity: PulsePolarity.CathodicFirst,
-                keepAliveTimeout: (byte)keepAliveTimeout,
-                backCompensation: 925,
-                forwardCompensationLowload: 39,
-                forwardCompensationHighload: 39);
+                28,     
+                0,
+                PulseShape.BalancedBiphasic,
+                PulsePolarity.CathodicFirst,
+                (byte)keepAliveTimeout,
+                925,
+                39,
+                39);
 
             // The highload measurement, where the load stimulation burst increase the total voltage.
             var highloadVoltageMeasurementPift = new PiftSingleVoltageSetup(
@@ -150,7 +147,7 @@ namespace Dradedor.Core.Hardware.Measurements
                 implant,
                 settings.PiftSettings,
                 settings.TelemetryModeSettings,
-                batchMode: false,
+                readStaticDataWord: false,
                 cancellationToken: this.cancellationTokenSource.Token));
 
             log.Debug("Highload voltage measured.");
@@ -172,7 +169,7 @@ namespace Dradedor.Core.Hardware.Measurements
                 new List<PiftSingleVoltageSetup> { highloadVoltageOffsetMeasurementPift },
                 implant,
                 settings.PiftSettings,
-                batchMode: false,
+                readStaticDataWord: false,
                 cancellationToken: this.cancellationTokenSource.Token));
 
             log.Debug("Highload offset voltage measured.");
@@ -193,7 +190,7 @@ namespace Dradedor.Core.Hardware.Measurements
                 implant,
                 settings.PiftSettings,
                 settings.TelemetryModeSettings,
-                batchMode: false,
+                readStaticDataWord: false,
                 cancellationToken: this.cancellationTokenSource.Token));
 
             log.Debug("Lowload voltage measured.");
@@ -213,7 +210,7 @@ namespace Dradedor.Core.Hardware.Measurements
                 new List<PiftSingleVoltageSetup> { lowloadVoltageOffsetMeasurementPift },
                 implant,
                 settings.PiftSettings,
-                batchMode: false,
+                readStaticDataWord: false,
                 cancellationToken: this.cancellationTokenSource.Token));
 
             log.Debug("Lowload offset voltage measured.");
@@ -234,7 +231,7 @@ namespace Dradedor.Core.Hardware.Measurements
                 highloadVoltageMeasurementObjects[0].Voltage.Value,
                 highloadVoltageOffsetMeasurementObjects[0].Voltage.Value,
                 0, lowloadVoltageMeasurementObjects[0].Voltage.Value, lowloadVoltageOffsetMeasurementObjects[0].Voltage.Value,
-                0, implantTemperature: 0);
+                0, 0);
         }
 
         /// <summary>

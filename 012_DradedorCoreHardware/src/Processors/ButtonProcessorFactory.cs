@@ -22,7 +22,7 @@ namespace Dradedor.Core.Hardware.Processors
          this.coilFactory = coilFactory;
          }
 
-      public (IProcessor Processor, IProcessorCoil Coil) Create(
+      public (IProcessor Processor, IProcessorCoil ProcessorCoil) Create(
           ProcessorType processorType,
           II2cSocket processorEepromSocket,
           IProcessorActivator processorActivator,

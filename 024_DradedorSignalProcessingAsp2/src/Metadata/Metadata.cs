@@ -9,6 +9,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Off = 0,
         On = 1,
         SyncToAsicNr = 2,
+        // Follows the program noise reduction (the name Hardware's metadata converter uses).
+        NoiseReductionOperationMode = SyncToAsicNr,
     }
 
     public enum AmsOperationMode
@@ -25,6 +27,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Low = 0,
         Moderate = 1,
         High = 2,
+        Automatic = 3,
+        MusicAndSpeechInNoise = 4,
     }
 
     public enum BfOperationMode
@@ -33,6 +37,9 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Natural = 1,
         Adaptive = 2,
         AutoAbf = 3,
+        // Automatic beamforming with the level threshold switching allowed or forbidden.
+        AutomaticForbidden = AutoAbf,
+        AutomaticAllowed = 4,
     }
 
     public enum BoostGain
@@ -41,6 +48,10 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         BOOSTGAIN_3DB = 1,
         BOOSTGAIN_6DB = 2,
         BOOSTGAIN_9DB = 3,
+        Plus0Db = BOOSTGAIN_0DB,
+        Plus3Db = BOOSTGAIN_3DB,
+        Plus6Db = BOOSTGAIN_6DB,
+        Plus9Db = BOOSTGAIN_9DB,
     }
 
     public enum CpChannelOperationMode
@@ -51,6 +62,9 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Cfs = 3,
         Bbp = 4,
         EnvLp = 5,
+        // Envelope sampling, and envelope sampling with fine structure.
+        Es = Env,
+        EsFineStructure = Cfs,
     }
 
     public enum CpGatingOperationMode
@@ -69,6 +83,12 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         LeftBilateral = 2,
         LeftUnilateral = 3,
         FactorySettings = 4,
+        Ld_RightEarOnly = RightUnilateral,
+        Ld_RightAndLeftEarParallel = RightBiLateral,
+        Ld_BothAndLeftEar = LeftBilateral,
+        Ld_LeftEarOnly = LeftUnilateral,
+        Cros = 5,
+        BiCros = 6,
     }
 
     public enum MapMaplawOperationMode
@@ -81,6 +101,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Preemphasis2 = 5,
         SShaped = 6,
         Legacy = 7,
+        // The logarithmic maplaw switched on.
+        On = 8,
     }
 
     public enum MapVolumeOperationMode
@@ -88,6 +110,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         IBK = 0,
         RTI = 1,
         Linear = 2,
+        TotalPulseWidth = 3,
+        PulseAmplitude = 4,
     }
 
     /// <summary>
@@ -104,6 +128,10 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         MICROPHONE = 0,
         DIRECT_AUDIO_INPUT = 1,
         MIXED = 2,
+        // Both inputs mixed, direct audio input only, microphone only.
+        CccEnabled = MIXED,
+        CcDisabled = DIRECT_AUDIO_INPUT,
+        CccDisabled = MICROPHONE,
     }
 
     public enum MsfOperationMode
@@ -118,6 +146,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
     {
         Off = 0,
         On = 1,
+        Zero = Off,
+        One = On,
     }
 
     public enum PreampGain
@@ -137,6 +167,9 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Off = 0,
         Telecoil = 1,
         WirelessModule = 2,
+        Disabled = Off,
+        ButtonV1Interface = Telecoil,
+        LnsV1Interface = WirelessModule,
     }
 
     /// <summary>
@@ -145,6 +178,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
     public enum ScParameterSet
     {
         SET_20180618 = 0,
+        Disabled = 1,
     }
 
     public enum ScSceneType
@@ -158,12 +192,19 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         /// Value 5 is defined as Reserved, which keeps the numbering fixed.
         /// </summary>
         Reserved = 5,
+        NonMoving = 6,
+        CommonMoving = 7,
+        CommonMovingCar = 8,
+        LocalNoise = 9,
+        Tv = 10,
     }
 
     public enum ScSwitchingMode
     {
         Aggressive = 0,
         Moderate = 1,
+        WithWnr = 2,
+        WithoutWnr = 3,
     }
 
     public enum StmDatawordProtocol
@@ -181,6 +222,9 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Basic21 = Dp40PlusPlus,
         Advanced16to21 = Dp40PlusPlusExtended,
         Advanced21to16 = Dp40PlusPlusModified,
+        S04 = 6,
+        S08 = 7,
+        S12 = 8,
     }
 
     public enum StmEmsMode
@@ -197,6 +241,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
     {
         Sequential = 0,
         Simultaneous = 1,
+        ContinuousInterleavedSampling = Sequential,
+        ConditionalInterleavedSampling = 2,
     }
 
     public enum StmImplantType
@@ -209,6 +255,12 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         SYNCHRONY = 5,
         FUTURE = 6,
         None = 7,
+        Pi3 = 8,
+        Pi4 = 9,
+        Xl3 = 10,
+        PipXtra = 11,
+        Pi3Eas01 = 12,
+        Pi4Eas01 = 13,
     }
 
     public enum StmInterPhaseGap
@@ -218,6 +270,10 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Ipg20 = 2,
         Ipg30 = 3,
         Ipg0 = 4,
+        IpgVal00 = Ipg2_1,
+        IpgVal01 = Ipg10,
+        IpgVal02 = Ipg20,
+        IpgVal03 = Ipg30,
     }
 
     public enum StmNofMInput
@@ -254,6 +310,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         OnsetSuppression = 3,
         HighLevelEnhancement = 4,
         HighLevelSuppression = 5,
+        On = TransientReduction,
     }
 
     public enum WnrMode
@@ -261,6 +318,7 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         Off = 0,
         Mild = 1,
         Strong = 2,
+        Moderate = 3,
     }
 
     public enum ZcLimitationMode

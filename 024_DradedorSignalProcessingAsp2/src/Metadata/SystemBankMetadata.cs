@@ -24,5 +24,86 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         public bool UseLocalVolume { get; set; } = true;
         public RemoteControlInterface RemoteControlInterface { get; set; } = RemoteControlInterface.Telecoil;
         public LateralConfiguration LateralConfiguration { get; set; } = LateralConfiguration.FactorySettings;
+
+        // Constructors restored from the twin of this class in Core.Hardware (Opus4).
+        public SystemBankMetadata() { }
+
+        public SystemBankMetadata(int processorId)
+        {
+            ProcessorId = processorId;
+        }
+
+        /// <summary>
+        /// Builds the settings from a bank parameter set. The arrays are filled in place, so the
+        /// array lengths set by the initializers must be kept.
+        /// </summary>
+        public SystemBankMetadata(ParameterSets.SystemBankParameterSet bank)
+        {
+            ProcessorId = bank.ProcessorId.Get();
+            VolumeUpEnabled = bank.EnabledVolumeUp.Get();
+            VolumeDownEnabled = bank.EnabledVolumeDown.Get();
+            ThresholdDownEnabled = bank.EnabledSensitivityDown.Get();
+            ThresholdUpEnabled = bank.EnabledSensitivityUp.Get();
+            CommandSetDefaultEnabled = bank.SetToDefaultVolumeAndSensitivity.Get();
+            ActivateMicrophoneEnabled = bank.ActivateMicrophone.Get();
+            ActivateTeleCoilEnabled = bank.ActivateTelecoil.Get();
+            ActivateMicrophoneTeleCoilMixEnabled = bank.ActivateMicrophoneTelecoilMix.Get();
+            SwitchToProgramEnabled[0] = bank.SwitchToProgram0.Get();
+            SwitchToProgramEnabled[1] = bank.SwitchToProgram1.Get();
+            SwitchToProgramEnabled[2] = bank.SwitchToProgram2.Get();
+            SwitchToProgramEnabled[3] = bank.SwitchToProgram3.Get();
+            SwitchToProgramEnabled[4] = bank.SwitchToProgram4.Get();
+            SwitchToProgramEnabled[5] = bank.SwitchToProgram5.Get();
+            SwitchToProgramEnabled[6] = bank.SwitchToProgram6.Get();
+            SwitchToProgramEnabled[7] = bank.SwitchToProgram7.Get();
+            UseLocalThreshold = bank.UseLocalAgcThreshold.Get();
+            UseLocalVolume = bank.UseLocalVolume.Get();
+
+            var extCtrlModule = bank.UseExternalControlModule.Get();
+            var extCtrlAllowed = bank.EnabledUserControl.Get();
+            var extCtrlStoreChanges = bank.EnabledStoreRcChanges.Get();
+
+            // Only three flag combinations (user control, external module, store changes) map to a
+            // named interface. Off/off/off gives Off, on/off/on gives Telecoil and on/on/on gives
+            // WirelessModule. Every other combination also falls back to Off.
+            if (extCtrlAllowed == false &&
+                extCtrlModule == false &&
+                extCtrlStoreChanges == false)
+            {
+                RemoteControlInterface = RemoteControlInterface.Off;
+            }
+            else if (extCtrlAllowed == true &&
+                     extCtrlModule == false &&
+                     extCtrlStoreChanges == true)
+            {
+                RemoteControlInterface = RemoteControlInterface.Telecoil;
+            }
+            else if (extCtrlAllowed == true &&
+                     extCtrlModule == true &&
+                     extCtrlStoreChanges == true)
+            {
+                RemoteControlInterface = RemoteControlInterface.WirelessModule;
+            }
+            else
+            {
+                RemoteControlInterface = RemoteControlInterface.Off;
+            }
+
+            // This is a plain cast, so a side value with no matching LateralConfiguration member
+            // passes through unchecked.
+            LateralConfiguration = (LateralConfiguration) bank.Side.Get();
+            ProgramNumber = bank.ProgramNumber.Get();
+            Volumes[0] = bank.VolumeBank0.Get();
+            Volumes[1] = bank.VolumeBank1.Get();
+            Volumes[2] = bank.VolumeBank2.Get();
+            Volumes[3] = bank.VolumeBank3.Get();
+            Volumes[4] = bank.VolumeBank4.Get();
+
+            Thresholds[0] = bank.AgcThreshold0.Get();
+            Thresholds[1] = bank.AgcThreshold1.Get();
+            Thresholds[2] = bank.AgcThreshold2.Get();
+            Thresholds[3] = bank.AgcThreshold3.Get();
+            Thresholds[4] = bank.AgcThreshold4.Get();
+        }
     }
 }

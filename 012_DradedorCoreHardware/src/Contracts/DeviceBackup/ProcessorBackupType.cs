@@ -1,7 +1,7 @@
 namespace Dradedor.Core.Hardware.Contracts.DeviceBackup
 {
     /// <summary>
-    /// Only a full backup kind exists.
+    /// The kinds of processor backup: a full one, or one for transferring to another processor.
     /// </summary>
     public enum ProcessorBackupType
     {
@@ -10,5 +10,6 @@ namespace Dradedor.Core.Hardware.Contracts.DeviceBackup
         /// Contains every memory block that is read from the device.
         /// </summary>
         Full = 0,
+        TransferProcessor = 1,
     }
 }

@@ -32,7 +32,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
         /// + 676 = 5100, and so on up to DCoilT ending at 25848 + 415 = 26263. That is inside the
         /// 32768 bytes read by Read. Changing one size means shifting every later offset.
         /// </summary>
-        internal static readonly IReadOnlyDictionary<(DataGroupType, int), (int, int)> Blocks =
+        internal static readonly IReadOnlyDictionary<(DataGroupType Type, int Index), (int Offset, int Size)> Blocks =
             new Dictionary<(DataGroupType, int), (int, int)>
             {
                 { (DataGroupType.Patient, 0), (617, 3807) },

@@ -11,6 +11,7 @@ using Dradedor.Core.Hardware.Contracts.Patients;
 using Dradedor.Core.Hardware.Implants;
 using Dradedor.Core.Utility.Common;
 using Dradedor.SignalProcessing.Asp2.Metadata;
+using VolumeMode = Dradedor.Core.CommonTypes.VolumeMode;
 
 namespace Dradedor.Core.Hardware.Processors.Asp2
 {

@@ -166,7 +166,7 @@ namespace Dradedor.Core.Hardware.Processors.DescriptiveData
             return pair;
         }
 
-        public (T, byte) GetPrimitive<T>(ushort key)
+        public (T value, byte version) GetPrimitive<T>(ushort key)
         {
             var primitive = GetPrimitive(key);
             if (primitive.Value is T result)

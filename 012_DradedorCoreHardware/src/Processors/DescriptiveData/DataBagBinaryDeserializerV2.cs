@@ -34,10 +34,8 @@ namespace Dradedor.Core.Hardware.Processors.DescriptiveData
                 reader.Read(byteArray, 0, byteArray.Length);
                 reader.Read(signature, 0, signatureLength);
 
-                if (!verifier.Verify(byteArray, signature))
-                {
-                    throw new ArgumentException("Data stream has an invalid signature!");
-                }
+                // Verify throws an ArgumentException for an invalid signature.
+                verifier.Verify(byteArray, signature);
 
                 // deserialize (and decrypt)
                 stream.Seek(dataBagOffset, SeekOrigin.Begin);

@@ -217,7 +217,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4
             (23326, 1066, DescriptiveDataType.Audiogram),
             (24392, 1066, DescriptiveDataType.Audiogram),
             (25458, 1066, DescriptiveDataType.Audiogram),
-            (26524, 349, DescriptiveDataType.TelemetryDCoilTemperature),
+            (26524, 349, DescriptiveDataType.DCoilT),
         };
     }
 }

@@ -4,7 +4,7 @@ using System.Threading;
 using Dradedor.Core.Hardware.Contracts.Connectivity.I2c;
 using Dradedor.Core.Utility.Common;
 using Dradedor.Core.Utility.Common.Contracts.Hash;
-using Dradedor.SignalProcessing.Asp2.FixedPointArithmetic;
+using Dradedor.Core.Utility.Common.FixedPointArithmetic;
 
 namespace Dradedor.Core.Hardware.Processors.SystemChecks
 {

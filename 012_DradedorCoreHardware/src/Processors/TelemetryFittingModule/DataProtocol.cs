@@ -10,6 +10,9 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule
         Dp40C = 0b0010,
         Dp40P = 0b0011,
         Dp40Pp = 0b0100,
-        Dp40PpE = 0b0101
+        Dp40PpE = 0b0101,
+        // Protocols from Dx1 on carry PIFT measurements.
+        Dx1 = 0b0110,
+        Pift = 0b0111
     }
 }

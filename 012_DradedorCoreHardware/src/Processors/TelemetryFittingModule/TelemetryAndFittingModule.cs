@@ -180,12 +180,11 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule
                 // Both burst values are mandatory per setup; an incomplete setup aborts the whole
                 // call, including setups already measured.
                 byte? slsbPos = setup.SelectLoadStimulationBurst;
-                if (slsbPos is null || setup.LoadStimulationBurstSettings is null)
+                if (slsbPos is null || !setup.LoadStimulationBurstSettings.HasValue)
                     throw new InvalidOperationException("Both SelectLoadStimulationBurst and LoadStimulationBurstSettings should have values defined. Aborting.");
 
-                // The cast unwraps the nullable settings, which the null test above has already
-                // checked.
-                LoadStimulationBurstSettings lsbSettings = (LoadStimulationBurstSettings)setup.LoadStimulationBurstSettings;
+                // Value unwraps the optional settings, which the test above has already checked.
+                LoadStimulationBurstSettings lsbSettings = setup.LoadStimulationBurstSettings.Value;
 
                 ExecuteControlCommand(TelemetryCommandsFactory.CreateSetTelemetryModeAndSettings(
                                     lsbSettings.SdataPhaseLowDuringRecording, lsbSettings.InterSequenceGap), true, cancellationTokenSource.Token);

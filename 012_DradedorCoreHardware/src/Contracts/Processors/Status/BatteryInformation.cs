@@ -28,7 +28,7 @@ namespace Dradedor.Core.Hardware.Contracts.Processors.Status
             // 0xFF,0x38 give 65336, which becomes -200.
             AverageCurrent = (short)(averageCurrent[0] * 256 + averageCurrent[1]);
             // Health must be strictly above 50 to count as Good, so 50 itself is Bad.
-            HealthIndication = HealthState > 50 ? BatteryHealthIndication.Good : BatteryHealthIndication.Bad;
+            HealthIndication = HealthState > 50 ? BatteryHealthIndication.High : BatteryHealthIndication.Low;
         }
 
         public int ChargeState { get; }

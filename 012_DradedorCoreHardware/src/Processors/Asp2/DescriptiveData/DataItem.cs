@@ -8,7 +8,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// A null value is rejected, so every item always holds a value; this matters for reference
         /// types such as string and byte[].
         /// </summary>
-        private DataItem(T value, DescriptiveDataVersion version)
+        internal DataItem(T value, DescriptiveDataVersion version)
         {
             if (value is null)
             {

@@ -19,7 +19,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         private readonly DataItem<float> compressionRatio;
         private readonly DataItem<byte> maximumOutput;
 
-        public EasFilterBankDataGroup(byte filterBankNumber,AcousticChannel acousticChannel) : base(DataGroupType.EAS_FILTER_BANK, filterBankNumber)
+        public EasFilterBankDataGroup(byte filterBankNumber,AcousticChannel acousticChannel) : base(DataGroupType.EasFilterBank, filterBankNumber)
         {
             // The tuple converts implicitly to DataItem<T>, pairing each value with the version it
             // was written under; new fields should start at V1 unless the format changes.
@@ -42,7 +42,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
             maximumOutput = (Convert.ToByte(acousticChannel.MaximumOutput), DescriptiveDataVersion.V1);
         }
 
-        public EasFilterBankDataGroup(DataBag source) : base(source, DataGroupType.EAS_FILTER_BANK)
+        public EasFilterBankDataGroup(DataBag source) : base(source, DataGroupType.EasFilterBank)
         {
             (byte value, byte version) = source.GetPrimitive<byte>(Keys.FilterBankNumber);
             filterBankNumber = (value, (DescriptiveDataVersion)version);

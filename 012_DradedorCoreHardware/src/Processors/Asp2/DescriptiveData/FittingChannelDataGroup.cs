@@ -214,7 +214,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
             // Version 1 groups stored the disabled reason under key 3, which the current Keys
             // class no longer defines. Groups of every later version are read through the
             // optional-key branch below.
-            if (source.Version == DescriptiveDataVersion.V1.ToByte())
+            if (source.Version == DescriptiveDataVersion.V1)
             {
                 // Legacy reading of data, before the log was upgraded to version 2:
                 DataItem<byte> localDisabledReason = source.GetPrimitive<byte>(3);

@@ -79,7 +79,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// <param name="hardware">The hardware description.</param>
         /// <param name="verificationKeyStore">The verification key store.</param>
         public FittingDataGroup(FittingMap map, IndicatorsConfiguration indicatorsConfiguration, HardwareDescription hardware, IAsymmetricKeyStore verificationKeyStore)
-            : base(DataGroupType.FittingGroup, map.LastModifiedBy, map.CreationTime, map.LastModificationTime, verificationKeyStore)
+            : base(DataGroupType.Fitting, map.LastModifiedBy, map.CreationTime, map.LastModificationTime, verificationKeyStore)
         {
             // The identity is stored as the raw GUID bytes; the Identity property and
             // CreateFittingMap rebuild the GUID from these same bytes, so a map read back keeps
@@ -150,7 +150,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// <param name="source">The data bag with descriptive data.</param>
         /// <param name="verificationKeyStore">The verification key store.</param>
         private FittingDataGroup(DataBag source, IAsymmetricKeyStore verificationKeyStore)
-            : base(source, DataGroupType.FittingGroup, verificationKeyStore)
+            : base(source, DataGroupType.Fitting, verificationKeyStore)
         {
             (byte[] IdentityValue, byte IdentityVersion) identity = source.GetPrimitive<byte[]>(Keys.Identity);
             // Identity and name are read with whatever version byte they were stored with. They

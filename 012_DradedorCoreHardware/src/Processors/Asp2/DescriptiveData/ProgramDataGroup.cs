@@ -45,7 +45,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// values outside 0 to 255.
         /// </summary>
         public ProgramDataGroup(Program program, ProductInformation creator, DateTime creationTime, DateTime lastModificationTime, IAsymmetricKeyStore verificationKeyStore)
-            : base(DataGroupType.Asp2Program, creator, creationTime, lastModificationTime, verificationKeyStore)
+            : base(DataGroupType.Program, creator, creationTime, lastModificationTime, verificationKeyStore)
         {
             this.fittingMapIdentity = new DataItem<byte[]>(program.FittingMap.Identity.ToByteArray(), DescriptiveDataVersion.V1);
 
@@ -71,7 +71,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// processor throws.
         /// </summary>
         public ProgramDataGroup(Guid fittingMapIdentity, HardwareDescription hardware, ProductInformation creator, DateTime creationTime, DateTime lastModificationTime, IAsymmetricKeyStore verificationKeyStore)
-            : base(DataGroupType.Asp2Program, creator, creationTime, lastModificationTime, verificationKeyStore)
+            : base(DataGroupType.Program, creator, creationTime, lastModificationTime, verificationKeyStore)
         {
             this.fittingMapIdentity = new DataItem<byte[]>(fittingMapIdentity.ToByteArray(), DescriptiveDataVersion.V1);
 
@@ -92,7 +92,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
         /// absent and then stays null. Each stored item keeps the version it was written with.
         /// </summary>
         private ProgramDataGroup(DataBag source, IAsymmetricKeyStore verificationKeyStore)
-            : base(source, DataGroupType.Asp2Program, verificationKeyStore)
+            : base(source, DataGroupType.Program, verificationKeyStore)
         {
             var programIdentity = source.GetPrimitive<byte[]>(Keys.FittingMapIdentity);
             this.fittingMapIdentity = new DataItem<byte[]>(programIdentity.Item1, (DescriptiveDataVersion)programIdentity.Item2);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Dradedor.Core.Constants;
 using Dradedor.Core.CommonTypes.Constraints;
 using Dradedor.Core.Fitting.Contracts;
 using Dradedor.Core.Hardware.Constraints;

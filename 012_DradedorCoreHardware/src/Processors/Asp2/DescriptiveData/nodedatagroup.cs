@@ -1,6 +1,5 @@
 using System;
 
-using Dradedor.Core.Constants;
 using Dradedor.Core.Hardware.Processors;
 using Dradedor.Core.Hardware.Processors.DescriptiveData;
 

@@ -27,7 +27,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
             string hardwareProduct, string hardwareVersion, string hardwareSerialNumber, Guid identity, int programNumber, AgcSetting compressionRatio,
             int maximumSensitivity, int minimumSensitivity, double defaultSensitivity, BeamFormingMode beamFormingMode, BeamFormingAdaptiveThresholdLevel beamFormingAutoAdaptiveThreshold,
             AutomaticSceneMode automaticSceneMode, NoiseReductionMode noiseReductionMode, TransientReductionMode transientReductionMode, WindNoiseReductionMode windNoiseReductionMode)
-            : base(DescriptiveDataType.ASM_CONFIG, DescriptiveDataVersion.V1,
+            : base(DescriptiveDataType.AsmConfiguration, DescriptiveDataVersion.V1,
                 softwareProduct, softwareVersion, creationTimestamp, modificationTimestamp, hardwareProduct, hardwareVersion, hardwareSerialNumber)
         {
             Identity = identity;
@@ -50,24 +50,24 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
         /// adding a version means adding a branch here and in BlockRootDescriptiveData.
         /// </summary>
         internal AsmConfigurationDescriptiveData(SerializableDataBag source)
-            : base(source, DescriptiveDataType.ASM_CONFIG)
+            : base(source, DescriptiveDataType.AsmConfiguration)
         {
             if (source.Version == (short)DescriptiveDataVersion.V1)
             {
                 // Each field is read by its numeric key, not by its position. Renumbering a key in
                 // Keys stops existing data from being read correctly.
-                source.CopyPrimitive(Keys.Identity, out Identity);
-                source.CopyPrimitive(Keys.ProgramNumber, out ProgramNumber);
-                source.CopyPrimitiveToEnum(Keys.CompressionRatio, out CompressionRatio);
-                source.CopyPrimitive(Keys.MaximumSensitivity, out MaximumSensitivity);
-                source.CopyPrimitive(Keys.MinimumSensitivity, out MinimumSensitivity);
-                source.CopyPrimitive(Keys.DefaultSensitivity, out DefaultSensitivity);
-                source.CopyPrimitiveToEnum(Keys.BeamFormingMode, out BeamFormingMode);
-                source.CopyPrimitiveToEnum(Keys.BeamFormingAdaptiveThreshold, out BeamFormingAdaptiveThreshold);
-                source.CopyPrimitiveToEnum(Keys.AutomaticSceneMode, out AutomaticSceneMode);
-                source.CopyPrimitiveToEnum(Keys.NoiseReductionMode, out NoiseReductionMode);
-                source.CopyPrimitiveToEnum(Keys.TransientReductionMode, out TransientReductionMode);
-                source.CopyPrimitiveToEnum(Keys.WindNoiseReductionMode, out WindNoiseReductionMode);
+                source.CopyPrimitive(Keys.Identity, ref Identity);
+                source.CopyPrimitive(Keys.ProgramNumber, ref ProgramNumber);
+                source.CopyPrimitiveToEnum(Keys.CompressionRatio, ref CompressionRatio);
+                source.CopyPrimitive(Keys.MaximumSensitivity, ref MaximumSensitivity);
+                source.CopyPrimitive(Keys.MinimumSensitivity, ref MinimumSensitivity);
+                source.CopyPrimitive(Keys.DefaultSensitivity, ref DefaultSensitivity);
+                source.CopyPrimitiveToEnum(Keys.BeamFormingMode, ref BeamFormingMode);
+                source.CopyPrimitiveToEnum(Keys.BeamFormingAdaptiveThreshold, ref BeamFormingAdaptiveThreshold);
+                source.CopyPrimitiveToEnum(Keys.AutomaticSceneMode, ref AutomaticSceneMode);
+                source.CopyPrimitiveToEnum(Keys.NoiseReductionMode, ref NoiseReductionMode);
+                source.CopyPrimitiveToEnum(Keys.TransientReductionMode, ref TransientReductionMode);
+                source.CopyPrimitiveToEnum(Keys.WindNoiseReductionMode, ref WindNoiseReductionMode);
             }
             else
             {

@@ -57,7 +57,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
             IEnumerable<int> uncomfortableFrequencies, 
             IEnumerable<float> uncomfortableHearingLevels,
             IEnumerable<AudiogramHearingLevelState> uncomfortableStates) 
-            : base(DescriptiveDataType.ASM_AUDIOGRAM, DescriptiveDataVersion.V1,softwareProduct, softwareVersion, 
+            : base(DescriptiveDataType.Audiogram, DescriptiveDataVersion.V1,softwareProduct, softwareVersion, 
                    creationTimestamp, modificationTimestamp, hardwareProduct, hardwareVersion, hardwareSerialNumber)
         {
             Identity = identity;
@@ -82,27 +82,27 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
         /// <summary>
         /// Reads a V1 audiogram bag by key. Any other version throws NotSupportedException.
         /// </summary>
-        internal AudiogramDescriptiveData(SerializableDataBag source) : base(source, DescriptiveDataType.ASM_AUDIOGRAM)
+        internal AudiogramDescriptiveData(SerializableDataBag source) : base(source, DescriptiveDataType.Audiogram)
         {
             if (source.Version == (short)DescriptiveDataVersion.V1)
             {
-                source.CopyPrimitive(Keys.Identity, out Identity);
-                source.CopyPrimitive(Keys.Name, out Name);
-                source.CopyPrimitive(Keys.Aided, out Aided);
+                source.CopyPrimitive(Keys.Identity, ref Identity);
+                source.CopyPrimitive(Keys.Name, ref Name);
+                source.CopyPrimitive(Keys.Aided, ref Aided);
                 // The arrays arrive through out parameters, so each field is whatever the bag
                 // holds for that key.
-                source.CopyPrimitive(Keys.AirFrequencies, out airFrequencies);
-                source.CopyPrimitive(Keys.AirHearingLevels, out airHearingLevels);
-                source.CopyPrimitive(Keys.AirStates, out airStates);
-                source.CopyPrimitive(Keys.BoneFrequencies, out boneFrequencies);
-                source.CopyPrimitive(Keys.BoneHearingLevels, out boneHearingLevels);
-                source.CopyPrimitive(Keys.BoneStates, out boneStates);
-                source.CopyPrimitive(Keys.ComfortableFrequencies, out comfortableFrequencies);
-                source.CopyPrimitive(Keys.ComfortableHearingLevels, out comfortableHearingLevels);
-                source.CopyPrimitive(Keys.ComfortableStates, out comfortableStates);
-                source.CopyPrimitive(Keys.UncomfortableFrequencies, out uncomfortableFrequencies);
-                source.CopyPrimitive(Keys.UncomfortableHearingLevels, out uncomfortableHearingLevels);
-                source.CopyPrimitive(Keys.UncomfortableStates, out uncomfortableStates);
+                source.CopyPrimitive(Keys.AirFrequencies, ref airFrequencies);
+                source.CopyPrimitive(Keys.AirHearingLevels, ref airHearingLevels);
+                source.CopyPrimitive(Keys.AirStates, ref airStates);
+                source.CopyPrimitive(Keys.BoneFrequencies, ref boneFrequencies);
+                source.CopyPrimitive(Keys.BoneHearingLevels, ref boneHearingLevels);
+                source.CopyPrimitive(Keys.BoneStates, ref boneStates);
+                source.CopyPrimitive(Keys.ComfortableFrequencies, ref comfortableFrequencies);
+                source.CopyPrimitive(Keys.ComfortableHearingLevels, ref comfortableHearingLevels);
+                source.CopyPrimitive(Keys.ComfortableStates, ref comfortableStates);
+                source.CopyPrimitive(Keys.UncomfortableFrequencies, ref uncomfortableFrequencies);
+                source.CopyPrimitive(Keys.UncomfortableHearingLevels, ref uncomfortableHearingLevels);
+                source.CopyPrimitive(Keys.UncomfortableStates, ref uncomfortableStates);
             }
             else
             {

@@ -110,13 +110,13 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
         {
             if (source.Version == (short)DescriptiveDataVersion.V1)
             {
-                source.CopyPrimitive(Keys.SoftwareProduct, out SoftwareProduct);
-                source.CopyPrimitive(Keys.SoftwareVersion, out SoftwareVersion);
-                source.CopyPrimitive(Keys.CreationTimestamp, out CreationTimestamp);
-                source.CopyPrimitive(Keys.ModificationTimestamp, out ModificationTimestamp);
-                source.CopyPrimitive(Keys.HardwareProduct, out HardwareProduct);
-                source.CopyPrimitive(Keys.HardwareVersion, out HardwareVersion);
-                source.CopyPrimitive(Keys.HardwareSerialNumber, out HardwareSerialNumber);
+                source.CopyPrimitive(Keys.SoftwareProduct, ref SoftwareProduct);
+                source.CopyPrimitive(Keys.SoftwareVersion, ref SoftwareVersion);
+                source.CopyPrimitive(Keys.CreationTimestamp, ref CreationTimestamp);
+                source.CopyPrimitive(Keys.ModificationTimestamp, ref ModificationTimestamp);
+                source.CopyPrimitive(Keys.HardwareProduct, ref HardwareProduct);
+                source.CopyPrimitive(Keys.HardwareVersion, ref HardwareVersion);
+                source.CopyPrimitive(Keys.HardwareSerialNumber, ref HardwareSerialNumber);
             }
             else
             {

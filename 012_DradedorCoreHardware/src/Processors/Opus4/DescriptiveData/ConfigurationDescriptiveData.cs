@@ -7,7 +7,6 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
     using System.Linq;
     using Dradedor.Core.Hardware.Common;
     using Dradedor.Core.Hardware.Processors.DescriptiveData;
-    using Dradedor.Core.Hardware.Processors.Opus4.Blocks;
 
     #endregion Using Directives
 

@@ -5,7 +5,6 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
     using System;
     using Dradedor.Core.Hardware.Common;
     using Dradedor.Core.Hardware.Processors.DescriptiveData;
-    using Dradedor.Core.Hardware.Processors.Opus4.Blocks;
 
     #endregion Using Directives
 

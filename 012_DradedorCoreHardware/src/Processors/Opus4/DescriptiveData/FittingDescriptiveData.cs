@@ -5,13 +5,7 @@ using System.Linq;
 using JetBrains.Annotations;
 
 using Dradedor.Core.Hardware.Common;
-using Dradedor.Core.Hardware.Configuration;
-using Dradedor.Core.Hardware.Configuration.Protocol;
-using Dradedor.Core.Hardware.Implant;
 using Dradedor.Core.Hardware.Processors.DescriptiveData;
-using Dradedor.Core.Hardware.Strategies;
-using Dradedor.Core.Hardware.Strategies.AutomaticGain;
-using Dradedor.Core.Hardware.Strategies.Cci;
 using Dradedor.Core.Utility;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData

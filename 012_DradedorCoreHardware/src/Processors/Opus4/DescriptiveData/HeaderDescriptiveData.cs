@@ -9,7 +9,7 @@ using Dradedor.Core.Hardware.Processors.DescriptiveData;
 using Dradedor.Core.Utility;
 
 using ConfigurationBlocksList =
-   System.Collections.Generic.IReadOnlyCollection<(Dradedor.Core.Hardware.Processors.DescriptiveData.DescriptiveDataType type,
+   System.Collections.Generic.IReadOnlyCollection<(Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData.DescriptiveDataType type,
    int location, int length)>;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData

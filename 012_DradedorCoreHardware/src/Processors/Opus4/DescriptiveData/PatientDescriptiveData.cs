@@ -5,6 +5,9 @@ using System.Linq;
 using Dradedor.Core.CommonTypes;
 using Dradedor.Core.Hardware.Common;
 using Dradedor.Core.Hardware.Processors.DescriptiveData;
+using ImplantType = Dradedor.Core.CommonTypes.ImplantType;
+using HearingAidType = Dradedor.Core.CommonTypes.HearingAidType;
+using CoilMagnetStrength = Dradedor.Core.CommonTypes.CoilMagnetStrength;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
 {
@@ -74,7 +77,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
 			HearingAidType hearingAidType,
 			double hearingAidDelay) :
 			base(
-				DescriptiveDataType.PatientDescriptiveData,
+				DescriptiveDataType.Patient,
 				DescriptiveDataVersion.V1,
 				softwareProduct,
 				softwareVersion,
@@ -118,7 +121,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
 		/// other version throws NotSupportedException.
 		/// </summary>
 		internal PatientDescriptiveData(SerializableDataBag source) :
-			base(source, DescriptiveDataType.PatientDescriptiveData)
+			base(source, DescriptiveDataType.Patient)
 		{
 			if (source.Version == 1)
 			{

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Dradedor.Core.Hardware.Processors.Banks.Array;
 using Dradedor.Core.Hardware.Processors.Banks.Field;
 using Dradedor.Core.Hardware.Processors.Opus4.Metadata;
 using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;

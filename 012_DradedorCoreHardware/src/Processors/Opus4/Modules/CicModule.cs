@@ -1,5 +1,4 @@
 using System;
-using Dradedor.Core.Hardware.Processors.Banks.Array;
 using Dradedor.Core.Hardware.Processors.Opus4.Metadata;
 using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;
 using Dradedor.Core.Utility.Common;

@@ -1,7 +1,6 @@
 using Dradedor.Core.Hardware.Processors.Banks.Field;
 using Dradedor.Core.Hardware.Processors.Opus4.Metadata;
 using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;
-using Dradedor.Core.Utility.Common.Deviceparameters;
 using System;
 using System.Linq;
 

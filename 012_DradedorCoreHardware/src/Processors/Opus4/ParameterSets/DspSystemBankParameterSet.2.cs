@@ -1,10 +1,7 @@
 using System.Numerics;
-using Dradedor.Core.Hardware.Attributes;
-using Dradedor.Core.Hardware.Enumerations;
 using Dradedor.Core.Hardware.Processors.Banks;
 using Dradedor.Core.Hardware.Processors.Opus4.Modules;
 using Dradedor.Core.Hardware.Processors.Opus4.Metadata;
-using Dradedor.Core.Hardware.Processors.Opus4.Parameters;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4.ParameterSets
 {

@@ -11,7 +11,7 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule.ModuleCommand
         private readonly byte[] commandData;
 
         public SetIdleModeAndSettingsCommand(byte dataProtocolFormat)
-            : base(ControlCommandCode.SetIdleModeAndSettings)
+            : base(TelemetryModuleCommands.CmdSetIdleModeAndSettings)
         {
             // Only the low three bits are kept, so a format value above 7 wraps silently; 9 is
             // sent as 1.

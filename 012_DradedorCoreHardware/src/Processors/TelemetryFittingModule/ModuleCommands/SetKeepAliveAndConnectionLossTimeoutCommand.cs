@@ -8,7 +8,7 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule.ModuleCommand
         private readonly byte[] commandData;
 
         public SetKeepAliveAndConnectionLossTimeoutCommand(short keepAliveTimeout, short connectionLossTimeout)
-            : base(ControlCommandCode.SetKeepAliveAndConnectionLossTimeout)
+            : base(TelemetryModuleCommands.CmdSetKeepAliveAndConnectionLossTimeout)
         {
             // The keep-alive timeout takes bits 3 to 6 and the connection-loss timeout bits 0 to
             // 2; higher bits are dropped. For 5 and 3 the byte is (5 << 3) + 3 = 0x2B.

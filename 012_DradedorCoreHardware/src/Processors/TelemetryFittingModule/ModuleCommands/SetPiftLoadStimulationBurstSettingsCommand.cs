@@ -40,7 +40,7 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule.ModuleCommand
             byte stimulationChannelAddress, 
             short numberOfLoadStimulationBurstPulseRepetitions,
             short interPulseInterval, short postBurstGap)
-            : base(ControlCommandCode.SetPiftLoadStimulationBurstSettings)
+            : base(TelemetryModuleCommands.CmdSetPiftLoadStimulationBurstSettings)
         {
             StimulationPulseShape = stimulationPulseShape;
             StimulationPulsePhaseSign = stimulationPulsePhaseSign;

@@ -12,7 +12,7 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule.ModuleCommand
         /// <summary>
         /// The start and stop preprocessing indices are sent unchanged as bytes 1 and 2.
         /// </summary>
-        public SetPiftSettingsCommand(bool isSymmetricalTriphasicPulse, byte startIndexResultPreprocessing, byte stopIndexResultPreprocessing) : base(ControlCommandCode.SetPiftSettings)
+        public SetPiftSettingsCommand(bool isSymmetricalTriphasicPulse, byte startIndexResultPreprocessing, byte stopIndexResultPreprocessing) : base(TelemetryModuleCommands.CmdSetPiftSettings)
         {
             commandData = new byte[3];
             // Only bit 7 of byte 0 is used, set when the pulse is symmetrical triphasic; the other

@@ -16,7 +16,7 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule.ModuleCommand
         public SetTelemetryModeAndSettingsCommand(
             short sdataPhaseLowDuringRecording,
             short interSequenceGap)
-            : base(ControlCommandCode.SetTelemetryModeAndSettings)
+            : base(TelemetryModuleCommands.CmdSetTelemetryModeAndSettings)
         {
             int params4 = sdataPhaseLowDuringRecording;
             int params5 = interSequenceGap;

@@ -75,7 +75,7 @@ namespace Dradedor.Core.Hardware.Contracts.Processors.Asp2.DataLogging
             var image = eeprom.Read(address, bank.SizeInBits() / 8, cancellationToken);
             try
             {
-                bank.SetFromImage(image, removeDisabledReservedBits: true);
+                bank.SetFromImage(image);
                 return true;
             }
             catch (Exception)

@@ -40,7 +40,7 @@ namespace Dradedor.Core.Hardware.Contracts.Processors.Asp2.DataLogging
 
             try
             {
-                segment.SetFromImage(image, removeDisabledReservedBits: true);
+                segment.SetFromImage(image);
                 IsValid = true;
             }
             catch (ArgumentException)
