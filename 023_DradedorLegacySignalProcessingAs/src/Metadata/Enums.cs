@@ -7,7 +7,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
 		Music,
 		Speaker,
 		SpeechPlusNoise,
-		Reserved
+		Reserved,
+		// The names the hardware assembler gives the scenes.
+		Quiet = Silence, Noise = Background, Speech = Speaker, SpeechInNoise = SpeechPlusNoise
 	}
 
 	public enum ScSwitchingMode

@@ -178,9 +178,9 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
             dspSettingTableHeader.DataType.Set(1);
             dspSettingTableHeader.NumberOfPayloadTables.Set(25);
 
-            // The header declares 25 payload tables with data type 1 and is written with a CRC,
-            // before the per-program DSP settings that follow it.
-            eeprom.WriteSafe(0x1A800, dspSettingTableHeader.CreateImage(useCrc: true), cancellationToken);
+            // The header declares 25 payload tables with data type 1 and is written before the
+            // per-program DSP settings that follow it.
+            eeprom.WriteSafe(0x1A800, dspSettingTableHeader.CreateImage(true), cancellationToken);
 
             double? contralateralHearingAidDelayInMs = null;
 

@@ -14,5 +14,8 @@ namespace Dradedor.Legacy.Core.Hardware.Contracts.Processors.Status
         /// Defines the High.
         /// </summary>
         High,
+
+        // Names BatteryInformation gives the two states.
+        Bad = Low, Good = High,
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Dradedor.Legacy.Core.CommonTypes;
 using Dradedor.Legacy.Core.Hardware.Processors.DescriptiveData;
-using static Dradedor.Legacy.Core.Hardware.Processors.DescriptiveData.DataItemExtensions;
+using static Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData.DataItemExtensions;
 
 namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 {

@@ -92,7 +92,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
         {
             if (src.Version == (byte) DescriptiveDataVersion.V1)
             {
-                IReadOnlyList<T> value = src.GetArrayPrimitive<T>(key).array;
+                IReadOnlyList<T> value = src.GetArrayPrimitive<T>(key).Values;
                 return (value, DetermineVersion(value));
             }
             else
@@ -117,7 +117,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
             if (src.Version == (byte)DescriptiveDataVersion.V1)
             {
                 FloatComparer comparer = new FloatComparer();
-                double localValue = src.GetPrimitive<double>(key).primitive;
+                double localValue = src.GetPrimitive<double>(key).Value;
                 if (comparer.NotEqual(localValue, defaultValueV1))
                 {
                     value = localValue;
@@ -143,7 +143,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
                 // The tolerance is single-precision machine epsilon, about 1.19e-7, which fits
                 // float values.
                 FloatComparer comparer = new FloatComparer(1.1920929e-07);
-                float localValue = src.GetPrimitive<float>(key).primitive;
+                float localValue = src.GetPrimitive<float>(key).Value;
                 if (comparer.NotEqual(localValue, defaultValueV1))
                 {
                     value = localValue;
@@ -167,7 +167,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
             // V1 had no sentinel for bool, so a V1 value is always taken as present.
             if (src.Version == (byte)DescriptiveDataVersion.V1)
             {
-                bool localValue = src.GetPrimitive<bool>(key).primitive;
+                bool localValue = src.GetPrimitive<bool>(key).Value;
                 value = localValue;
             }
             else
@@ -189,7 +189,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
             {
                 // The timestamp is stored as a string. Only an exact match with defaultValueV1
                 // counts as absent.
-                DateTime localValue = src.GetPrimitive<string>(key).primitive.ToDateTime();
+                DateTime localValue = src.GetPrimitive<string>(key).Value.ToDateTime();
 
                 if (!localValue.Equals(defaultValueV1))
                 {
@@ -227,7 +227,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 
 			if (src.Version == (byte) DescriptiveDataVersion.V1)
 			{
-				byte enumValue = src.GetPrimitive<byte>(key).primitive;
+				byte enumValue = src.GetPrimitive<byte>(key).Value;
 				if (enumValue != defaultValueV1)
 				{
 					value = enumValue.ToEnum<TEnum>();

@@ -1,12 +1,12 @@
 namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 {
     /// <summary>
-    /// Pairs a value with the descriptive-data version that introduced it. Instances are made only
-    /// through the tuple conversion, as in (value, DescriptiveDataVersion.V1).
+    /// Pairs a value with the descriptive-data version that introduced it. Instances are made with
+    /// the constructor or through the tuple conversion, as in (value, DescriptiveDataVersion.V1).
     /// </summary>
     public class DataItem<T>
     {
-        private DataItem(T value, DescriptiveDataVersion version)
+        public DataItem(T value, DescriptiveDataVersion version)
         {
             this.Value = value;
             this.Version = version;

@@ -54,5 +54,8 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
         /// Defines the Program.
         /// </summary>
         Program = 9,
+
+        // Names the block classes and the block table use for the types above.
+        FittingMap = Fitting, AspStatus = Configuration, DCTStatus = DCoilT, EasFilterBanks = EasFilterBank, FittingChannels = FittingChannel,
     }
 }

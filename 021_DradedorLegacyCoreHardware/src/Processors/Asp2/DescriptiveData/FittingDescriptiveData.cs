@@ -815,7 +815,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 
 			bag.AddItem(Keys.Identity, this.identityDataItem);
 			// The name is limited to 100 characters when written.
-			bag.AddItem(Keys.Name, this.nameDataItem, maximumStringLength: 100);
+			bag.AddItem(Keys.Name, this.nameDataItem, maxLength: 100);
 			bag.AddEnumItem(Keys.ProcessorType, this.processorTypeDataItem);
 			bag.AddEnumItem(Keys.ProcessorCoilType, this.processorCoilTypeDataItem);
 			bag.AddItem(Keys.CompressionRatio, this.compressionRatioDataItem);
@@ -827,12 +827,12 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 			bag.AddItem(Keys.MaximumOfUpperFrequencies, this.maximumOfUpperFrequenciesDataItem);
 			bag.AddItem(Keys.HighLoadVoltage, this.highLoadVoltageDataItem);
 			bag.AddItem(Keys.ZeroLoadVoltage, this.zeroLoadVoltageDataItem);
-			// With omitDefaultValue the timestamp is left out when it holds its default. Reading
-			// it back then gives the creation timestamp rather than the original value.
+			// The timestamp is left out when it holds no value. Reading it back then gives the
+			// creation timestamp rather than the original value.
 			bag.AddItem(
 				Keys.TelemetryMeasurementTimestamp,
 				this.telemetryMeasurementTimestampDataItem,
-				omitDefaultValue: true);
+				isTimeIncluded: true);
 			bag.AddEnumItem(Keys.TelemetryProcessorType, this.telemetryProcessorTypeDataItem);
 			bag.AddEnumItem(Keys.TelemetryCoilType, this.telemetryCoilTypeDataItem);
 			bag.AddItem(Keys.DefaultVolume, this.defaultVolumeDataItem);

@@ -5,7 +5,7 @@ using System.Linq;
 using Dradedor.Legacy.Core.Hardware.Processors.DescriptiveData;
 using Dradedor.Legacy.Core.Utility.Common;
 using Dradedor.Legacy.Core.Utility.Common.Crypto;
-using static Dradedor.Legacy.Core.Hardware.Processors.DescriptiveData.DataItemExtensions;
+using static Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData.DataItemExtensions;
 
 namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
 {
