@@ -242,7 +242,7 @@ namespace Finetuner
       DemoServices.Add(new DemoGeolocationService(RestService.Instance));
       DemoServices.Add(new DemoBluetoothAvailabilityService());
       DemoServices.Add(new DemoNearFieldSearchService());
-      DemoServices.Add(new DemoLocationPermissionsService());
+      DemoServices.Add(new DemoPermissionsService());
       // The demo user services share the real IUserRepository from Services, since the demo
       // container has none of its own.
       DemoServices.Add(new DemoUserManagementService(Services.FindService<IUserRepository>()));

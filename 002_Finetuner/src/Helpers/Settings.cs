@@ -19,6 +19,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Finetuner.Repositories.GoalRepository.Contracts;
+using Notification = Finetuner.ViewModels.SettingsVM.Notification;
 
 namespace Finetuner.Helpers
 {

@@ -17,7 +17,6 @@ using Finetuner.Views.Base;
 using Finetuner.Views.Dialogs;
 using Finetuner.Views.Remote_Control;
 using Finetuner.Views.Remote_Control.MedicalDevicesDetail;
-using Finetuner.Views.Remote_Control.Programs;
 using Finetuner.ViewModels.Adapters;
 using Finetuner.ViewModels.Dialogs;
 using Welsarex.Asgard.Backend.Models.Common;
@@ -27,6 +26,7 @@ using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Policy = Welsarex.Asgard.Backend.Models.DTO.Policy;
+using Dialog = Finetuner.Views.Dialogs.Dialog;
 
 namespace Finetuner.ViewModels
 {

@@ -11,7 +11,6 @@ using Finetuner.Helpers;
 using Finetuner.Models;
 using Finetuner.Resource;
 using Finetuner.Services.Authentication;
-using Finetuner.Services.Backend;
 using Finetuner.Services.Navigation;
 using Finetuner.Views;
 using Finetuner.Views.ConnectivityOptions;
@@ -19,6 +18,7 @@ using Finetuner.Views.Device_Finder;
 using Finetuner.Views.Statistics;
 using Welsarex.Asgard.Backend.Models.Common;
 using Xamarin.Forms;
+using BaseMenuItem = Finetuner.Models.BaseMenuItem;
 
 namespace Finetuner.ViewModels
 {

@@ -27,6 +27,7 @@ using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data;
 using Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner;
 using Xamarin.Forms;
 using ProcessorType = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType;
+using ImplantType = Finetuner.Models.ImplantType;
 
 namespace Finetuner.ViewModels
 {

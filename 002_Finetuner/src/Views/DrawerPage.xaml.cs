@@ -14,14 +14,14 @@ namespace Finetuner.Views
             InitializeComponent();
 
             // Chosen once per page; a later demo-mode switch keeps this service.
-            BindingContext = new DrawerViewModel(Settings.IsDemoMode ? App.DemoServices.FindService<ILogoutService>() : App.Services.FindService<ILogoutService>());
+            BindingContext = new DrawerViewModel(Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<ILogoutService>() : App.Services.FindService<ILogoutService>());
 		}
 
 		protected override void OnAppearing()
 		{
             base.OnAppearing();
             // Read again on every appearance, so the label follows the current demo mode.
-            LogoutLbl.Text = Settings.IsDemoMode ? Finetuner.Resource.AppResource.DemoMode_Logout_btn : Finetuner.Resource.AppResource.General_Logout_txt;            
+            LogoutLbl.Text = Helpers.Settings.IsDemoMode ? Finetuner.Resource.AppResource.DemoMode_Logout_btn : Finetuner.Resource.AppResource.General_Logout_txt;            
 		}
     }
 }

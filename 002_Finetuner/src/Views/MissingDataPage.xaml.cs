@@ -26,7 +26,7 @@ namespace Finetuner.Views
         ///     Constructor for MissingDataPage
         /// </summary>
         /// <param name="title"></param>
-        public MissingDataPage(string title) : base(isSignInPage: false)
+        public MissingDataPage(string title) : base(false)
         {
             InitializeComponent();
 
@@ -35,8 +35,8 @@ namespace Finetuner.Views
             // In demo mode user management and logout come from the demo services, while the
             // country services always come from the live container.
             viewModel = new MissingDataViewModel(
-                (Settings.IsDemoMode ? App.DemoServices : App.Services).FindService<IUserManagementService>(),
-                (Settings.IsDemoMode ? App.DemoServices : App.Services).FindService<ILogoutService>(),
+                (Helpers.Settings.IsDemoMode ? App.DemoServices : App.Services).FindService<IUserManagementService>(),
+                (Helpers.Settings.IsDemoMode ? App.DemoServices : App.Services).FindService<ILogoutService>(),
                 App.Services.FindService<ICountryService>(),
                 App.Services.FindService<ICountryConverterService>());
 

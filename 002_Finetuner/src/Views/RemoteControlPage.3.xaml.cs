@@ -5,7 +5,7 @@ namespace Finetuner.Views
 {
     public partial class RemoteControlPage
     {
-        private sealed partial class ag
+        private sealed partial class DataTemplateLoader
         {
             internal object LoadDataTemplate()
             {

@@ -1,10 +1,6 @@
 using Finetuner.Controls.Buttons;
-using Finetuner.Events;
 using Finetuner.Extensions;
-using Finetuner.Managers;
-using Finetuner.Services.Interfaces;
 using Finetuner.Views.Base;
-using Finetuner.Views.Modals;
 using Finetuner.Views.Remote_Control.Controls;
 using Welsarex.Priririo.Finetuner.Core.Models.DTO;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Finetuner.Controls;
-using Finetuner.Controls.Button;
 using Finetuner.Controls.Buttons;
 using Finetuner.Helpers;
 using Finetuner.Resource;

@@ -40,25 +40,5 @@ namespace Finetuner.Views
                 return programButton;
             });
         }
-
-        /// <summary>
-        /// Page resources win over application resources. Returns null when the key is absent or
-        /// the value isn't a converter, leaving the binding unconverted.
-        /// </summary>
-        private IValueConverter FindConverter(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-            {
-                return value as IValueConverter;
-            }
-
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value as IValueConverter;
-            }
-
-            return null;
-        }
     }
 }

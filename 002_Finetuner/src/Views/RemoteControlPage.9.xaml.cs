@@ -10,7 +10,6 @@ using Rg.Plugins.Popup.Events;
 using Finetuner.Resource;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-using Finetuner.Models.BleModels;
 using Finetuner.Views.Remote_Control.Controls;
 using Arendi.BleLibrary;
 

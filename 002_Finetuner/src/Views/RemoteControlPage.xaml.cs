@@ -41,17 +41,17 @@ namespace Finetuner.Views
 			// controller switch to demo; the other services are always live.
 			viewModel = new RemoteControlViewModel
             (
-                Settings.IsDemoMode ? App.DemoServices.FindService<IGeolocationService>() : App.Services.FindService<IGeolocationService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IGeolocationService>() : App.Services.FindService<IGeolocationService>(),
                 App.Services.FindService<IRemoteControlScreenConfiguration>(),
                 App.Services.FindService<ICommunicationInterfaceResolver>(),
                 App.Services.FindService<IFeedbackService>(),
-                Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>(),
-                Settings.IsDemoMode ? App.DemoServices.FindService<IUserPermissionsService>() : App.Services.FindService<IUserPermissionsService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IUserPermissionsService>() : App.Services.FindService<IUserPermissionsService>(),
                 App.Services.FindService<IRemoteControlCustomizationVisibilityService>(),
                 App.Services.FindService<IAnalyticsService>(),
                 App.Services.FindService<IMoreOptionsService>(),
                 new ModalNavigation(),
-                HardwareManagerService.Instance.CreateRemoteController(Settings.IsDemoMode), null
+                HardwareManagerService.Instance.CreateRemoteController(Helpers.Settings.IsDemoMode), null
             );
 
             BindingContext = viewModel;
@@ -70,17 +70,17 @@ namespace Finetuner.Views
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 			viewModel = new RemoteControlViewModel
             (
-                Settings.IsDemoMode ? App.DemoServices.FindService<IGeolocationService>() : App.Services.FindService<IGeolocationService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IGeolocationService>() : App.Services.FindService<IGeolocationService>(),
                 App.Services.FindService<IRemoteControlScreenConfiguration>(),
                 App.Services.FindService<ICommunicationInterfaceResolver>(),
                 App.Services.FindService<IFeedbackService>(),
-                Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>(),
-                Settings.IsDemoMode ? App.DemoServices.FindService<IUserPermissionsService>() : App.Services.FindService<IUserPermissionsService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>(),
+                Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IUserPermissionsService>() : App.Services.FindService<IUserPermissionsService>(),
                 App.Services.FindService<IRemoteControlCustomizationVisibilityService>(),
                 App.Services.FindService<IAnalyticsService>(),
                 App.Services.FindService<IMoreOptionsService>(),
                 new ModalNavigation(),
-                HardwareManagerService.Instance.CreateRemoteController(Settings.IsDemoMode), user
+                HardwareManagerService.Instance.CreateRemoteController(Helpers.Settings.IsDemoMode), user
             );
 
             BindingContext = viewModel;

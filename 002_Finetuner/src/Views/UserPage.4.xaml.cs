@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserPage : BaseContentPage
     {
         /// <summary>

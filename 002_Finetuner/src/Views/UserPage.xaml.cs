@@ -43,8 +43,8 @@ namespace Finetuner.Views
             // demo mode is on; every other service always comes from the live container.
             this.viewModel = new UserViewModel(user,
                 App.Services.FindService<ICommunicationInterfaceConfiguration>(),
-                (Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>()),
-                (!Settings.IsDemoMode ? App.Services.FindService<IDeleteUserProfileService>() : App.DemoServices.FindService<IDeleteUserProfileService>()),
+                (Helpers.Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>()),
+                (!Helpers.Settings.IsDemoMode ? App.Services.FindService<IDeleteUserProfileService>() : App.DemoServices.FindService<IDeleteUserProfileService>()),
                 App.Services.FindService<ICountryConverterService>(),
                 App.Services.FindService<IAnalyticsService>(),
                 new Navigation(),
@@ -96,7 +96,7 @@ namespace Finetuner.Views
                 // Secondary users are popped back to the previous screen; the main user (matched
                 // by Id) is sent to the remote-control screen and the stack is cleared to the
                 // root.
-                if (user.Id != Settings.MainUser.Id)
+                if (user.Id != Helpers.Settings.MainUser.Id)
                 {
                     this.viewModel.PopView(new ViewTransitionArgs(false, true));
                     // Returning false lets Xamarin.Forms also run its default back handling after

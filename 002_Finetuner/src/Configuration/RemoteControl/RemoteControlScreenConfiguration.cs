@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using Finetuner.Helpers;
-using Welsarex.CommandHandling;
 using Welsarex.Core;
-using Welsarex.Logging;
 using Welsarex.Priririo.Finetuner.Core.RemoteControl.Contracts;
 
 namespace Finetuner.Configuration.RemoteControl

@@ -4,7 +4,6 @@ using Finetuner.Services.DataStorage;
 using Finetuner.Services.RemoteControlWidgetOrdering;
 using Finetuner.Services.UserService;
 using Welsarex.Core;
-using Welsarex.Extensions;
 
 namespace Finetuner.Configuration.RemoteControlWidgetOrdering
 {

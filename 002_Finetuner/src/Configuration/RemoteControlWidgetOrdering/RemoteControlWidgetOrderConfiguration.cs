@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Finetuner.Helpers;
 using Finetuner.Services.RemoteControlWidgetOrdering;
 using Welsarex.Core;
-using Welsarex.Logging;
 
 namespace Finetuner.Configuration.RemoteControlWidgetOrdering
 {

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Welsarex.Extensions;
 
 namespace Finetuner.Configuration.RemoteControlWidgetOrdering
 {

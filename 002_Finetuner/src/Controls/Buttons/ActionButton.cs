@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace Finetuner.Controls.Buttons
@@ -13,10 +14,10 @@ namespace Finetuner.Controls.Buttons
             set => SetValue(TextProperty, value);
         }
         public static readonly BindableProperty ClickedCommandProperty =
-            BindableProperty.Create(nameof(ClickedCommand), typeof(Command), typeof(ActionButton), propertyChanged: OnClickedCommandChanged);
-        public Command ClickedCommand
+            BindableProperty.Create(nameof(ClickedCommand), typeof(ICommand), typeof(ActionButton), propertyChanged: OnClickedCommandChanged);
+        public ICommand ClickedCommand
         {
-            get => (Command)GetValue(ClickedCommandProperty);
+            get => (ICommand)GetValue(ClickedCommandProperty);
             set => SetValue(ClickedCommandProperty, value);
         }
 

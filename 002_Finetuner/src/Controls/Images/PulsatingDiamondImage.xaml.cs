@@ -97,7 +97,7 @@ namespace Finetuner.Controls.Images
             {
                 if (firstBorderAnimation != null)
                 {
-                    AbortAnimation(firstBorderAnimationIdentifier);
+                    this.AbortAnimation(firstBorderAnimationIdentifier);
                 }
 
                 if (!value)

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Finetuner.Controls.Extensions;
 using Finetuner.Utils;
 
 namespace Finetuner.Controls.NearFieldSearchProgressBar

@@ -5,6 +5,7 @@ using Finetuner.Animations;
 using Finetuner.Controls.Entries;
 using Finetuner.Extensions;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Controls.Picker
 {

@@ -9,8 +9,6 @@ using Finetuner.Repositories.BackendResourcesRepository;
 using Finetuner.Resource;
 using Finetuner.Services.DataStorage;
 using Finetuner.Services.DataStorage.RestService;
-using Finetuner.Services.FileManager;
-using Finetuner.Utility.Misc;
 using Welsarex.Asgard.Backend.Models.Common;
 using Welsarex.Asgard.Backend.Models.DTO;
 

@@ -19,7 +19,7 @@ namespace Finetuner.Services.Analytics
             try
             {
                 // App Center failures are swallowed so analytics can never break a user flow.
-                Analytics.TrackEvent(name, properties);
+                Microsoft.AppCenter.Analytics.Analytics.TrackEvent(name, properties);
             }
             catch (System.Exception)
             {
@@ -32,7 +32,7 @@ namespace Finetuner.Services.Analytics
             try
             {
                 // A failed toggle is ignored, so the analytics state may not match isEnabled.
-                await Analytics.SetEnabledAsync(isEnabled);
+                await Microsoft.AppCenter.Analytics.Analytics.SetEnabledAsync(isEnabled);
             }
             catch (System.Exception)
             {

@@ -9,13 +9,13 @@ using Welsarex.Asgard.Backend.Models.Common;
 using Welsarex.Asgard.Backend.Models.DTO;
 using Welsarex.Asgard.Backend.Models.DTO.DataDecryption;
 using Welsarex.Asgard.Backend.Models.DTO.DeviceEncryptionKeys;
-using Welsarex.Asgard.Backend.Models.DTO.MedicalDevices;
 using Welsarex.Asgard.Backend.Models.Notifications;
 using Xamarin.Forms.Internals;
 using Finetuner.Models.Goal;
 using MedicalDevice = Welsarex.Asgard.Backend.Models.DTO.MedicalDevice;
 using LoginResult = Welsarex.Asgard.Backend.Models.DTO.LoginResult;
 using Notification = Finetuner.ViewModels.SettingsVM.Notification;
+using ImplantType = Finetuner.Models.ImplantType;
 
 namespace Finetuner.Services.DataStorage
 {

@@ -4,7 +4,6 @@ using Finetuner.Services.Authentication;
 using Welsarex;
 using Welsarex.Asgard.Backend.Models.DTO;
 using Welsarex.Asgard.Backend.Models.Common;
-using Welsarex.Asgard.Backend.Services.Contracts;
 
 namespace Finetuner.Services.Policies
 {

@@ -1,10 +1,11 @@
 using Finetuner.ViewModels.Adapters;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using Resource = Finetuner.Resource.CompanyResources;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions
 {
+    using Resource = Finetuner.Resource.CompanyResources;
     /// <summary>
     /// Top menu of connectivity options; each entry opens one accessory page on the navigation
     /// stack.

@@ -13,6 +13,7 @@ using Finetuner.Configuration.CommunicationInterface;
 using Finetuner.Helpers;
 using Finetuner.Views.RefreshProcessors;
 using Finetuner.Views.Wizard;
+using BaseMenuItem = Finetuner.Models.BaseMenuItem;
 
 namespace Finetuner.ViewModels.Dialogs
 {

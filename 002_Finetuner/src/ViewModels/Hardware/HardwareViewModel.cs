@@ -21,6 +21,7 @@ using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Welsarex.Priririo.Finetuner.Core.RemoteControl.Contracts;
 using Xamarin.Forms;
 using INavigation = Finetuner.ViewModels.Adapters.INavigation;
+using MedicalDevice = Finetuner.Models.MedicalDevice;
 
 namespace Finetuner.ViewModels.Hardware
 {

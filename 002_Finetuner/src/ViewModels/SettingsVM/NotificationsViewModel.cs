@@ -1,12 +1,10 @@
 using Finetuner.Models;
-using Finetuner.Services.Operations;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Finetuner.Services.Storage;
 using Finetuner.Services.DataStorage.RestService;
 using Finetuner.Resource;
 using System.Windows.Input;

@@ -289,7 +289,7 @@ namespace Finetuner.ViewModels.Statistics
             ChangeCommandsCanExecute(false);
             var result = await moreOptionsService.ShowMoreOptions(moreOptionsEntries);
 
-            if (result.DialogResult == MoreOptionsDialogResult.Cancel 
+            if (result.DialogResult == MoreOptionsDialogResult.UserClosed
                 || result.DialogResult == MoreOptionsDialogResult.SystemDismissed)
             {
                 ChangeCommandsCanExecute(true);
@@ -611,8 +611,8 @@ namespace Finetuner.ViewModels.Statistics
                     var setNewGoalMenuEntry = new MoreOptionsEntry
                     (
                         title: AppResource.StatisticsPage_Goal_Set_txt,
-                        testId: "OpenSetNewGoalPageButton",
-                        function: async () =>
+                        automationId: "OpenSetNewGoalPageButton",
+                        selectHandler: async () =>
                         {
                             var page = new BaseNavigationPage(
                                 new SetNewGoalPage
@@ -638,8 +638,8 @@ namespace Finetuner.ViewModels.Statistics
                     var goalHistoryMenuEntry = new MoreOptionsEntry
                     (
                         title: AppResource.StatisticsPage_Goal_History_txt,
-                        testId: "OpenHistory",
-                        function: async () =>
+                        automationId: "OpenHistory",
+                        selectHandler: async () =>
                         {
                             var page = new GoalHistoryPage(CurrentlySelectedUser.Id);
                             await navigationService.PushAsync(page, true);
@@ -656,8 +656,8 @@ namespace Finetuner.ViewModels.Statistics
                     var deleteGoalMenuEntry = new MoreOptionsEntry
                     (
                         title: AppResource.StatisticsPage_Goal_Deactivate_txt,
-                        testId: "OpenDeleteGoalPageButton",
-                        function: async () =>
+                        automationId: "OpenDeleteGoalPageButton",
+                        selectHandler: async () =>
                         {
                             var page = new BaseNavigationPage(
                                 new DeactivateGoalPage

@@ -7,12 +7,10 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Finetuner.Abstractions;
 using Finetuner.Controls.Entries;
-using Finetuner.Controls.Popups;
 using Finetuner.Exceptions;
 using Finetuner.Helpers;
 using Finetuner.Models;
 using Finetuner.Resource;
-using Finetuner.Services.Authorization;
 using Finetuner.Services.Country;
 using Finetuner.Services.Country.ConverterService;
 using Finetuner.Services.DataStorage.RestService;
@@ -20,7 +18,6 @@ using Finetuner.Services.Navigation;
 using Finetuner.ViewModels.Base;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Xamarin.Forms;
-using NavigationPage = Finetuner.Views.Shared.NavigationPage;
 
 namespace Finetuner.ViewModels.User
 {

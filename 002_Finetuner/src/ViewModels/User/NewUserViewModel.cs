@@ -6,7 +6,6 @@ using Finetuner.Models;
 using Finetuner.Services.DataStorage.RestService;
 using Finetuner.Services.Navigation;
 using Xamarin.Forms;
-using Finetuner.Services.Digest.DigestService;
 using Finetuner.Abstractions;
 using System.IO;
 using System.Windows.Input;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Finetuner.Helpers;
 using Finetuner.Models;
 using Finetuner.Resource;
-using Finetuner.Services.DataStorage.Interfaces;
 using Finetuner.Services.DataStorage.RestService;
 using Finetuner.Services.Navigation;
 using Finetuner.Views;

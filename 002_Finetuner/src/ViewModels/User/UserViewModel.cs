@@ -322,7 +322,7 @@ namespace Finetuner.ViewModels.User
             ChangeCommandsCanExecute(false);
 
             var result = await moreOptionsService.ShowMoreOptions(moreOptionsEntries);
-            if (result.DialogResult == MoreOptionsDialogResult.Canceled
+            if (result.DialogResult == MoreOptionsDialogResult.UserClosed
                 || result.DialogResult == MoreOptionsDialogResult.SystemDismissed)
             {
                 ChangeCommandsCanExecute(true);

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Finetuner.Helpers;
-using Finetuner.Views.Dialogs.ConnectWizardOldGenDevices;
 using static Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.FinetunerMedicalDeviceScanner;
 using Finetuner.Configuration.CommunicationInterface;
 using Finetuner.Services.Navigation;

@@ -15,11 +15,8 @@ using Welsarex.Asgard.Backend.Models.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data;
 using Welsarex.Priririo.Finetuner.Core.Hardware.MedicalDeviceDescriptor;
-using Finetuner.Services.Backend;
-using Finetuner.Services.Backend.RequestObjects.Requests;
 using Finetuner.Services.DataStorage;
 using Finetuner.Services.Hardware.Demo;
-using Finetuner.Views.Wizar__Device_Selection;
 using Finetuner.Views.Wizard;
 using Welsarex.Core;
 

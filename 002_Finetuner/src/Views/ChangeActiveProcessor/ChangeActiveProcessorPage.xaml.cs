@@ -15,7 +15,7 @@ namespace Finetuner.Views.ChangeActiveProcessor {
 		/// </summary>
 		private readonly ViewModels.BaseViewModel viewModel;
 
-		public ChangeActiveProcessorPage(long userId) : base(isMainPage: false) {
+		public ChangeActiveProcessorPage(long userId) : base(false) {
 			this.InitializeComponent();
 			this.viewModel = new ViewModels.ChangeActiveProcessor.ChangeActiveProcessorViewModel(userId,
 				App.Services.FindService<IChangeActiveProcessorService>(),

@@ -10,6 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views.Device_Finder
 {
+	using Settings = Finetuner.Helpers.Settings;
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DeviceFinderPage : BaseContentPage
 	{

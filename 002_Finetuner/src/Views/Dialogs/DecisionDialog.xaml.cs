@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views.Dialogs
 {
-    [XamlFilePath("Views\\Dialogs\\DecisionDialog.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DecisionDialog : PopupPage
     {

@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views.EULA {
+    using Settings = Finetuner.Helpers.Settings;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPolicyPage : BaseContentPage {
         readonly EditPolicyViewModel viewModel;

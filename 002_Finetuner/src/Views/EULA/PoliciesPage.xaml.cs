@@ -4,7 +4,6 @@ using Welsarex.Core.Diagnostics.Loggers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Finetuner.Helpers;
-using Finetuner.Models.EULA;
 using Finetuner.ViewModels.EULA;
 using Finetuner.Views.Base;
 using Finetuner.Services.Authentication;
@@ -15,6 +14,7 @@ using Finetuner.Services.UserService;
 
 namespace Finetuner.Views.EULA
 {
+    using Settings = Finetuner.Helpers.Settings;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PoliciesPage : BaseContentPage
     {

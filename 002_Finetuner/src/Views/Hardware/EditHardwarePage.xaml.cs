@@ -14,7 +14,7 @@ namespace Finetuner.Views.Hardware
 		/// <summary>
 		/// Initializes a new instance of the EditHardwarePage class.
 		/// </summary>
-		public EditHardwarePage (MedicalDevice device) : base(hideNavBar: false)
+		public EditHardwarePage (MedicalDevice device) : base(false)
 		{
 			InitializeComponent ();
 

@@ -20,6 +20,7 @@ using Finetuner.ViewModels.Statistics.Helpers.Contracts;
 
 namespace Finetuner.Views.Statistics
 {
+    using Settings = Finetuner.Helpers.Settings;
     public partial class StatisticsPage : BaseContentPage
     {
         readonly StatisticsViewModel viewModel;

@@ -3,7 +3,6 @@ using Finetuner.Models;
 using Finetuner.ViewModels;
 using Finetuner.ViewModels.Adapters;
 using Finetuner.ViewModels.User;
-using Finetuner.Views.User.BaseViews;
 using Welsarex.Core;
 using Welsarex.Core.Diagnostics.Loggers;
 using Welsarex.Priririo.Finetuner.Core.Analytics;

@@ -1,5 +1,6 @@
 namespace Finetuner.Views.Wizard
 {
+    using Settings = Finetuner.Helpers.Settings;
     using Finetuner.Views.Base;
 
     #region Using Directives

@@ -11,6 +11,7 @@ using Xamarin.Forms.Internals;
 
 namespace Finetuner.Views.Wizard
 {
+    using Settings = Finetuner.Helpers.Settings;
     public partial class ProcessorsPage : BaseContentPage
     {
         /// <summary>
@@ -48,7 +49,7 @@ namespace Finetuner.Views.Wizard
             });
             resources.Add("sideToResource", new SideToResourceConverter());
 
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             BackgroundColor = (Color)FindResource("LightGrayColor");
             Resources = resources;
 

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views.Wizard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProcessorsPage : BaseContentPage
     {
         /// <summary>

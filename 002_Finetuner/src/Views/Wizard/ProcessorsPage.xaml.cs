@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Welsarex.Core.Diagnostics.Loggers;
 
 using Finetuner.Configuration.CommunicationInterface;
-using Finetuner.ViewModels.Base.ContentPages.BaseModelContentPage;
 using Finetuner.ViewModels.Wizard;
 using Finetuner.Views.Base;
 

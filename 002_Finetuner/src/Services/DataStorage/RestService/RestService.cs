@@ -36,6 +36,7 @@ using Xamarin.Forms;
 using PolicyName = Welsarex.Asgard.Backend.Models.DTO.Policy;
 using MedicalDevice = Finetuner.Models.MedicalDevice;
 using DataLoggingGoal = Finetuner.Models.Goal.DataLoggingGoal;
+using ImplantType = Finetuner.Models.ImplantType;
 
 namespace Finetuner.Services.DataStorage.RestService
 {

@@ -40,7 +40,7 @@ namespace Finetuner.Services.Feedback.FeedbackRemoteStorage
             var feedbackStatus = feedback.SelectedFeedbackStatus;
             // The timestamp is taken in UTC on the client when the request is made. The
             // cancellation token is not passed on to this call.
-            await client.User.AddFeedback(userModelID, feedback.Text, feedbackStatus, feedback.ReceiveReply, DateTime.UtcNow);
+            await client.User.AddFeedback(userModelID, feedback.Text, (Welsarex.Asgard.Backend.Models.DTO.Feedback.FeedbackStatus)feedbackStatus, feedback.ReceiveReply, DateTime.UtcNow);
         }
     }
 }

@@ -6,10 +6,11 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Resource = Finetuner.Resource.AppResource;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover
 {
+    using Resource = Finetuner.Resource.AppResource;
     /// <summary>
     /// Menu for a streaming accessory; setup, firmware update and reset open modally inside their
     /// own navigation page.

@@ -10,6 +10,9 @@ using Finetuner.Services.Localization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using BaseMenuItem = Finetuner.Models.BaseMenuItem;
+using Device = Xamarin.Forms.Device;
+using Finetuner.Helpers;
 
 namespace Finetuner.ViewModels.SettingsVM.Preferences
 {

@@ -3,7 +3,6 @@ using Finetuner.Models.Goal;
 using Finetuner.Resource;
 using Finetuner.Services.Statistics.GoalManagement;
 using Finetuner.ViewModels.Adapters;
-using Finetuner.ViewModels.Popups;
 using Finetuner.ViewModels.Statistics.DeactivateGoal.Models;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using System;

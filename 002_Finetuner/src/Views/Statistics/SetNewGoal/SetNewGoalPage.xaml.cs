@@ -16,6 +16,7 @@ using Finetuner.Models;
 
 namespace Finetuner.Views.Statistics.SetNewGoal
 {
+    using Settings = Finetuner.Helpers.Settings;
     public partial class SetNewGoalPage
     {
         /// <summary>

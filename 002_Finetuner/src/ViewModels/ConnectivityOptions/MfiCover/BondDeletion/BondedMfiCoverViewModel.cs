@@ -17,6 +17,7 @@ using Finetuner.Resource;
 using System.Linq;
 using Arendi.BleLibrary;
 using Newtonsoft.Json;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.BondDeletion
 {

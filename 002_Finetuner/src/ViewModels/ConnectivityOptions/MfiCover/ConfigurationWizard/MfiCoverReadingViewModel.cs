@@ -10,6 +10,7 @@ using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe;
 using Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover;
 using Xamarin.Forms;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.ConfigurationWizard
 {

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Finetuner.Services.PlatformInfo;
 using Finetuner.Resource;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.ConfigurationWizard
 {

@@ -1,6 +1,5 @@
 using Arendi.BleLibrary;
 using Finetuner.Models;
-using Finetuner.Models.Hardware;
 using Finetuner.Services.PlatformInfo;
 using Finetuner.Utils;
 using Finetuner.ViewModels.Adapters;
@@ -15,10 +14,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using Xamarin.Forms;
-using Resource = Finetuner.Resource.AppResource;
+using INavigation = Finetuner.ViewModels.Adapters.INavigation;
 
 namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.MixSettings
 {
+    using Resource = Finetuner.Resource.AppResource;
     /// <summary>
     /// Lists connected devices with their side and toggles audio mixing per device, with retry or
     /// leave prompts on Bluetooth errors.

@@ -154,7 +154,7 @@ namespace Finetuner.Views.Statistics.ExtractedViews.Goal
             // This star is drawn with the grey paint when there is no achievement or the sub-level
             // is 1, and with the red paint otherwise. The paint choice below swaps the usual
             // order.
-            bool isActive = (AchievementLevel == LevelOfAchivement.NoAchievement || AchievementLevel.ToSubLevelIntValue() == 1);
+            bool isActive = (AchievementLevel == LevelOfAchivement.None || AchievementLevel.ToSubLevelIntValue() == 1);
 
             CalculateSmallAndMiddleSquareSize(starsDrawingArea, out var middleStarSquareSize, out var smallStarSquareSize);
 

@@ -70,7 +70,7 @@ namespace Finetuner.Views.Statistics.ExtractedViews.Goal
 
             var value = (LevelOfAchivement)newValue;
 
-            view.IsVisible = value != LevelOfAchivement.NoAchievement;
+            view.IsVisible = value != LevelOfAchivement.None;
             view.canvasView.InvalidateSurface();
         }
 
@@ -80,7 +80,7 @@ namespace Finetuner.Views.Statistics.ExtractedViews.Goal
 
             // The property-changed callback does not run for the default value, so the starting
             // visibility is set here.
-            this.IsVisible = AchievementLevel != LevelOfAchivement.NoAchievement;
+            this.IsVisible = AchievementLevel != LevelOfAchivement.None;
         }
 
         private void OnPaintSurface(object sender, SKPaintSurfaceEventArgs args)

@@ -8,6 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views.Statistics.History.Detail
 {
+	using Settings = Finetuner.Helpers.Settings;
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GoalDetailPage
 	{

@@ -17,9 +17,9 @@ namespace Finetuner.Views.Statistics.History.Controls.Filter
 
         public static readonly BindableProperty FilterProperty = BindableProperty.Create(
 	        nameof(Filter),
-	        typeof(Finetuner.Views.Statistics.History.Filter),
+	        typeof(Finetuner.Views.Statistics.History.Controls.Filter.Filter),
 	        typeof(GoalHistoryFilter),
-	        default(Finetuner.Views.Statistics.History.Filter),
+	        default(Finetuner.Views.Statistics.History.Controls.Filter.Filter),
 	        BindingMode.OneWay);
 
         /// <summary>
@@ -47,9 +47,9 @@ namespace Finetuner.Views.Statistics.History.Controls.Filter
 		    set => SetValue(FilterChangedCommandProperty, value);
 	    }
 
-	    public Finetuner.Views.Statistics.History.Filter Filter
+	    public Finetuner.Views.Statistics.History.Controls.Filter.Filter Filter
 	    {
-		    get => (Finetuner.Views.Statistics.History.Filter)GetValue(FilterProperty);
+		    get => (Finetuner.Views.Statistics.History.Controls.Filter.Filter)GetValue(FilterProperty);
 		    // The setter is private, so only this control assigns Filter.
 		    private set => SetValue(FilterProperty, value);
 	    }
@@ -76,7 +76,7 @@ namespace Finetuner.Views.Statistics.History.Controls.Filter
 
 		    // An empty dropdown gives null for its part of the filter: both dates for the time
 		    // range, or the achieved flag for the result.
-		    this.Filter = new Finetuner.Views.Statistics.History.Filter(selectedWhen?.When.ToStartDate(), selectedWhen?.When.ToEndDate(), selectedResult?.Result.ToIsAchieved());
+		    this.Filter = new Finetuner.Views.Statistics.History.Controls.Filter.Filter(selectedWhen?.When.ToStartDate(), selectedWhen?.When.ToEndDate(), selectedResult?.Result.ToIsAchieved());
 		    
 			// Filter is assigned before the command runs, so it holds the new value even when the
 			// command is absent or refuses it.

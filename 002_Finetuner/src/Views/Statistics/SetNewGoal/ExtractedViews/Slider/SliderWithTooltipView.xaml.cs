@@ -17,7 +17,7 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
 
         private const float thumbSizeInPercents = 0.2f;
 
-        private Effects.TouchActionType touchType;
+        private Finetuner.Effects.TouchActionType touchType;
 
         public static readonly BindableProperty IsControlEnabledProperty = BindableProperty.Create(
             nameof(IsControlEnabled),
@@ -91,7 +91,7 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
             TriggerRedrawing();
         }
 
-        private void HandleTouchAction(object sender, Effects.TouchActionEventArgs args)
+        private void HandleTouchAction(object sender, Finetuner.Effects.TouchActionEventArgs args)
         {
             if (!IsControlEnabled)
             {
@@ -127,7 +127,7 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
 
             tooltip.IsVisible = true;
 
-            if (touchType == Effects.TouchActionType.Pressed || touchType == Effects.TouchActionType.Entered)
+            if (touchType == Finetuner.Effects.TouchActionType.Pressed || touchType == Finetuner.Effects.TouchActionType.Entered)
             {
                 var floatAnimation = new Animation();
 
@@ -145,9 +145,9 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
 
                 floatAnimation.Commit(tooltip, FloatAnimationIdentifier, length: 250);
             }
-            else if (touchType == Effects.TouchActionType.Released
-                || touchType == Effects.TouchActionType.Exited
-                || touchType == Effects.TouchActionType.Cancelled)
+            else if (touchType == Finetuner.Effects.TouchActionType.Released
+                || touchType == Finetuner.Effects.TouchActionType.Exited
+                || touchType == Finetuner.Effects.TouchActionType.Cancelled)
             {
                 // Stops a float still in progress so the two animations don't both drive Scale.
                 tooltip.AbortAnimation(FloatAnimationIdentifier);
@@ -308,7 +308,7 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
         {
             // touchType keeps the last event, so the thumb stays full size only while pressed or
             // dragging and is drawn at 80% otherwise, including before any touch.
-            var thumbSizeToUse = touchType == Effects.TouchActionType.Pressed || touchType == Effects.TouchActionType.Moved ? thumbSize : thumbSize * 0.8f;
+            var thumbSizeToUse = touchType == Finetuner.Effects.TouchActionType.Pressed || touchType == Finetuner.Effects.TouchActionType.Moved ? thumbSize : thumbSize * 0.8f;
 
             // Outline of thumb
             canvas.DrawCircle(

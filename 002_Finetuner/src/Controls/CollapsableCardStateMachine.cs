@@ -1,0 +1,14 @@
+namespace Finetuner.Controls
+{
+    /// <summary>
+    /// States of a CollapsableCard's animation state machine.
+    /// </summary>
+    public static class CollapsableCardStateMachine
+    {
+        public enum VMState
+        {
+            Collapsed,
+            Expanded
+        }
+    }
+}
