@@ -1,5 +1,5 @@
-using Dradedor.Core.Hardware.Processors.Opus4.Metadata;
-using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;
+using Dradedor.SignalProcessing.Asp2.Metadata;
+using Dradedor.SignalProcessing.Asp2.ParameterSets;
 using System;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4
@@ -81,7 +81,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4
                 {
                     // Each scene bank is built from the matching work bank, so that work bank must
                     // be created first.
-                    sc[j++] = new DspSettingParameterSet(dspSettingMetadata[i].SignalClassificationMetadata, sc[i], scene);
+                    sc[j++] = new DspSettingParameterSet(dspSettingMetadata[i].SignalClassification, sc[i], scene);
                 }
             }
 

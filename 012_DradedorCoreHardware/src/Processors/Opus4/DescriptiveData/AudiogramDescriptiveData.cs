@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dradedor.Core.CommonTypes;
 using Dradedor.Core.Hardware.Processors.DescriptiveData;
-using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;
+using Dradedor.SignalProcessing.Asp2.ParameterSets;
 
 namespace Dradedor.Core.Hardware.Processors.Opus4.DescriptiveData
 {
