@@ -6,25 +6,25 @@ using CommonEnum = Dradedor.Core.CommonTypes;
 static class EnumExtensions
 {
     /// <summary>
-    /// Keys are the member names of the common enum, so only exact, case-sensitive names match.
+    /// Keys are the member names, so only exact, case-sensitive names match.
     /// </summary>
     static readonly IReadOnlyDictionary<string, ImplantType> _string2ImplantType = new Dictionary<string, ImplantType>()
     {
-        { nameof(CommonEnum.ImplantType.ND), ImplantType.ND },
-        { nameof(CommonEnum.ImplantType.C1), ImplantType.C1 },
-        { nameof(CommonEnum.ImplantType.Helmholtz), ImplantType.Helmholtz },
-        { nameof(CommonEnum.ImplantType.Gamma), ImplantType.Gamma },
-        { nameof(CommonEnum.ImplantType.Waikiki), ImplantType.Waikiki },
-        { nameof(CommonEnum.ImplantType.Athena), ImplantType.Athena },
-        { nameof(CommonEnum.ImplantType.EpicCit), ImplantType.EpicCit },
-        { nameof(CommonEnum.ImplantType.EpicSti), ImplantType.EpicSti }
+        { nameof(ImplantType.ND), ImplantType.ND },
+        { nameof(ImplantType.C1), ImplantType.C1 },
+        { nameof(ImplantType.Helmholtz), ImplantType.Helmholtz },
+        { nameof(ImplantType.Gamma), ImplantType.Gamma },
+        { nameof(ImplantType.Waikiki), ImplantType.Waikiki },
+        { nameof(ImplantType.Athena), ImplantType.Athena },
+        { nameof(ImplantType.EpicCit), ImplantType.EpicCit },
+        { nameof(ImplantType.EpicSti), ImplantType.EpicSti }
     };
 
     /// <summary>
     /// An unknown name throws ArgumentOutOfRangeException. A null name throws ArgumentNullException
     /// from the dictionary, which is not caught.
     /// </summary>
-    public static ImplantType ToImplantType(string implantTypeString)
+    public static ImplantType ToImplantType(this string implantTypeString)
     {
         try
         {
@@ -38,6 +38,6 @@ static class EnumExtensions
 
     public static ImplantType ToImplantType(this CommonEnum.ImplantType signalProcessingImplantType)
     {
-        return signalProcessingImplantType;
+        return (ImplantType) signalProcessingImplantType;
     }
 }

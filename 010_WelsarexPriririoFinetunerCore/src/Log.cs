@@ -207,20 +207,20 @@ namespace Welsarex.Priririo.Finetuner.Core
             switch (level)
             {
                 case LogLevel.Debug:
-                    Dradedor.Core.Utility.Logging.Log.Debug(message);
+                    Dradedor.Core.Utility.Logging.LogManager.GetLogger(typeof(Log)).Debug(message);
                     break;
                 case LogLevel.Error:
-                    Dradedor.Core.Utility.Logging.Log.Error(message);
+                    Dradedor.Core.Utility.Logging.LogManager.GetLogger(typeof(Log)).Error(message);
                     break;
                 case LogLevel.Fatal:
-                    Dradedor.Core.Utility.Logging.Log.Error(message);
+                    Dradedor.Core.Utility.Logging.LogManager.GetLogger(typeof(Log)).Error(message);
                     break;
                 case LogLevel.Info:
-                    Dradedor.Core.Utility.Logging.Log.Info(message);
+                    Dradedor.Core.Utility.Logging.LogManager.GetLogger(typeof(Log)).Information(message);
                     break;
                 case LogLevel.Warn:
                 default:
-                    Dradedor.Core.Utility.Logging.Log.Warning(message);
+                    Dradedor.Core.Utility.Logging.LogManager.GetLogger(typeof(Log)).Warning(message);
                     break;
             }
         }

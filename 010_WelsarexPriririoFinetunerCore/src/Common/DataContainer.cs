@@ -10,7 +10,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Common
     /// Groups several IData items and answers service queries for all of them through one inner
     /// container.
     /// </summary>
-    public class DataContainer : BaseModel, IData
+    public class DataContainer : BaseModel, IData, IEnumerable
     {
         private readonly ServiceContainer<IData> container = new ServiceContainer<IData>();
 
@@ -25,6 +25,9 @@ namespace Welsarex.Priririo.Finetuner.Core.Common
         {
             this.container.Remove(data);
         }
+
+        /// <summary>Lists the items, so a container can be filled with a collection initializer.</summary>
+        public IEnumerator GetEnumerator() => this.container.FindServices<IData>().GetEnumerator();
 
         public IData Clone(CloneType cloneType)
         {

@@ -7,6 +7,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Common
     {
         NotSet,
         Up,
-        Down
+        Down,
+        Increase = Up,
+        INCREMENT = Up,
+        Decrease = Down,
+        DECREMENT = Down
     }
 }

@@ -18,6 +18,9 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware
         /// <summary>
         /// Connection established
         /// </summary>
-        Connected
+        Connected,
+        CONNECTED = Connected,
+        CONNECTING = Connecting,
+        DISCONNECTED = Disconnected
     }
 }

@@ -8,6 +8,12 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
 	    Active,
 	    ActiveDisabled,
 	    ActiveNotPaired,
-	    Inactive
+	    Inactive,
+	    Connected,
+	    ConnectionLost,
+	    Disabled,
+	    Disconnected,
+	    NotFound,
+	    Unpaired
     }
 }

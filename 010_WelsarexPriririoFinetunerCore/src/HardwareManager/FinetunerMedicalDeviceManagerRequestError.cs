@@ -13,6 +13,11 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
         ProcessorIdMismatch = 2,
         ProcessorNotPaired = 3,
         ProcessorBleBondingInformationMissing = 4,
-        ProcessorBleNotConnectable = 5
+        ProcessorBleNotConnectable = 5,
+        ConnectionLost = 6,
+        InternalError = 7,
+        InvalidRequest = 8,
+        NotFound = 9,
+        RequestNotSupported = 10
     }
 }

@@ -67,9 +67,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Model
         /// <summary>
         /// Commands in the excluded list keep their current state, they are not re-enabled.
         /// </summary>
-        public void DisableAllCommandsExceptSelected(IEnumerable<IRelayCommand> excludedCommands)
+        public void DisableAllCommandsExceptSelected(params IRelayCommand[] excludedCommands)
         {
             ApplyToCommands(false, _commandsTable.Keys.Except(excludedCommands).ToArray());
+        }
+
+        public void EnableCommands()
+        {
+            ApplyToCommands(true);
         }
 
         public void DisableCommands()

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Welsarex.Core;
 using Welsarex.Core.Data;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Welsarex.Priririo.Finetuner.Core.Common;
-using Welsarex.Priririo.Finetuner.Core.Extensions;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
@@ -208,8 +208,8 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
 
             // A missing side gives null, which leaves that side's view model empty with every
             // control disabled.
-            var left = processors.FirstOrDefault(x => x.Side == ProcessorSide.Left);
-            var right = processors.FirstOrDefault(x => x.Side == ProcessorSide.Right);
+            var left = processors.FirstOrDefault(x => x.Side == Side.Left);
+            var right = processors.FirstOrDefault(x => x.Side == Side.Right);
             
             ProcessorLeftDataToProcessorRemoteControlViewModel(m_ProcessorLeftViewModel, left);
             ProcessorLeftDataToProcessorRemoteControlViewModel(m_ProcessorRightViewModel, right);
@@ -427,12 +427,12 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
                     // active and their view model gets the device services.
                     case DeviceState.Disabled:
                     case DeviceState.Unpaired:
-                        if (deviceManagerEvent.Side == ProcessorSide.Left)
+                        if (deviceManagerEvent.Side == Side.Left)
                         {
                             SetupLeftProcessor(processor);
                         }
 
-                        if (deviceManagerEvent.Side == ProcessorSide.Right)
+                        if (deviceManagerEvent.Side == Side.Right)
                         {
                             SetupRightProcessor(processor);
                         }
@@ -452,12 +452,12 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
                         break;
                     
                     case DeviceState.Disconnected:
-                        if (deviceManagerEvent.Side == ProcessorSide.Left)
+                        if (deviceManagerEvent.Side == Side.Left)
                         {
                             TeardownLeftProcessor();
                         }
 
-                        if (deviceManagerEvent.Side == ProcessorSide.Right)
+                        if (deviceManagerEvent.Side == Side.Right)
                         {
                             TeardownRightProcessor();
                         }

@@ -7,6 +7,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe
     {
         Balanced,
         High,
-        LowPower
+        LowPower,
+        HIGH = High,
+        Normal = Balanced,
+        Medium = Balanced,
+        NonGrouped
     }
 }

@@ -83,7 +83,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe
         /// the returned peripheral and must dispose it.
         /// </summary>
         public static async Task<IPeripheral> CreateConnectionAsync(
-            Uuid peripheralUuid,
+            this Uuid peripheralUuid,
             IBluetoothLe bluetoothLe,
             ConnectionPriority connectionPriority,
             CancellationToken cancellationToken = default(CancellationToken))
@@ -126,7 +126,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe
         /// to discover.
         /// </summary>
         public static IPeripheral CreateConnection(
-            Uuid peripheralUuid,
+            this Uuid peripheralUuid,
             IBluetoothLe bluetoothLe,
             ConnectionPriority connectionPriority,
             CancellationToken cancellationToken = default(CancellationToken))

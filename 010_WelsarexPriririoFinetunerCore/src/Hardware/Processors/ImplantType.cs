@@ -12,6 +12,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
         Pulsar,
         Sonata,
         FL2,
-        Rim
+        Rim,
+        Athena,
+        C1,
+        EpicCit,
+        EpicSti,
+        Gamma,
+        Helmholtz,
+        ND,
+        Waikiki
     }
 }

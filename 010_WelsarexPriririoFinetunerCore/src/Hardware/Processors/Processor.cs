@@ -12,7 +12,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
     /// </summary>
     /// <seealso cref="BaseHardware" />
     /// <seealso cref="IProcessor" />
-    public abstract class Processor : BaseHardware, IProcessor
+    public abstract class Processor : BaseHardware, IProcessor, IDisposable
     {
         #region [Could break interface]
 

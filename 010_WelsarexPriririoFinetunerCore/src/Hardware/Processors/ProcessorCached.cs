@@ -1,18 +1,4 @@
-using Arendi.DotNETLibrary.AspLib;
-using Welsarex.Extensions;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication.RemoteControl;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Mode;
 using JetBrains.Annotations;
-using Dradedor.Core.Hardware;
-using Dradedor.Core.Hardware.DataContexts;
-using Dradedor.Core.Hardware.Exceptions;
-using Dradedor.Core.Hardware.Simulation;
-using Dradedor.Core.Hardware.Simulation.RestStorage;
-using Dradedor.Core.Hardware.Simulation.RestStorage.Compound;
-using Dradedor.Core.Utility.Common;
-using Dradedor.Core.Utility.Common.Exceptions;
-using Dradedor.Core.Utility.Logging;
-using Unity;
 
 namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
 {

@@ -23,41 +23,41 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
                 // Reordering cases is harmless, but swapping a return value silently mislabels a
                 // processor.
                 case ProcessorType.Fsp:
-                    return Dradedor.Core.CommonTypes.ProcessorType.ASP1;
+                    return Dradedor.Core.CommonTypes.ProcessorType.TempoPlusFsp;
                 case ProcessorType.TempoPlusPlus:
-                    return Dradedor.Core.CommonTypes.ProcessorType.ASP2;
+                    return Dradedor.Core.CommonTypes.ProcessorType.TempoPlusPlus;
                 case ProcessorType.ButtonProcessor:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio20;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor;
                 case ProcessorType.Opus3:
                     return Dradedor.Core.CommonTypes.ProcessorType.Opus3;
                 case ProcessorType.Opus3Eas:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus3EAS;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus3Eas;
                 case ProcessorType.ButtonProcessor2:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio31;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor2;
                 case ProcessorType.Opus4Variant0:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4N;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4Me1510;
                 case ProcessorType.Opus4Variant1:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4NW;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4Me1511;
                 case ProcessorType.Opus4Variant2:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4U;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4Me1512;
                 case ProcessorType.Opus4Variant3:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4UW;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4Me1513;
                 case ProcessorType.Opus4EasVariant0:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EASN;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EasMe1520;
                 case ProcessorType.Opus4EasVariant1:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EASNW;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EasMe1521;
                 case ProcessorType.Opus4EasVariant2:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EASU;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EasMe1522;
                 case ProcessorType.Opus4EasVariant3:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EASUW;
+                    return Dradedor.Core.CommonTypes.ProcessorType.Opus4EasMe1523;
                 case ProcessorType.ButtonProcessor3Me1550:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio3ME1550;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor3Me1550;
                 case ProcessorType.ButtonProcessor3Me1551:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio3ME1551;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor3Me1551;
                 case ProcessorType.ButtonProcessor3Me1552:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio3ME1552;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor3Me1552;
                 case ProcessorType.ButtonProcessor3Me1553:
-                    return Dradedor.Core.CommonTypes.ProcessorType.Rio3ME1553;
+                    return Dradedor.Core.CommonTypes.ProcessorType.ButtonProcessor3Me1553;
                 // Any ProcessorType without a case, including values added to the enum later,
                 // throws here rather than falling back to a default type. A new model therefore
                 // needs a case before it can be converted.

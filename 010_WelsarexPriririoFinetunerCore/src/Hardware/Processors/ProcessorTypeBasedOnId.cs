@@ -8,6 +8,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
     {
         Opus3, // Wi2 and Wi2p
         Opus4, // Wi3
-        ButtonProcessor3 // Wi3 BP3
+        ButtonProcessor3, // Wi3 BP3
+        Opus4Eas
     }
 }

@@ -4,6 +4,7 @@ using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication.RemoteControl;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets;
+using MasterCommandPayloads = Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.MasterCommandPayloads;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets;
+using MasterCommandPayloads = Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.MasterCommandPayloads;
 using System.Threading;
 using System.Threading.Tasks;
 

@@ -13,6 +13,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay
         /// </summary>
         public const int DefaultRemoteControlCommandTimeout = 3000;
         public const int DefaultMaximumUpdateStateRetries = 2;
+        public const int WirelessRelayMaximumWi2CTransmissionBlocksPerTransfer = Communication.Packets.MasterCommandPayloads.SendWi2cPacketCommandPayload.MaximumNumberOfWi2cCommands;
+        public const int BleTransactionTimeout = 3000;
         public const string WirelessRelayQualifiedName = "DRADEDOR AudioLink";
         /// <summary>
         /// Lazily yields the advertised Bluetooth names used to recognise a relay during discovery.

@@ -9,6 +9,11 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover
     public static class MfiCoverConstants
     {
         public const string DefaultDeviceName = "DRADEDOR Hearing Device";
+        public const string MfiCoverDfuNameLeft = "DRADEDOR DFU L";
+        public const string MfiCoverDfuNameRight = "DRADEDOR DFU R";
+        // Values of the left/right characteristic.
+        public const byte Left = 0x00;
+        public const byte Right = 0x01;
 
         /// <summary>
         /// The crumb becomes the second group; for example 0x531D gives

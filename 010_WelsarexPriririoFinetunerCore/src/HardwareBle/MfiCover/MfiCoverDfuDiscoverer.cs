@@ -8,8 +8,6 @@ using Arendi.BleLibrary.Local;
 using Arendi.BleLibrary.Remote;
 using Arendi.BleLibrary.Utility;
 using Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe;
-using Welsarex.Priririo.Finetuner.Core.Extensions;
-using Welsarex.Priririo.Finetuner.Core.Logger;
 
 namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover
 {

@@ -21,7 +21,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover
         public override string ToString()
         {
             // The label names MfiCoverDevice, not this class.
-            return $"{nameof(MfiCoverDevice)}->{Uuid}";
+            return $"MfiCoverDevice->{Uuid}";
         }
 
         public bool Equals(MfiCoverDiscovered other)

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Arendi.BleLibrary;
 using Arendi.BleLibrary.Remote;
+using Arendi.BleLibrary.Service;
 using Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe;
 
 namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover

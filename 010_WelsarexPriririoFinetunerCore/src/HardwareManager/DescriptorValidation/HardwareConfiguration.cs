@@ -8,5 +8,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.DescriptorValidation
         WirelessRelay,
         WirelessRelayProcessors,
         BluetoothProcessors,
+        Wireless = WirelessRelay,
+        WirelessWithoutWirelessRelay = WirelessRelayProcessors,
+        WiredWithBluetooth = BluetoothProcessors
     }
 }

@@ -8,5 +8,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.DescriptorValidation
     {
         CorruptedOrNotRecognized,
         InvalidConfiguration,
+        Deserialization,
+        Validation
     }
 }

@@ -14,7 +14,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.DescriptorValidation
         /// in priority order: a wireless relay wins, then any Bluetooth processor, then wireless
         /// relay processors.
         /// </summary>
-        public static (HardwareConfiguration HardwareConfiguration, IEnumerable<MedicalDeviceDescriptor> Descriptors) ValidateDescriptors(
+        public static (HardwareConfiguration HardwareConfiguration, IEnumerable<MedicalDeviceDescriptor> MedicalDeviceDescriptors) ValidateDescriptors(
             IEnumerable<string> medicalDeviceDescriptors)
         {
             if (medicalDeviceDescriptors == null)

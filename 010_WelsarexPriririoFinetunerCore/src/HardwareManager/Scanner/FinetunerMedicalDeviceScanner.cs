@@ -2,7 +2,6 @@ using Arendi.BleLibrary;
 using Arendi.BleLibrary.Remote;
 using Welsarex.Core;
 using Welsarex.Priririo.Finetuner.Core.Common;
-using Welsarex.Priririo.Finetuner.Core.Common.Descriptors;
 using Welsarex.Priririo.Finetuner.Core.Communication;
 using Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe;
 using Welsarex.Priririo.Finetuner.Core.Communication.Common;
@@ -201,7 +200,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
                         // not currently reachable is never tried.
                         endpoints = persistedEnpoints.Count <= 0
                                    ? endpoints
-                                   : endpoints.Intersect(persistedEnpoints, new EndpointComparer()).ToList();
+                                   : endpoints.Intersect(persistedEnpoints, new WirelessRelayEndpointEqualityComparer()).ToList();
 
                         numberOfDevicesFoundAtBegin += endpoints.Count;
                         ReportProgress(
@@ -307,9 +306,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
 
             return
                 discoverer.DiscoverAsync(
-                    TimeSpan.FromSeconds(10),
-                    TimeSpan.FromSeconds(160),
-                    cancellationToken);
+                    (int)TimeSpan.FromSeconds(10).TotalMilliseconds,
+                    cancellationToken: cancellationToken);
         }
 
         private async Task TaskInitializeBleProcessors(
@@ -532,7 +530,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
                     var descriptor =
                         MedicalDeviceDescriptor.Deserialize(deviceDescriptorSerialized);
 
-                    if (descriptor.DeviceCode != MedicalDeviceType.WirelessRelay)
+                    if (descriptor.DeviceCode != DeviceCode.WirelessRelayProcessor)
                     {
                         continue;
                     }
@@ -834,8 +832,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
                     pecs,
                     cancellationToken))
             {
-                if (pecs.ReturnCode == RemoteControlReturnCode.CommandIllegalInSelectedStorageArea
-                    || pecs.ReturnCode == RemoteControlReturnCode.CommandIllegalInStorageState)
+                if (pecs.ReturnCode == RemoteControlCommandReturnCode.CommandIllegalInSelectedStorageArea
+                    || pecs.ReturnCode == RemoteControlCommandReturnCode.CommandIllegalInStorageState)
                 {
                     ReportProgress(
                         progress,

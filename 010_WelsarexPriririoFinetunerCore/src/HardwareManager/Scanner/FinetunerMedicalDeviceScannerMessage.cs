@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Linq;
-using Welsarex.Core.Logging;
 using Welsarex.Priririo.Finetuner.Core.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;

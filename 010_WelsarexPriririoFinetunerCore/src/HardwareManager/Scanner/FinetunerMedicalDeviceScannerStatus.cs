@@ -58,6 +58,17 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         /// <summary>
         /// Scanner has stopped the process
         /// </summary>
-        Stopped = 10
+        Stopped = 10,
+        StartScan = 11,
+        BluetoothStatus = 12,
+        NumberOfDevicesFoundAtBegin = 13,
+        DeviceFound = 14,
+        DeviceConnected = 15,
+        UpdatingDevice = 16,
+        FoundAndInitializedDevice = 17,
+        DeviceInitialized = 18,
+        ReadError = 19,
+        Error = 20,
+        FinishScan = 21
     }
 }

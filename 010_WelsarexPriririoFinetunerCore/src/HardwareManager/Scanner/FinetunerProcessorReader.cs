@@ -3,14 +3,12 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Threading;
 using Welsarex.Core;
-using Welsarex.Core.Utility.Compatibility.Async;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSets;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSets.Core;
 using Welsarex.Priririo.Finetuner.Core.Common;
 
 namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner

@@ -23,6 +23,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         /// <summary>
         /// The device is busy.
         /// </summary>
-        DeviceBusy
+        DeviceBusy,
+        NoConnection,
+        WirelessRelayIsOccupied
     }
 }

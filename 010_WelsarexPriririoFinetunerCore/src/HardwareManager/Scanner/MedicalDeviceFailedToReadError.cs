@@ -33,6 +33,9 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         /// <summary>
         /// The device configuration was corrupted or invalid.
         /// </summary>
-        DeviceConfigurationError
+        DeviceConfigurationError,
+        NoData,
+        ProcessorNoAnswerToKeyRequest,
+        ExternalControlModuleNotUsedForUserControls
     }
 }

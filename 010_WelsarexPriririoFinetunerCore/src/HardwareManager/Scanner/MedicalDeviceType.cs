@@ -11,6 +11,16 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         /// <summary>
         /// Wireless Relay.
         /// </summary>
-        WirelessRelay = 3
+        WirelessRelay = 3,
+        Unknown = 0,
+        // Names the app uses for the same kinds.
+        PROCESSOR = Processor,
+        HearingProcessor = Processor,
+        AudioProcesor = Processor,
+        Device = Processor,
+        Remote = Processor,
+        HearingImplant = Implant,
+        AudioLink = WirelessRelay,
+        AUDIOLINK = WirelessRelay
     }
 }

@@ -10,6 +10,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         /// </summary>
         All = 0,
         WirelessRelay = 1,
-        BluetoothLe = 2
+        BluetoothLe = 2,
+        ProcessorBle = BluetoothLe,
+        ProcessorWiredOrRelay = WirelessRelay
     }
 }

@@ -11,6 +11,21 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common
         /// <summary>
         /// Both bits set, 0b01 | 0b10 = 3, selects the mix.
         /// </summary>
-        MicrophoneTelecoilMix = 0b11 // = 3
+        MicrophoneTelecoilMix = 0b11, // = 3
+        MIC = Microphone,
+        MagneticCoil = Telecoil,
+        MicrophoneAndMagneticCoil = MicrophoneTelecoilMix,
+        LINE = 4,
+        AUX = 5,
+        UNKNOWN = -1,
+        Input1 = Microphone,
+        Input2 = Telecoil,
+        Input1Input2 = MicrophoneTelecoilMix,
+        InputMic = Microphone,
+        MicTelMix = MicrophoneTelecoilMix,
+        Mtmix = MicrophoneTelecoilMix,
+        TMMix = MicrophoneTelecoilMix,
+        MicrophoneTelecoilMixed = MicrophoneTelecoilMix,
+        Bluetooth = 6
     }
 }

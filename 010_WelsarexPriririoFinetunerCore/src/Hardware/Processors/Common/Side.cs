@@ -11,6 +11,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common
         Both = 1,
         Left = 2,
         Right = 3,
-        Undefined = 4
+        Undefined = 4,
+        NotSet = 0xF,
+        NotProcessor = 5
     }
 }

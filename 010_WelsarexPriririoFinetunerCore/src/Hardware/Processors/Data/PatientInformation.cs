@@ -1,5 +1,4 @@
 using System;
-using Welsarex.Priririo.Finetuner.Core.Services;
 using Dradedor.Core.Hardware.Contracts.Patients;
 
 namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data

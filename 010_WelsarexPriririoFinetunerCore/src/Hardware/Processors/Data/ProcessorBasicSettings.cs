@@ -1,9 +1,7 @@
 using System.Text;
 using Welsarex.Core;
 using Welsarex.Core.Data;
-using Welsarex.Core.Logging;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
-using Dradedor.Core.Utility.Data;
 
 namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data
 {

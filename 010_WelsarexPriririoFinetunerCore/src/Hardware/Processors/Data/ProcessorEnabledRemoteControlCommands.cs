@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Welsarex.Core;
 using Welsarex.Core.Data;
-using Welsarex.Core.Properties;
 
 namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data
 {

@@ -56,6 +56,11 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Eeproms
         /// <summary>
         /// Gets the memory size in bytes of the EEPROM.
         /// </summary>
+        /// <summary>
+        /// Where the 45-byte device descriptor starts: 0x4000 on Opus3 and on the Asp2-based Opus4.
+        /// </summary>
+        public virtual int DeviceDescriptorAddress => Opus3.ProcessorOpus3Constants.DeviceDescriptorOffset;
+
         public int MemorySize
         {
             get { return m_MemorySize; }

@@ -181,7 +181,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3
         {
             try
             {
-                byte[] sizeData = await Eeprom.ReadAsync(Opus3Constants.IdxDescriptiveData, 2, cancellationToken);
+                byte[] sizeData = await Eeprom.ReadAsync(ProcessorOpus3Constants.DescriptiveConfigurationDataOffset, 2, cancellationToken);
                 // The first two bytes hold the descriptor length, high byte first; bytes 0x01,
                 // 0x2C give 256 + 44 = 300.
                 var size = (sizeData[0] << 8) + sizeData[1];
@@ -191,7 +191,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3
                 // The length comes from the device, so the read is capped at MaxDescriptorData; a
                 // larger stored size reads only the capped amount, and the payload starts just
                 // past the two length bytes.
-                byte[] data = await Eeprom.ReadAsync(Opus3Constants.IdxDescriptiveData + 2, Math.Min(size, Opus3Constants.MaxDescriptorData), cancellationToken);
+                byte[] data = await Eeprom.ReadAsync(ProcessorOpus3Constants.DescriptiveConfigurationDataOffset + 2, Math.Min(size, ProcessorOpus3Constants.MaximumDescriptiveConfigurationDataSize), cancellationToken);
 
                 var structure = DescriptiveDataOpus3.CreateFromByteArray(data);
 
@@ -266,8 +266,26 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3
                 patientInformationService.SurgeryDate = DescriptiveData.ConfigurationSubData.SurgeryDate;
                 patientInformationService.ImplantSerial = DescriptiveData.ConfigurationSubData.ImplantSerial;
                 // The implant type is stored as a name and parsed into the implant type here.
-                patientInformationService.ImplantType = DescriptiveData.ConfigurationSubData.ImplantTypeName.ParseOpus3ImplantType();
+                patientInformationService.ImplantType = DescriptiveData.ConfigurationSubData.ImplantTypeName.ToImplantType();
             }
+        }
+
+        /// <summary>
+        /// Copies the remote control commands the system bank enables; a pair (up/down) counts as
+        /// enabled when either direction is.
+        /// </summary>
+        private void ReadEnabledRemoteControlCommands(IProcessorEnabledRemoteControlCommands enabledCommands)
+        {
+            enabledCommands.IsSetVolumeEnabled = SystemBank.VolumeUp || SystemBank.VolumeDown;
+            enabledCommands.IsSetSensitivityEnabled = SystemBank.SensitivityUp || SystemBank.SensitivityDown;
+            enabledCommands.IsSetVolumeAndSensitivityToDefaultValuesEnabled = SystemBank.SetVolumeAndSensitivityToDefaultValues;
+            enabledCommands.IsActivateMicrophoneEnabled = SystemBank.ActivateMicrophone;
+            enabledCommands.IsActivateTelecoilEnabled = SystemBank.ActivateTelecoil;
+            enabledCommands.IsActivateMicrophoneTelecoilMixEnabled = SystemBank.ActivateMicrophoneTelecoilMix;
+            enabledCommands.IsSwitchToProgramNo1Enabled = SystemBank.GetSwitchToProgram(1);
+            enabledCommands.IsSwitchToProgramNo2Enabled = SystemBank.GetSwitchToProgram(2);
+            enabledCommands.IsSwitchToProgramNo3Enabled = SystemBank.GetSwitchToProgram(3);
+            enabledCommands.IsSwitchToProgramNo4Enabled = SystemBank.GetSwitchToProgram(4);
         }
 
         /// <summary>

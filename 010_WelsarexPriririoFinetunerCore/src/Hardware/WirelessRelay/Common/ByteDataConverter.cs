@@ -33,6 +33,22 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common
             return CalculateAndMakeIndependentBuffer(sourceEndianness, targetEndianness, (byte*) &value, 2, numberOfBytes);
         }
 
+        /// <summary>
+        /// Reads a number from the first numberOfBytes bytes, stored in the given byte order.
+        /// </summary>
+        public static long GetInt64FromBytes(byte[] bytes, Endianness sourceEndianness, int numberOfBytes = 8)
+        {
+            if (numberOfBytes < 0 || numberOfBytes > 8) { throw new ArgumentOutOfRangeException("Number of bytes has to be in interval [1, 8]."); }
+
+            long value = 0;
+            for (var index = 0; index < numberOfBytes; index += 1)
+            {
+                value |= (long) bytes[sourceEndianness == Endianness.LittleEndian ? index : numberOfBytes - 1 - index] << (8 * index);
+            }
+
+            return value;
+        }
+
         private static Endianness GetSystemEndianness()
         {
             return BitConverter.IsLittleEndian ? Endianness.LittleEndian : Endianness.BigEndian;

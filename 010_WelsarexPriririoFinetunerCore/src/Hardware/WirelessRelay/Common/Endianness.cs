@@ -6,6 +6,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common
     public enum Endianness
     {
         Little = 0,
-        Big = 1        
+        Big = 1,
+        LittleEndian = Little,
+        BigEndian = Big,
+        Left = Little
+        
     }
 }

@@ -13,14 +13,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication
     {
         const string ExternalAccessoryProtocolName = "com.dradedor.audiolink";
         const string BluetoothSppUuid = "fa87c0d0-afac-11de-8a39-0800200c9a66";
+        const int ExternalAccessoryConnectionTimeout = 10000;
 
 
         public WirelessRelayConnectionFactory(IService serviceHost) : base()
         {
             this.Add(new BluetoothSppConnectionCreator(serviceHost, BluetoothSppUuid), ServiceAccess.Priority1);
-            // The external accessory creator is also handed the relay protocol byte, which the
-            // Bluetooth creator does not take.
-            this.Add(new ExternalAccessoryConnectionCreator(serviceHost, ExternalAccessoryProtocolName, (byte) WirelessRelayCommunicatorProtocol.Instance), ServiceAccess.Priority1);
+            // The external accessory creator also takes a connection timeout in milliseconds.
+            this.Add(new ExternalAccessoryConnectionCreator(serviceHost, ExternalAccessoryProtocolName, ExternalAccessoryConnectionTimeout), ServiceAccess.Priority1);
         }
     }
 }

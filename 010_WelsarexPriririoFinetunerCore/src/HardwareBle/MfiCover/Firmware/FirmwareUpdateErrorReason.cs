@@ -6,6 +6,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware
 	public enum FirmwareUpdateErrorReason
 	{
 		General,
-		Timeout
+		Timeout,
+		Unknown,
+		DeviceWillBeUpdateableInSeveralMinutes
 	}
 }

@@ -16,13 +16,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication.Rem
         FunctionNotPossibleBusOccupied                  = 0x04, // 4
         FunctionNotPossibleUserControlsDisabled         = 0x05, // 5
         FunctionNotPossibleSameAsLast                   = 0x06, // 6
-        /// <summary>
-        /// Codes 7, 8, 12 and 13 are not defined here, so a received byte may match no member.
-        /// </summary>
+        CommandIllegalInSelectedStorageArea             = 0x07, // 7
+        CommandIllegalInStorageState                    = 0x08, // 8
         FunctionAcceptedAsicNotUpdated                  = 0x09, // 9
         RemoteControlFunctionsPermanentlyDisabled       = 0x0A, // 10
         AuxiliarySwitchOperatedAsicNotUpdated           = 0x0B, // 11
         AsicUpdated                                     = 0x0E, // 14
-        NotDefined                                      = 0x0F  // 15
+        NotDefined                                      = 0x0F,  // 15
+        AdcNotStarted = 0x0C,
+        AdcStarted = 0x0D
     }
 }

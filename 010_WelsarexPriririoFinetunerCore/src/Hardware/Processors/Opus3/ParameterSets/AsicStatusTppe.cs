@@ -16,6 +16,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
         /// The maximum unscaled agc threshold
         /// </summary>
         public const int MaximumUnscaledAgcThreshold = 63;
+        /// <summary>Sensitivity is shown as the inverse of the AGC threshold.</summary>
+        public const int SensitivityMax = MaximumUnscaledAgcThreshold;
 
         /// <summary>
         /// The offset.
@@ -225,6 +227,11 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
         /// </summary>
         public AsicStatusTppe() : base(10) {
         }
+
+        /// <summary>
+        /// The battery voltage is below the warning level.
+        /// </summary>
+        public bool BatteryEmpty() => VbatBelowWarn;
 
         #region "Properties"
 

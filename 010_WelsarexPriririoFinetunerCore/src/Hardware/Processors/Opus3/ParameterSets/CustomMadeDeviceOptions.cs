@@ -10,6 +10,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
     {
         None                            = 0x00,
         NumberOfPulsePhasesSelectable   = 0x01,
-        InterphaseGapsSelectable        = 0x02
+        InterphaseGapsSelectable        = 0x02,
+        SoundQualityExcellence = 0x04
     }
 }

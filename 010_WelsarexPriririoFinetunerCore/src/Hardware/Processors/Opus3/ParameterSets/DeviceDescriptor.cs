@@ -45,6 +45,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
         public const int SerialNumberOffset = 2;
         public const int SerialNumberLength = 4;
 
+        /// <summary>EEPROM address of the descriptor, the same on Opus3 and Opus4.</summary>
+        public const int Address = ProcessorOpus3Constants.DeviceDescriptorOffset;
+
+        public DeviceDescriptor()
+            : base(DeviceDescriptorLength)
+        {
+        }
+
         public DeviceDescriptor(DeviceDescriptor deviceDescriptor)
             : base(deviceDescriptor)
         {
@@ -224,7 +232,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
         /// Reads DeviceDescriptor.Size bytes from the descriptor address of the EEPROM chosen by
         /// processorId; the image must be exactly 45 bytes or SetFromImage throws.
         /// </summary>
-        public static async Task<DeviceDescriptor> ReadDeviceDescriptorAsync(IProcessorI2c processorI2C,
+        public static async Task<DeviceDescriptor> ReadDeviceDescriptorAsync(this IProcessorI2c processorI2C,
             int processorId, CancellationToken cancellationToken = default(CancellationToken))
         {
             PortableLogger.Instance.Debug("Entering function " + nameof(ReadDeviceDescriptorAsync),

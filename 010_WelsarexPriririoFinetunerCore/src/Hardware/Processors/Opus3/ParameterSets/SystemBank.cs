@@ -14,6 +14,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
 
         public const int NumberOfBanks = 8;
 
+        /// <summary>EEPROM address of the system bank.</summary>
+        public const int Address = ProcessorOpus3Constants.SystemBankOffset;
+
+        public SystemBank()
+            : base(SystemBankLength)
+        {
+        }
+
         #region Primary Parameters
 
         public int ProcessorId { get; set; }

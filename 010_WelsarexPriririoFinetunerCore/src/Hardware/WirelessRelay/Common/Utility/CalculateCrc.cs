@@ -9,7 +9,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common.Utility
         /// caller chooses the start value and polynomial. Empty input returns the start value
         /// unchanged.
         /// </summary>
-        public static ushort Crc16Ccitt(IEnumerable<byte> inputData, ushort offset, ushort poly)
+        public static ushort Crc16Ccitt(IEnumerable<byte> inputData, ushort poly, ushort offset)
         {
             ushort crc = offset;
 

@@ -31,6 +31,11 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
         SendWi2cPacket   = 0x0D,
 
         // Service Command
-        Service = 0x0E
+        Service = 0x0E,
+        GetWirelessRelaySettings = GetSettings,
+        GetWirelessRelayState = GetState,
+        SendWi2cPackage = SendWi2cPacket,
+        StartInquiry = StartInquirySequence,
+        StopInquiry = StopInquirySequence
     }
 }

@@ -6,6 +6,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
 	public enum WirelessRelayPacketTag : byte
 	{
 		Command = 0xAB,
-		Acknowledgement = 0x57
+		Acknowledgement = 0x57,
+		Response = 0x2D
 	}
 }

@@ -10,7 +10,6 @@ using Arendi.DotNETLibrary.Communication.Serial.Protocol;
 using Arendi.DotNETLibrary.Communication.Serial.Protocol.CFC;
 using Arendi.DotNETLibrary.Log;
 using Arendi.DotNETLibrary.Utility;
-using Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.FotaManager;
 using Arendi.BleLibrary.Local;
 using Arendi.BleLibrary.Remote;
 

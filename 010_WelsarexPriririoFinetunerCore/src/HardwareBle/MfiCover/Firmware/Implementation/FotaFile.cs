@@ -1,4 +1,3 @@
-using Dradedor.Core.Utility.Common.FileImageTypes;
 
 namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Implementation
 {

@@ -66,5 +66,14 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
                 _delayAfterDisconnect = value;
             }
         }
+
+        // Applied to the central's security manager before the update connects.
+        public bool SecurityBondingSupported { get; set; }
+        public Arendi.BleLibrary.Local.IoCapabilities SecurityIoCapabilities { get; set; } = Arendi.BleLibrary.Local.IoCapabilities.None;
+        public bool SecurityMitm { get; set; }
+
+        // Whether and how long (ms) to encrypt the link before rebooting into the bootloader.
+        public bool RebootEncryption { get; set; }
+        public int RebootEncryptionTimeout { get; set; } = 10000;
     }
 }

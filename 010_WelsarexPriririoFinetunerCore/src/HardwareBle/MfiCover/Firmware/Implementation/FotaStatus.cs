@@ -21,6 +21,13 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
         Timeout = 1000,
         BluetoothDisabled,
         ConnectionLost,
-        Cancelled
+        Cancelled,
+        ErrorBleDisconnected = ConnectionLost,
+        ErrorFotaDeviceIdMismatch = DeviceIdMismatch,
+        ErrorFotaInternal = GeneralError,
+        ErrorTransferTimeout = Timeout,
+        ImageError = InvalidSignature,
+        NotAuthorized = 0x07,
+        StatusCodeNotificationPending = 0x08
     }
 }

@@ -13,6 +13,19 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
         UpdateFotaImage,
         UpdateAppImage,
         RebootToBootloader,
-        Finished
+        Finished,
+        Init,
+        Reset,
+        FirmwareInfo,
+        FotaIsEqual,
+        NoUpdatesNeeded,
+        FindBootloader,
+        BootloaderSearch,
+        UpdateConnectionParameter,
+        Preparing,
+        WriteFirmware,
+        Flashing,
+        ReadBack,
+        Rebooting
     }
 }

@@ -5,6 +5,11 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
 	/// </summary>
 	public enum AuthDeviceType : byte
 	{
-		MobileApp = 0x00
+		MobileApp = 0x00,
+		Finetuner = 0x01,
+		Probono = 0x02,
+		Dfu = 0x03,
+		Patient = 0x04,
+		UserApp = 0x05
 	}
 }

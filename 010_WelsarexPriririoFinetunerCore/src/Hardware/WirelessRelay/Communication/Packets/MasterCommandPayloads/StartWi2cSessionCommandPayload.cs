@@ -11,7 +11,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
     {
         public bool LedSuppress { get; }
 
-        public StartWi2cSessionCommandPayload(bool ledSuppress)
+        public StartWi2cSessionCommandPayload(bool ledSuppress = false)
         {
             LedSuppress = ledSuppress;
         }

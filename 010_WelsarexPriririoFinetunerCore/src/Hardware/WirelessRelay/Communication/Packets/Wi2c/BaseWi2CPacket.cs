@@ -38,7 +38,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
         /// Fills the counter block after the id and Random bytes, so the three lengths together
         /// must total 16.
         /// </summary>
-        private readonly byte[] counterPadding;
+        private readonly byte[] counterPadding = new byte[0];
 
         private long packetId;
 

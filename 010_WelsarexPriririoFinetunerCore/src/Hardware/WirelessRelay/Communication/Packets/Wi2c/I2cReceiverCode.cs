@@ -9,6 +9,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
 		NoStartNoStop = I2cTransmitterCode.NoStartNoStop + (1 << 2),
 		NoStartStop = I2cTransmitterCode.NoStartStop + (1 << 2),
 		StartNoStop = I2cTransmitterCode.StartNoStop + (1 << 2),
-		StartStop = I2cTransmitterCode.StartStop + (1 << 2)
+		StartStop = I2cTransmitterCode.StartStop + (1 << 2),
+		StartReceiving = StartStop,
+		StartReceivingButContinue = StartNoStop,
+		StopReceivingButContinue = NoStartNoStop,
+		StopReceiving = NoStartStop
 	}
 }

@@ -10,6 +10,12 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
 		NoStartNoStop = (1 << 3),
 		NoStartStop = (1 << 3) + (1 << 0),
 		StartNoStop = (1 << 3) + (1 << 1),
-		StartStop = (1 << 3) + (1 << 1) + (1 << 0)
+		StartStop = (1 << 3) + (1 << 1) + (1 << 0),
+		StartStopCommands = StartStop,
+		StartCommandOnly = StartNoStop,
+		StartStopContinueWithoutStopCommands = NoStartNoStop,
+		StartStopContinueCommands = NoStartStop,
+		Address7BitInclWrite = StartStop,
+		Address10BitInclWriteAndRead = StartNoStop
 	}
 }
