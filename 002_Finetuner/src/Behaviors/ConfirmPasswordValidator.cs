@@ -37,7 +37,7 @@ namespace Finetuner.Behaviors
             bindable.TextChanged += HandleTextChanged;
             // A behavior does not inherit its entry's BindingContext, so copying it lets bindings
             // on EntryToCompare resolve.
-            bindable.BindingContextChanged += (sender, _) => (BindingContext = ((BindableObject)sender).BindingContext);
+            bindable.BindingContextChanged += (sender, _) => BindingContext = ((BindableObject)sender).BindingContext;
         }
 
         void HandleTextChanged(object sender, TextChangedEventArgs e)

@@ -46,7 +46,7 @@ namespace Finetuner.Behaviors
             bindable.TextChanged += HandleTextChanged;
             // Copies the entry's BindingContext, which behaviors do not inherit, so bindings on
             // this behavior such as LabelToShow resolve.
-            bindable.BindingContextChanged += ( sender, _ ) => ( BindingContext = ((BindableObject)sender).BindingContext);
+            bindable.BindingContextChanged += ( sender, _ ) => BindingContext = ((BindableObject)sender).BindingContext;
         }
 
         void HandleTextChanged(object sender, TextChangedEventArgs e)

@@ -14,6 +14,11 @@ namespace Finetuner.Extensions
             return !source.Any();
         }
 
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source) action(item);
+        }
+
         /// <summary>
         /// Counts by enumerating the whole sequence, so it works on non-generic IEnumerable but is
         /// linear and consumes one-shot sequences.

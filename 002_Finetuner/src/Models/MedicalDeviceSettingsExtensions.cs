@@ -19,10 +19,10 @@ namespace Finetuner.Models
             // Yields lazily in fixed order 1 to 4. Flags are read only when enumerated, so each
             // enumeration reflects current settings. If no program is enabled the sequence is
             // empty. A null settings argument throws only on enumeration, not at the call.
-            if (medicalDeviceSettings.IsProgram1Enabled) yield return new Program(1);
-            if (medicalDeviceSettings.IsProgram2Enabled) yield return new Program(2);
-            if (medicalDeviceSettings.IsProgram3Enabled) yield return new Program(3);
-            if (medicalDeviceSettings.IsProgram4Enabled) yield return new Program(4);
+            if (medicalDeviceSettings.IsProgram1Enabled) yield return new Program { Number = 1 };
+            if (medicalDeviceSettings.IsProgram2Enabled) yield return new Program { Number = 2 };
+            if (medicalDeviceSettings.IsProgram3Enabled) yield return new Program { Number = 3 };
+            if (medicalDeviceSettings.IsProgram4Enabled) yield return new Program { Number = 4 };
         }
         /// <summary>
         /// Extension method to extract <see cref="Input"/> for use in the carousel since that only directly uses the model defined in Core.
@@ -33,9 +33,9 @@ namespace Finetuner.Models
         {
             // Same deferred pattern as ToPrograms: order is microphone, telecoil, mixed, and an
             // empty sequence results when none is enabled.
-            if (medicalDeviceSettings.IsActivatedMicrophoneEnabled) yield return new Input(ProcessorInputSelection.Microphone);
-            if (medicalDeviceSettings.IsActivatedTelecoilEnabled) yield return new Input(ProcessorInputSelection.Telecoil);
-            if (medicalDeviceSettings.IsActivatedMTMixedEnabled) yield return new Input(ProcessorInputSelection.MicTelMix);
+            if (medicalDeviceSettings.IsActivatedMicrophoneEnabled) yield return new Input { Type = ProcessorInputSelection.Microphone };
+            if (medicalDeviceSettings.IsActivatedTelecoilEnabled) yield return new Input { Type = ProcessorInputSelection.Telecoil };
+            if (medicalDeviceSettings.IsActivatedMTMixedEnabled) yield return new Input { Type = ProcessorInputSelection.MicTelMix };
         }
     }
 }

@@ -225,7 +225,7 @@ namespace Finetuner.ViewModels
             switch (Settings.UserStatus)
             {
                 case UserState.Incomplete:
-                    await PushView(new MissingDataPage("Create new user"), new ViewTransitionArgs(animated: false, shouldReInit: true));
+                    await PushView(new MissingDataPage("Create new user"), new ViewTransitionArgs(isAnimated: false));
                     break;
 
                 case UserState.Active:
@@ -265,11 +265,11 @@ namespace Finetuner.ViewModels
                     // their own page before the other policies.
                     if (termsConditionsPolicy != null && !policyManagementService.IsPolicyAccepted(StringConstants.TermsAndConditionsPolicyName))
                     {
-                        await PushView(new Views.EULA.EditPolicyPage(mainUser.Id, termsConditionsPolicy.Id), new ViewTransitionArgs(animated: false, shouldReInit: true));
+                        await PushView(new Views.EULA.EditPolicyPage(mainUser.Id, termsConditionsPolicy.Id), new ViewTransitionArgs(isAnimated: false));
                     }
                     else
                     {
-                        await PushView(new Views.EULA.PoliciesPage(userId: mainUser.Id, ShowNextButton: true), new ViewTransitionArgs(animated: false, shouldReInit: true));
+                        await PushView(new Views.EULA.PoliciesPage(userId: mainUser.Id, showOnlyNotHandledPolicies: true), new ViewTransitionArgs(isAnimated: false));
                     }
                     break;
             }
@@ -503,7 +503,8 @@ namespace Finetuner.ViewModels
         public Func<Page, ViewTransitionArgs, Task> PushView { get; set; }
         public Func<ViewTransitionArgs, Task> PopView { get; set; }
         public Func<Task> PopToRoot { get; set; }
-        public Func<String, String, String, String, String, Task<bool>> DisplayDialog { get; set; }
+        public delegate Task<bool> DisplayDialogHandler(String icon, String title, String message, String cancel, String accept = null);
+        public DisplayDialogHandler DisplayDialog { get; set; }
         public Func<String, String, String, String, String, Task<Tuple<bool, String>>> DisplayRadioButtonsDialog { get; set; }
         #endregion
     }

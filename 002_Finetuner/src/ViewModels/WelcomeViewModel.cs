@@ -25,6 +25,7 @@ using Welsarex.Priririo.Finetuner.Core.Hardware.Processors;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data;
 using Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner;
+using MedicalDeviceType = Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.MedicalDeviceType;
 using Xamarin.Forms;
 using ProcessorType = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType;
 using ImplantType = Finetuner.Models.ImplantType;

@@ -1,3 +1,4 @@
+using Welsarex.Core;
 using Finetuner.Views.Base;
 using Welsarex.Core.Diagnostics.Loggers;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
@@ -24,7 +25,7 @@ namespace Finetuner.Views
         {
             this.InitializeComponent();
 
-            this.viewModel = new NotificationsViewModel(App.Services.FindService<IAnalyticsService>(null));
+            this.viewModel = new NotificationsViewModel(App.Services.FindService<IAnalyticsService>());
             // Card taps reach TappedNotificationCommand through this BindingContext.
             this.BindingContext = this.viewModel;
         }

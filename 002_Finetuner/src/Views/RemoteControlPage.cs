@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Xamarin.Forms.Internals;
 using Finetuner.Views.Base;
 using Xamarin.Forms;
 namespace Finetuner.Views {

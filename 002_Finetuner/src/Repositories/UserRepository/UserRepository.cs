@@ -12,6 +12,7 @@ using Welsarex.Asgard.Backend.Models.DTO;
 using Newtonsoft.Json;
 using Welsarex.Core;
 using Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner;
+using MedicalDeviceType = Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.MedicalDeviceType;
 
 namespace Finetuner.Repositories.UserRepository
 {

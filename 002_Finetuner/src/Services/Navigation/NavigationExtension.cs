@@ -129,7 +129,7 @@ namespace Finetuner.Services.Navigation
             string title,
             string message,
             string cancel,
-            string accept,
+            string accept = null,
             bool shouldDismissAllDialogs = true)
         {
             var popupPage = new Dialog(imagePath, title, message, cancel, accept, shouldDismissAllDialogs);

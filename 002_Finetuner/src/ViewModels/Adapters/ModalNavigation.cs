@@ -5,7 +5,7 @@ using Xamarin.Forms;
 
 namespace Finetuner.ViewModels.Adapters
 {
-  public class ModalNavigation : IModalNavigation
+  public class ModalNavigation : IModalNavigation, RefreshProcessors.IModalNavigation
   {
     /// <summary>
     /// Pushes onto the Detail modal stack. It does nothing when MainPage is null or is not a

@@ -62,8 +62,8 @@ namespace Finetuner.ViewModels.Dialogs
 
             // Any selection other than classic Bluetooth maps to BLE. This relies on Primary only
             // being enabled after a tap.
-            tcs.TrySetResult(BluetoothSelected ? CommunicationTypeSelectionDialogResult.AcceptedBT 
-                : CommunicationTypeSelectionDialogResult.AcceptedBLE);
+            tcs.TrySetResult(BluetoothSelected ? CommunicationTypeSelectionDialogResult.WirelessRelay 
+                : CommunicationTypeSelectionDialogResult.BluetoothLe);
             // The result is set before the popups are cleared, so the awaiting caller does not
             // depend on the close animation.
             await popupNavigation.ClearAllPopups();

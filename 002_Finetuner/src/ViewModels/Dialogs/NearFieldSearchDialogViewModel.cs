@@ -90,11 +90,11 @@ namespace Finetuner.ViewModels.Dialogs
             await PopupNavigation.Instance.ClearAllPopups();
 
             await NavigationExtension.DisplayDialog(
-                dialogManager: null,
-                imageName: "error.png",
+                page: null,
+                imagePath: "error.png",
                 title: errorMsgTitle,
-                descriptionMessage: errorMsgDescription,
-                okTitle: AppResource.General_OK_btn);
+                message: errorMsgDescription,
+                cancel: AppResource.General_OK_btn);
         }
         /// <summary>
         /// Copies the three values straight from the event; Progress is the service's normalized
@@ -126,11 +126,11 @@ namespace Finetuner.ViewModels.Dialogs
                 await PopupNavigation.Instance.ClearAllPopups();
 
                 await NavigationExtension.DisplayDialog(
-                   dialogManager: null,
-                   imageName: "error.png",
+                   page: null,
+                   imagePath: "error.png",
                    title: AppResource.General_ConnectionFailed_error,
-                   descriptionMessage: AppResource.ConnectionWizard_ScanningPage_TurnOnBluetooth_txt,
-                   okTitle: AppResource.General_OK_btn);
+                   message: AppResource.ConnectionWizard_ScanningPage_TurnOnBluetooth_txt,
+                   cancel: AppResource.General_OK_btn);
             }
         }
 

@@ -116,7 +116,7 @@ namespace Finetuner.ViewModels.EULA
                 var result = await policyManagmentService.UpdatePolicyAcceptanceState(userId, policyStateId, PolicyAcceptanceState.Accept);
                 if (result)
                 {
-                    await PushView(new PoliciesPage(userId, true), new ViewTransitionArgs(animated: false, modal: true));
+                    await PushView(new PoliciesPage(userId, true), new ViewTransitionArgs(isModal: true, isAnimated: false));
                 }
             }
             catch (GeneralException e)

@@ -39,7 +39,7 @@ namespace Finetuner.ViewModels.Hardware
             SelectedDevice = md;
             // Edits go to a clone so SelectedDevice stays unchanged until a save succeeds;
             // cancelling simply drops the clone.
-            TempDevice = SelectedDevice.Clone();
+            TempDevice = SelectedDevice.Clone(Welsarex.Core.CloneType.Deep);
             ImageSource = TempDevice.Icon;
             // The initial check only rejects blank names. The 20-character limit is applied once
             // the name changes.

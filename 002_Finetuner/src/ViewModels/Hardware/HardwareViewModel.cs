@@ -341,7 +341,7 @@ namespace Finetuner.ViewModels.Hardware
                 }
 
 
-                await PopView(new ViewTransitionArgs(animated: false, modal: true));
+                await PopView(new ViewTransitionArgs(isModal: true, isAnimated: false));
 
                 analyticsService.TrackEvent("AudioProcessorUnlinked");
             }

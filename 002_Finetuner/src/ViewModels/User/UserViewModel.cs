@@ -517,7 +517,7 @@ namespace Finetuner.ViewModels.User
         private async Task OnProcessorTapped(MedicalDevice selectedProc)
         {
             ChangeCommandsCanExecute(false);
-            await PushView.Invoke(new HardwarePage(selectedProc, CurrentUser, new BackendResourcesService(new BackendResourcesRepository())), new ViewTransitionArgs(navBarVisible: false, navAnimated: true));
+            await PushView.Invoke(new HardwarePage(selectedProc, CurrentUser, new BackendResourcesService(new BackendResourcesRepository())), new ViewTransitionArgs(isAnimated: true));
             ChangeCommandsCanExecute(true);
         }
 

@@ -1,3 +1,4 @@
+using Welsarex.Core;
 using System;
 using System.Collections.Generic;
 

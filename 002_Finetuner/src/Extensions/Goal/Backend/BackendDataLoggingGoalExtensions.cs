@@ -14,12 +14,12 @@ namespace Finetuner.Extensions.Goal.Backend
             var localDataLoggingGoal = new Models.Goal.DataLoggingGoal(
                         id: backendGoal.Id,
                         userId: backendGoal.UserId,
-                        dataType: backendGoal.TargetDataType.ToLocalType(),
+                        targetDataType: backendGoal.TargetDataType.ToLocalType(),
                         targetAverageValueHoursPerDay: backendGoal.TargetAverageValueHoursPerDay,
                         initialValueInMinutes: backendGoal.InitialValueInMinutes,
                         creationDate: backendGoal.CreationDate,
                         initialValueUpdatedDate: backendGoal.InitialValueUpdatedDate,
-                        goaleAchievement: backendGoal.Achievements.ToLocalGoalAchievementIList(),
+                        achievements: backendGoal.Achievements.ToLocalGoalAchievementIList(),
                         isActive: backendGoal.IsActive,
                         currentAverageUsageInHours: 0
                         );

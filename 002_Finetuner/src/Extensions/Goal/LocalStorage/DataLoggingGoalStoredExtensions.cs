@@ -14,12 +14,12 @@ namespace Finetuner.Extensions.Goal.LocalStorage
             var dataLoggingGoal = new Models.Goal.DataLoggingGoal(
                         id: dataLoggingGoalStored.Id,
                         userId: dataLoggingGoalStored.UserId,
-                        dataType: dataLoggingGoalStored.TargetDataType,
+                        targetDataType: dataLoggingGoalStored.TargetDataType,
                         targetAverageValueHoursPerDay: dataLoggingGoalStored.TargetAverageValueHoursPerDay,
                         initialValueInMinutes: dataLoggingGoalStored.InitialValueInMinutes,
                         creationDate: dataLoggingGoalStored.CreationDate,
                         initialValueUpdatedDate: dataLoggingGoalStored.InitialValueUpdatedDate,
-                        goaleAchievement: dataLoggingGoalStored.Achievements.ToLocalGoalAchievementIList(),
+                        achievements: dataLoggingGoalStored.Achievements.ToLocalGoalAchievementIList(),
                         isActive: dataLoggingGoalStored.IsActive,
                         currentAverageUsageInHours: dataLoggingGoalStored.CurrentAverageUsageInHours
             );

@@ -128,7 +128,7 @@ namespace Finetuner.Services.Hardware.Descriptor
         /// the output is the inner Bluetooth descriptor, not the input. For WirelessRelay, only
         /// relay descriptors match.
         /// </summary>
-        public static bool IsDescriptorOfCommunicationType(string serializedDescriptor, CommunicationInterface communicationInterface, out string serializedCoreDescriptor)
+        public static bool IsDescriptorOfCommunicationType(this string serializedDescriptor, CommunicationInterface communicationInterface, out string serializedCoreDescriptor)
         {
             serializedCoreDescriptor = null;
 

@@ -5,6 +5,7 @@ namespace Finetuner.Services.Statistics.GoalManagement
     using System.Linq;
     using System.Threading.Tasks;
 
+    using Finetuner.Extensions;
     using Finetuner.Extensions.Goal;
     using Finetuner.Extensions.Goal.LocalStorage;
     using Finetuner.Models.Goal;

@@ -125,10 +125,10 @@ namespace Finetuner.ViewModels.Dialogs.Feedback
                 await feedbackRemoteStorageService.SendFeedback(Feedback.ToFeedbackModel());
 
                 await dialog.DisplayDialog(
-                    imageName: "success.png",
+                    imagePath: "success.png",
                     title: AppResource.General_Success_dialog,
-                    descriptionMessage: AppResource.Feedback_SendingSuccess_txt,
-                    okTitle: AppResource.General_OK_btn);
+                    message: AppResource.Feedback_SendingSuccess_txt,
+                    cancel: AppResource.General_OK_btn);
 
                 Feedback = new FeedbackUIModel();
 
@@ -143,10 +143,10 @@ namespace Finetuner.ViewModels.Dialogs.Feedback
                     onSendExceptionMapper.Map(e, out string title, out string subtitle);
 
                     await dialog.DisplayDialog(
-                        imageName: "error.png",
+                        imagePath: "error.png",
                         title: title,
-                        descriptionMessage: subtitle,
-                        okTitle: AppResource.General_OK_btn);
+                        message: subtitle,
+                        cancel: AppResource.General_OK_btn);
 
                     ChangeCanExecute(true);
                 }

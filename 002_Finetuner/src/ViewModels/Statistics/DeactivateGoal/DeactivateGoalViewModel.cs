@@ -172,7 +172,7 @@ namespace Finetuner.ViewModels.Statistics.DeactivateGoal
                 // open with the selection unchanged.
                 if (shouldDeactivate)
                 {
-                    _ = await goalManagementService.DeactivateGoalsAsync(GetGoalsIds(selectedGoals));
+                    await goalManagementService.DeactivateGoalsAsync(GetGoalsIds(selectedGoals));
 
                     _ = await dialog.DisplayDialog(
                             "success.png",

@@ -13,7 +13,7 @@ namespace Finetuner.ViewModels.Statistics.Mappers
       /// Null entries are skipped. The result is built eagerly into a list, so later enumerations
       /// do not re-read the source.
       /// </summary>
-      public static IEnumerable<ProcessorUsageData> ToProcessorUsageData(IEnumerable<ProcessorLoggingData> processorLoggingData)
+      public static IEnumerable<ProcessorUsageData> ToProcessorUsageData(this IEnumerable<ProcessorLoggingData> processorLoggingData)
       {
          IList<ProcessorUsageData> result = new List<ProcessorUsageData>();
 

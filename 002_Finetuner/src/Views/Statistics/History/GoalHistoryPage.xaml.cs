@@ -1,3 +1,4 @@
+using Welsarex.Core;
 using System;
 using Finetuner.ViewModels.Adapters;
 using Finetuner.ViewModels.Statistics.History;

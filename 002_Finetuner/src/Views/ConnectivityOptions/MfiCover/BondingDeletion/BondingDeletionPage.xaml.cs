@@ -1,3 +1,4 @@
+using Welsarex.Core;
 using System;
 using Finetuner.Controls;
 using Finetuner.Controls.Cards;
