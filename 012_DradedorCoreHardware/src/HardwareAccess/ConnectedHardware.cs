@@ -113,7 +113,7 @@ namespace Dradedor.Core.Hardware.HardwareAccess
                     {
                         // A button processor cannot be built on its own. It is stored and built
                         // only once a coil has also been reported.
-                        if (processorConnectedEventArgs.Type == Core.CommonTypes.ProcessorType.HiResButtonProcessor)
+                        if (processorConnectedEventArgs.Type == Core.CommonTypes.ProcessorType.Button3)
                         {
                             buttonProcessorConnectedEventArgs = processorConnectedEventArgs;
                             TryCreateProcessorWithIntegratedCoil();
@@ -215,7 +215,7 @@ namespace Dradedor.Core.Hardware.HardwareAccess
 
                 // The button processor's coil is integrated, so losing the coil also removes that
                 // processor.
-                if (processor?.Information.Type == Core.CommonTypes.ProcessorType.HiResButtonProcessor)
+                if (processor?.Information.Type == Core.CommonTypes.ProcessorType.Button3)
                 {
                     DeleteProcessor();
                 }
@@ -231,7 +231,7 @@ namespace Dradedor.Core.Hardware.HardwareAccess
         {
             if (buttonProcessorConnectedEventArgs != null && processorCoilConnectedEventArgs != null)
             {
-                if (processorCoilConnectedEventArgs.CoilType != Core.CommonTypes.ProcessorCoilType.TouchIntegrated)
+                if (processorCoilConnectedEventArgs.CoilType != Core.CommonTypes.ProcessorCoilType.DCoilT)
                 {
                     throw new NotSupportedException($"Processor type '{buttonProcessorConnectedEventArgs.Type}' does not support coil type '{processorCoilConnectedEventArgs.CoilType}'.");
                 }

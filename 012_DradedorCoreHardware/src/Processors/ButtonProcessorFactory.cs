@@ -31,7 +31,7 @@ namespace Dradedor.Core.Hardware.Processors
          {
          // Only a Button 3 with a native solid coil is accepted; every other combination throws
          // before any hardware object is built.
-         if (processorType != ProcessorType.Button3 || coilType != ProcessorCoilType.NativeSolid)
+         if (processorType != ProcessorType.Button3 || coilType != ProcessorCoilType.DCoilT)
             {
             throw new NotSupportedException(
                $"Button processor for processor type '{processorType}' and coil type '{coilType}' not supported!");

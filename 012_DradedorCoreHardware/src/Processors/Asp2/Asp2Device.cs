@@ -70,7 +70,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
             protectedRegions.AddRegion(130816, 130991);
             protectedRegions.AddRegion(131072, 196607);
             protectedRegions.AddRegion(196608, 262143); // Hardware protected - Callisto FW
-            eeprom = eepromFactory.Create(EepromType.I2CBus, i2cSocket, protectedRegions);
+            eeprom = eepromFactory.Create(EepromType.AT24CM01UUMT, i2cSocket, protectedRegions);
 
             // Both banks are read once, here. Later updates change these cached copies and write
             // the whole bank back from them, so the cache must stay the only source for those

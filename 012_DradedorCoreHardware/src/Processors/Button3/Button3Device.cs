@@ -30,7 +30,7 @@ namespace Dradedor.Core.Hardware.Processors.Button3
                 throw new ArgumentException($"Invalid processor type '{processor.Information.Type}' while constructing a Button 3 processor.", nameof(processor));
             }
 
-            if (processorCoil.Information.Type != CommonTypes.ProcessorCoilType.BalconyCoil)
+            if (processorCoil.Information.Type != CommonTypes.ProcessorCoilType.DCoilT)
             {
                 throw new ArgumentException($"Invalid coil type '{processorCoil.Information.Type}' for constructing a Button 3 processor.", nameof(processorCoil));
             }

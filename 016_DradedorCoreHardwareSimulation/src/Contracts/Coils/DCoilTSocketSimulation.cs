@@ -355,7 +355,7 @@ namespace Dradedor.Core.Hardware.Simulation.Contracts.Coils
         {
             // Bits 8 to 47 (5 bytes) are checked and the result is stored in bits 48 to 55.
             var bytesToCalculate = GetBytes(sequence, 8, 40);
-            var hashCalculator = HashFactory.CRC8((byte)0b_0000_0111, 0, reverseData: true);
+            var hashCalculator = HashFactory.CRC8((byte)0b_0000_0111, 0, appendZeroToInput: true);
             var hash = hashCalculator.Compute(bytesToCalculate);
 
             SetBits(sequence, 48, hash);

@@ -32,8 +32,8 @@ namespace Dradedor.Core.Hardware.Simulation.Contracts.HardwareAccess
         /// </summary>
         public void ConnectProcessor(ProcessorType type, II2cSocket socket, IProcessorActivator processorActivator)
         {
-            // Processors always report as connected in bootloader mode.
-            observer.OnProcessorConnected(new ProcessorConnectedEventArgs(type, socket, processorActivator, ProcessorApplication.Bootloader));
+            // Processors always report as connected in the standard application (012 has no bootloader application).
+            observer.OnProcessorConnected(new ProcessorConnectedEventArgs(type, socket, processorActivator, ProcessorApplication.Standard));
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using Dradedor.Core.Utility.Common.Contracts.Hash;
-using Dradedor.SignalProcessing.Asp2.FixedPointArithmetic;
+using Dradedor.Core.Utility.Common.FixedPointArithmetic;
 
 namespace Dradedor.Core.Hardware.Simulation.Processors.Asp2
 {
@@ -40,17 +40,18 @@ namespace Dradedor.Core.Hardware.Simulation.Processors.Asp2
         {
             var signedFixedPointNumberFormat = new SignedFixedPointNumberFormat(48, 1);
 
-            var frontMicLevel = signedFixedPointNumberFormat.GetRepresentationAsByteArray(0);
+            // Least significant byte first, as the processor's MicrophoneLevels reads the words.
+            var frontMicLevel = signedFixedPointNumberFormat.GetRepresentationAsByteArray(0, false);
 
             // Clamped at zero because a negative step count can pull the level below zero once it
             // drops past the starting value.
             var rearMicLevel1 = Math.Max(initialValue + (actualStep * step), 0);
-            var level1 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(rearMicLevel1);
+            var level1 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(rearMicLevel1, false);
 
             var rearMicLevel2 = Math.Max(initialValue + (step * microphonesOffsetSign) + (actualStep * step), 0);
-            var level2 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(rearMicLevel2);
+            var level2 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(rearMicLevel2, false);
 
-            var frontMicLevel2 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(0);
+            var frontMicLevel2 = signedFixedPointNumberFormat.GetRepresentationAsByteArray(0, false);
 
             // Four 6-byte levels (24 bytes) followed by a 2-byte checksum.
             var rawResponse = new byte[26];
