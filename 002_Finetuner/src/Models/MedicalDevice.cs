@@ -1,6 +1,5 @@
 using Welsarex.Core;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Configuration;
 using Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner;
 using Finetuner.Configuration.CommunicationInterface;
 using System;

@@ -15,7 +15,7 @@ namespace Finetuner.Models
         /// Implants map directly and ignore processorType. For processors, the backend type depends
         /// only on processorType. Any other device type or processor type throws ArgumentException.
         /// </summary>
-        public static BackendModel.MedicalDeviceType ToBackendMedicalDeviceType(MedicalDeviceType deviceType, ProcessorType processorType)
+        public static BackendModel.MedicalDeviceType ToBackendMedicalDeviceType(this MedicalDeviceType deviceType, ProcessorType processorType)
         {
             switch (deviceType)
             {
@@ -47,7 +47,7 @@ namespace Finetuner.Models
         /// one the short name resolves to in this file. Unlisted core types throw
         /// ArgumentException.
         /// </summary>
-        public static ProcessorType FromCoreProcessorType(Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType processorType)
+        public static ProcessorType FromCoreProcessorType(this Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType processorType)
         {
             switch (processorType)
             {

@@ -2,7 +2,6 @@ using Finetuner.Controls.Buttons;
 using Finetuner.Extensions;
 using Finetuner.Views.Base;
 using Finetuner.Views.Remote_Control.Controls;
-using Welsarex.Priririo.Finetuner.Core.Models.DTO;
 using Xamarin.Forms;
 
 namespace Finetuner.Views

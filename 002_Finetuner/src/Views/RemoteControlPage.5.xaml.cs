@@ -4,7 +4,6 @@ using Finetuner.Helpers;
 using Finetuner.Resource;
 using Finetuner.Views.Base;
 using Finetuner.Views.Remote_Control.Controls;
-using Welsarex.Priririo.Finetuner.Core.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

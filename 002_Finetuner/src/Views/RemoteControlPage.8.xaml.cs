@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Finetuner.Views
 {
-    [XamlFilePath("Views\\Remote Control\\RemoteControlPage.xaml")]
     public partial class RemoteControlPage : BaseContentPage
     {
         private DataTemplate CreateRightProgramButtonTemplate()

@@ -4,8 +4,6 @@ using Finetuner.Helpers;
 using Finetuner.Controls;
 using Finetuner.Controls.Buttons;
 using Finetuner.Extensions;
-using Welsarex.Priririo.Finetuner.Core.Protocol;
-using Welsarex.Priririo.Finetuner.Core.Profile;
 using Rg.Plugins.Popup.Events;
 using Finetuner.Resource;
 using Xamarin.Forms.Xaml;

@@ -36,6 +36,7 @@ namespace Finetuner.Views
         public RemoteControlPage() : base(false)
         {
             InitializeComponent();
+            SetItemTemplates();
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 			// In demo mode only geolocation, user management, permissions and the remote
 			// controller switch to demo; the other services are always live.
@@ -67,6 +68,7 @@ namespace Finetuner.Views
         public RemoteControlPage(Finetuner.Models.FinetunerUser user = null) : base(false)
         {
             InitializeComponent();
+            SetItemTemplates();
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 			viewModel = new RemoteControlViewModel
             (

@@ -152,10 +152,10 @@ namespace Finetuner.Repositories.UserRepository
             // Devices whose owner is not held locally are dropped without error.
             if (user == null) return;
 
-            // Only Accessory and Link types are stored; any other type changes nothing, yet Update
+            // Only Processor and AudioLink types are stored; any other type changes nothing, yet Update
             // still rewrites the user.
-            if (medicalDevice.Type == MedicalDeviceType.Accessory) user.MedicalDevices.Add(medicalDevice);
-            else if (medicalDevice.Type == MedicalDeviceType.Link)
+            if (medicalDevice.Type == MedicalDeviceType.Processor) user.MedicalDevices.Add(medicalDevice);
+            else if (medicalDevice.Type == MedicalDeviceType.AudioLink)
             {
                 user.AudioLink = medicalDevice;
                 user.AudioLink.Icon = "AudioLink.png";

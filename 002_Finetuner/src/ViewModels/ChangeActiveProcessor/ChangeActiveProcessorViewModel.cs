@@ -7,7 +7,6 @@ using Finetuner.ViewModels.Adapters;
 using Welsarex.Core;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Remote;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -9,7 +9,6 @@ using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Welsarex.Priririo.Finetuner.Core.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Configuration;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Data;
 using Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner;
 using Welsarex.Priririo.Finetuner.Core.Model;

@@ -24,6 +24,7 @@ using Finetuner.Services.DataStorage.RestService;
 using Finetuner.Services.Hardware.Bluetooth;
 using Welsarex.Priririo.Finetuner.Core.Analytics;
 using Finetuner.Services.Hardware.Demo;
+using Welsarex.Core;
 
 namespace Finetuner.ViewModels.Wizard
 {
@@ -418,7 +419,7 @@ namespace Finetuner.ViewModels.Wizard
         {
             if ((info?.Device) != null)
             {
-                IDataContainer data = new DataContainer();
+                DataContainer data = new DataContainer();
                 data.Add(new ProcessorDeviceInformation());
                 data.Add(new ProcessorPatientInformation());
                 data.Add(new ProcessorEnabledRemoteControlCommands());
@@ -479,7 +480,7 @@ namespace Finetuner.ViewModels.Wizard
         {
             if ((info?.Device) != null)
             {
-                IDataContainer data = new DataContainer();
+                DataContainer data = new DataContainer();
 
                 WirelessRelayProcessorsInformation processorsInformation = new WirelessRelayProcessorsInformation();
                 WirelessRelayDeviceInformation deviceInformation = new WirelessRelayDeviceInformation();

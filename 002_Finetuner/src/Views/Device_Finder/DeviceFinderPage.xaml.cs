@@ -97,7 +97,7 @@ namespace Finetuner.Views.Device_Finder
 			{
 				if (viewModel != null)
 				{
-					MessagingCenter.Unsubscribe<Services.Geolocation.LocationManagementService.LocationManagementService>(viewModel, string.Empty);
+					MessagingCenter.Unsubscribe<BaseGeolocationService>(viewModel, string.Empty);
 					viewModel.OnInitialRegionChanged -= MoveToRegion;
 				}
 			}

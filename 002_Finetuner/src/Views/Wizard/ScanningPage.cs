@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using Finetuner.ViewModels.Wizard;
 using Finetuner.Helpers;
-using Welsarex.Priririo.Finetuner.Core.Hardware.Medical.Device;
 using Xamarin.Forms;
 using Welsarex.Core;
 using Finetuner.Controls;
