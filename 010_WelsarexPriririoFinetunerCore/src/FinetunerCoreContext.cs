@@ -12,6 +12,8 @@ namespace Welsarex.Priririo.Finetuner.Core
 
             // The service is added as optional, with the container itself passed as its IService.
             serviceContainer.Add(new ProcessorBatteryInformationService(serviceContainer), ServiceAccess.Optional);
+            // The service's BLE port finds the I2C link to the processor through this factory.
+            serviceContainer.Add(new HardwareBle.Processor.BleProcessorI2cSocketFactory(serviceContainer), ServiceAccess.Optional);
         }
     }
 }

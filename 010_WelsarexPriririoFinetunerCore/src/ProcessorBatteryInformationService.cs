@@ -14,6 +14,8 @@ using Unity;
 
 namespace Welsarex.Priririo.Finetuner.Core
 {
+    using BatteryInformation = Contracts.BatteryInformation;
+
     /// <summary>
     /// Each Read opens its own BLE connection through a private Unity container, so calls share no
     /// port state.
@@ -42,8 +44,9 @@ namespace Welsarex.Priririo.Finetuner.Core
             // The hardware registrations must go into the container before Read resolves the
             // access controller and system check service.
             HardwareBoundedContext.Initialize(_unityContainer);
-            _unityContainer.RegisterType<IKeyStore, KeyStore>();
-            _unityContainer.RegisterType<IAsymmetricKeyStore, PublicKeyManagement>();
+            // Under the names the hardware layer's processor factory asks for.
+            _unityContainer.RegisterType<IKeyStore, KeyStore>("DescriptiveDataEncryption");
+            _unityContainer.RegisterType<IAsymmetricKeyStore, PublicKeyManagement>("DescriptiveDataVerification");
         }
 
         public BatteryInformation Read(ProcessorInformation processorInformation, System.Threading.CancellationToken cancellationToken = default)

@@ -21,6 +21,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware
         Connected,
         CONNECTED = Connected,
         CONNECTING = Connecting,
-        DISCONNECTED = Disconnected
+        DISCONNECTED = Disconnected,
+        Online = Connected,
+        Offline = Disconnected
     }
 }

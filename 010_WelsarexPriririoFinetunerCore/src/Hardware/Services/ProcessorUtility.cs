@@ -2,7 +2,10 @@ using System.Threading;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Eeproms;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSets;
+using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.Eeprom;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.Eeprom.Memories.Losgs;
+using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.Eeprom.Memories.Opus4.NonVolatiles;
+using NonVolatiles = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.Eeprom.Memories.Opus4.NonVolatiles;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.Eeprom.Memories.Losgs.BankMetadata;
 using Dradedor.Legacy.Core.Hardware.Processors.Asp2;
 using Dradedor.Legacy.SignalProcessing.Asp2.Banks;
@@ -37,7 +40,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Services
 			var backupBank = new TrimmingDataBackupBank();
 			// The bank size is given in bits, so dividing by bits per byte gives the byte count to
 			// read from the backup area.
-			backupBank.SetFromImage(eeprom.Read(NonVolatiles.OpusCompanyAreaSegments.NonVolatiles + NonVolatiles.OpusBackupAreaPageNumbers.TrimmingDataBackupBank, backupBank.SizeInBits() / Bank.BitsPerByte, ct), true);
+			backupBank.SetFromImage(eeprom.Read(NonVolatiles.OpusCompanyAreaSegments.NonVolatiles + NonVolatiles.OpusBackupAreaPageNumbers.TrimmingDataBackupBank, backupBank.SizeInBits() / Settings.Default.Asp2BitsPerAddress, ct), true);
 			return backupBank;
 		}
 	}

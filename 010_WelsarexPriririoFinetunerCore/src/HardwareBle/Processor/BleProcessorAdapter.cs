@@ -13,7 +13,8 @@ using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication;
 using Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Communication.I2c;
 using LegacyProcessorType = Dradedor.Core.CommonTypes.ProcessorType;
-using LegacySide = Dradedor.Core.CommonTypes.Side;
+using LegacySide = Dradedor.Core.CommonTypes.EarSide;
+using Dradedor.Core.CommonTypes;
 using Dradedor.Core.Hardware.Contracts.Connectivity.I2c;
 using Dradedor.Core.Hardware.Contracts.Connectivity;
 using Dradedor.Core.Hardware.Contracts.Processors;
@@ -168,16 +169,16 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.Processor
         }
 
         /// <summary>
-        /// Opens a fresh session and reports the processor as connected. For Bimocu processors it
+        /// Opens a fresh session and reports the processor as connected. For Button3 processors it
         /// also reports a simulated T coil, since the legacy framework gets no real coil event over
         /// BLE.
         /// </summary>
         public void HighLevelConnect()
         {
             _legacyHardwarePort.OnProcessorConnected(_legacyProcessorType, CreateSocket());
-            if (_legacyProcessorType == LegacyProcessorType.Bimocu)
+            if (_legacyProcessorType.IsButton3())
             {
-                _legacyHardwarePort.OnProcessorCoilConnected(Dradedor.Core.CommonTypes.ProcessorCoilType.Coil_T_001,
+                _legacyHardwarePort.OnProcessorCoilConnected(Dradedor.Core.CommonTypes.ProcessorCoilType.DCoilT,
                     new DCoilTSocketSimulation());
             }
         }
@@ -199,8 +200,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.Processor
             _bluetoothLeProcessorAdapter.DisposeSession();                              // close the current session
             _legacyHardwarePort.OnProcessorConnected(_legacyProcessorType, CreateSocket(), processorApplication);
             //fake it
-            if (_legacyProcessorType == LegacyProcessorType.Bimocu)
-                _legacyHardwarePort.OnProcessorCoilConnected(Dradedor.Core.CommonTypes.ProcessorCoilType.Coil_T_001, new DCoilTSocketSimulation());
+            if (_legacyProcessorType.IsButton3())
+                _legacyHardwarePort.OnProcessorCoilConnected(Dradedor.Core.CommonTypes.ProcessorCoilType.DCoilT, new DCoilTSocketSimulation());
         }
 
         /// <summary>

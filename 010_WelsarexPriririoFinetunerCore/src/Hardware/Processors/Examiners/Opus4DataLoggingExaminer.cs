@@ -225,7 +225,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Examiners
 			}
 
 			stopWatch.Stop();
-			PortableLogger.Instance.Info(nameof(GetLoggingDataFrom), $"{nameof(ProcessorType.Opus4)} ,Read Image in: {stopWatch.Elapsed.TotalSeconds} s");
+			PortableLogger.Instance.Info(nameof(GetLoggingDataFrom), $"{nameof(Opus4)} ,Read Image in: {stopWatch.Elapsed.TotalSeconds} s");
 
 			var dataLog = DataLogOpus4.CreateDataLogOpus4(
 				DateTime.Now, creationTimeStamp.Value, isReprogrammable, switchToProgramEnabled, dataLoggingManager.DataLoggingEeprom,
@@ -270,7 +270,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Examiners
 			var keyStore = processorDescriptiveDataKeyStore.GetAsymmetricKeyStore(ct).Result;
 			// The creation time is held encrypted and can only be read with the asymmetric key
 			// store.
-			return encryptedDataCreationTimestamp.GetDataCreationTimestamp(keyStore);
+			return DescriptiveDataUtility.GetDataCreationTimestamp(encryptedDataCreationTimestamp, keyStore);
 		}
 
 	}

@@ -344,16 +344,17 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4
                     }
                     else
                     {
-                        // Item3 and the bilateral flag are passed through; both MultiBilateral and
-                        // SingleBilateral count as bilateral here.
+                        // Item3 and the bilateral flag are passed through; both RightBiLateral and
+                        // LeftBilateral count as bilateral here. An unencrypted block needs no
+                        // encryption key store.
                         patientData = DescriptiveDataUtility.GetPatientInformation(
                             data,
-                            DeviceDescriptor.ProcessorType.ToProcessorType(),
+                            DeviceDescriptor.ProcessorType.ToDradedorProcessorType(),
                             DeviceDescriptor.SerialNumber,
                             profileInformation.Value.Item3,
-                            SystemBankMetadata.LateralConfiguration == Lateral.MultiBilateral
-                            || SystemBankMetadata.LateralConfiguration == Lateral.SingleBilateral,
-                            asymmetricKeyStore).ToPatientInformation();
+                            SystemBankMetadata.LateralConfiguration == LateralConfiguration.RightBiLateral
+                            || SystemBankMetadata.LateralConfiguration == LateralConfiguration.LeftBilateral,
+                            asymmetricKeyStore, null).CreateFrom();
                     }
 
                     Patient = patientData;
@@ -393,7 +394,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4
                 // dereference throws; ReadData catches it and returns false.
                 switch (this.Patient.EarSide)
                 {
-                    case EarSide.LeftAndUndefined:
+                    case EarSide.Left:
                         implantSideInformation.Side = ProcessorSide.Left;
                         break;
                     case EarSide.Right:

@@ -8,6 +8,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.DataLogging
     using Dradedor.Legacy.SignalProcessing.Asp2.Banks;
     using Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets;
     using Common;
+    using Welsarex.Priririo.Finetuner.Core.Common;
     using Processors.Eeproms;
     using Dradedor.Legacy.Core.Hardware.Processors.Asp2;
 
