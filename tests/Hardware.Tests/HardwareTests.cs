@@ -4,11 +4,18 @@ using System.Linq;
 using System.Threading;
 using Dradedor.Core.CommonTypes;
 using Dradedor.Core.Hardware;
+using Dradedor.Core.Hardware.Contracts.DeviceBackup;
+using Dradedor.Core.Hardware.Contracts.FirmwareUpdate;
 using Dradedor.Core.Hardware.Contracts.HardwareAccess;
+using Dradedor.Core.Hardware.Contracts.Processors;
 using Dradedor.Core.Hardware.Contracts.Services;
 using Dradedor.Core.Hardware.Simulation.Contracts.Connectivity.I2c;
 using Dradedor.Core.Hardware.Simulation.Contracts.HardwareAccess;
 using Dradedor.Core.Fitting.Contracts;
+using Dradedor.Core.Fitting.Contracts.Configurations;
+using Dradedor.Core.Fitting.Contracts.Configurations.Programs;
+using Dradedor.Core.Fitting.Contracts.Fitting;
+using Dradedor.Core.Fitting.HardwareDescriptions;
 using Dradedor.Core.Hardware.Simulation.Contracts.Coils;
 using Dradedor.Core.Hardware.Simulation.Contracts.Processors.Asp2;
 using Dradedor.Core.Hardware.Simulation.Contracts.Processors.Button3;
@@ -51,6 +58,10 @@ public class HardwareTests
         HardwareBoundedContext.Initialize(container);
         container.RegisterInstance<IKeyStore>("DescriptiveDataEncryption", new Keys());
         container.RegisterInstance<IAsymmetricKeyStore>("DescriptiveDataVerification", new Keys());
+        container.RegisterInstance<IKeyStore>("Firmware", new Keys());
+        container.RegisterInstance<IFirmwareRepository>(firmwares);
+        container.RegisterInstance<IProcessorBackupRepository>(backups);
+        container.RegisterInstance<IHardwareBackupRepository>(backups);
         controller = container.Resolve<IHardwareAccessController>();
         controller.AddHardwarePort(port);
     }
@@ -137,5 +148,119 @@ public class HardwareTests
         Assert.False(controller.IsProcessorConnected(port));
         controller.RemoveHardwarePort(port);
         Assert.Throws<ArgumentException>(() => controller.IsProcessorConnected(port));
+    }
+
+    static readonly ProductInformation Product = new ProductInformation("Test", "1", "Rondo3", "1", "S1");
+    static readonly HardwareDescription Hardware = new HardwareDescription(ProcessorType.Button3, "1234567", ProcessorCoilType.DCoilT, ImplantType.CI512, "1", ElectrodeArrayType.Flex28);
+
+    // A Button 3 configuration built through part 015: one program from a new map.
+    // (015's AsmConfiguration.CreateForFitting throws, so the ASM takes 020's fitting preset.)
+    static Configuration Fitting(bool logging)
+    {
+        var map = new FittingController().CreateFittingMap(Product, Hardware, "Map 1", default, default, default, new Dictionary<byte, double>());
+        var asm = new AsmConfiguration(Hardware, map.CompressionRatio, 0.75, AutomaticSceneMode.Off, new BeamForming(BeamFormingMode.Adaptive, BeamFormingAdaptiveThresholdLevel.Low),
+            NoiseReductionMode.Off, TransientReductionMode.Off, WindNoiseReductionMode.Off);
+        var program = Program.CreateForButton3(Hardware, asm, IndicatorsConfiguration.CreateForButton3(Hardware, true, true, true, true, 3), map, 0, 100, 0);
+        return new Configuration(Hardware, Guid.NewGuid(), "Configuration 1", new Dictionary<int, Program> { [1] = program }, new DCoilTConfiguration(true, true, true),
+            RemoteControlConfiguration.CreateForButton3(Hardware, RemoteControlType.Button3, true, true, true), new DataLoggingConfiguration(Hardware, logging, false), Product, DateTime.Now, DateTime.Now);
+    }
+
+    [Fact]
+    public void DataLoggingReadsAgainstTheFittingsConfiguration()
+    {
+        Connect(ProcessorType.Button3, Image(), new Button3InterfaceController());
+        port.ConnectProcessorCoil(ProcessorCoilType.DCoilT, new DCoilTSocketSimulation());
+        container.Resolve<IProcessorUtilityService>().Reset(port, Product, CancellationToken.None); // default (empty) log segments
+        var service = container.Resolve<IAsp2DataLoggingService>();
+        var configuration = Fitting(true);
+
+        var log = service.GetAsp2DataLogging(port, configuration, CancellationToken.None);
+        var program = log.ProgramDataLoggings.Single();
+        Assert.Equal((1, "Map 1", configuration.Programs[1].FittingMap.Identity), (program.ProgramNumber, program.ProgramName, program.FittingMapId));
+        Assert.Equal((0, 0, 1.0), (log.NumberOfBoots, program.Usage.Count, log.LoggingDurationDays));
+        Assert.Throws<InvalidOperationException>(() => service.GetAsp2DataLogging(port, Fitting(false), CancellationToken.None));
+    }
+
+    // The app's repositories, kept in memory.
+    class Firmwares : IFirmwareRepository
+    {
+        public readonly List<Firmware> All = new List<Firmware>();
+        public IEnumerable<Firmware> GetLatestFirmware(int revision, IDeviceDescriptor d) => GetFirmware(d).Where(f => f.TargetDeviceRevision > revision);
+        public IEnumerable<Firmware> GetFirmware(IDeviceDescriptor d) => All.Where(f => f.TargetDevices.Contains(d));
+        public IEnumerable<Firmware> GetFirmware(FirmwareType type, IDeviceDescriptor d) => GetFirmware(d).Where(f => f.FirmwareType == type);
+    }
+
+    class Backups : IProcessorBackupRepository, IHardwareBackupRepository
+    {
+        public readonly List<ProcessorBackup> Processor = new List<ProcessorBackup>();
+        public readonly List<HardwareBackup> Hardware = new List<HardwareBackup>();
+        public void Add(ProcessorBackup b) => Processor.Add(b);
+        public void Delete(ProcessorBackup b) => Processor.Remove(b);
+        public void Delete(Guid id) => Processor.RemoveAll(b => b.Identity == id);
+        public ProcessorBackup FindLatest(ProcessorInformation p) => Processor.LastOrDefault(b => b.ProcessorInformation.SerialNumber == p.SerialNumber);
+        public ProcessorBackup Find(Guid id) => Processor.Find(b => b.Identity == id);
+        public void Add(HardwareBackup b) => Hardware.Add(b);
+        public void Delete(HardwareBackup b) => Hardware.Remove(b);
+        public HardwareBackup FindByProcessorBackupIdentity(Guid id) => Hardware.Find(b => b.ProcessorBackupIdentity == id);
+    }
+
+    readonly Firmwares firmwares = new Firmwares();
+    readonly Backups backups = new Backups();
+
+    // Encrypted as the firmware server does, with the in-test key store's all-zero key and IV.
+    void AddDspFirmware(byte[] plain, int version, int revision)
+    {
+        var aes = System.Security.Cryptography.Aes.Create();
+        aes.Key = new byte[16];
+        firmwares.All.Add(new Firmware("DSP " + version, aes.EncryptCbc(plain, new byte[16]), FirmwareType.DspFirmware, version, new int[0], revision,
+            new List<IDeviceDescriptor> { new ProcessorDeviceDescriptor(ProcessorType.Rondo3) }));
+    }
+
+    [Fact]
+    public void FirmwareUpdateWritesTheDspImageAndRemovesItsBackup()
+    {
+        var image = Image();
+        Connect(ProcessorType.Rondo3, image);
+        var plain = Enumerable.Range(0, 512).Select(i => (byte)i).ToArray();
+        AddDspFirmware(plain, 22, 4);
+        var service = container.Resolve<IFirmwareUpdateService>();
+        Assert.Equal(4, service.GetTargetProcessorFirmwareInformation(port).Revision);
+        var stages = new List<FirmwareUpdateProgress>();
+        service.Progress += (s, e) => stages.Add(e.Status);
+
+        service.UpdateFirmware(port);
+        Assert.Equal(FirmwareUpdateProgress.Done, stages.Last());
+        // Bytes 32..127 hold the DSP's own checksum and are left as they were.
+        Assert.Equal(plain.Take(32).Concat(plain.Skip(128)), image.Skip(0x10000).Take(32).Concat(image.Skip(0x10080).Take(384)));
+        Assert.Empty(backups.Processor);
+        Assert.Empty(backups.Hardware);
+
+        port.DisconnectProcessor(ProcessorType.Rondo3, 1234567);
+        Connect(ProcessorType.Rondo3, image);
+        var information = controller.GetConnectedProcessorInformation(port);
+        Assert.Equal((4, 22), (information.Revision, information.DspFirmwareVersion));
+        Assert.Null(service.GetTargetProcessorFirmwareInformation(port));
+        Assert.Throws<InvalidOperationException>(() => service.UpdateFirmware(port));
+    }
+
+    [Fact]
+    public void FailedFirmwareUpdateLeavesABackupThatRestoresTheProcessor()
+    {
+        var image = Image();
+        Connect(ProcessorType.Rondo3, image);
+        var before = image.ToArray();
+        AddDspFirmware(new byte[100], 22, 4); // below the DSP's minimum image size
+        Assert.Throws<ArgumentException>(() => container.Resolve<IFirmwareUpdateService>().UpdateFirmware(port));
+
+        var service = container.Resolve<IHardwareBackupService>();
+        var backup = service.FindBackup(port);
+        Assert.NotNull(backup);
+        container.Resolve<IProcessorUtilityService>().Reset(port, Product, CancellationToken.None);
+        Assert.NotEqual(before, image);
+        service.RestoreBackup(port, backup);
+        Assert.Equal(before, image);
+        service.RemoveBackup(backup);
+        Assert.Null(service.FindBackup(port));
+        Assert.Empty(backups.Processor);
     }
 }

@@ -7,12 +7,12 @@ namespace Dradedor.Core.Hardware.Constraints
 	internal static class ProcessorBackupConstraints
 	{
 		/// <summary>
-		/// Only TransferProcessor backups can be restored. Every other type throws.
+		/// Only Full backups (the kind the backup service takes) can be restored. Every other type throws.
 		/// </summary>
 		public static void ValidateBackupType(ProcessorBackupType backupType)
 		{
-			// Device backups can be restored only for the 'TransferProcessor', currently
-			if(backupType != ProcessorBackupType.TransferProcessor)
+			// Device backups can be restored only for the 'Full' type, currently
+			if(backupType != ProcessorBackupType.Full)
 			{
 				throw new ArgumentException($"Backup type '{backupType}' is not supported for restoring.");
 			}
