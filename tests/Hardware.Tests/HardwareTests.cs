@@ -153,14 +153,11 @@ public class HardwareTests
     static readonly ProductInformation Product = new ProductInformation("Test", "1", "Rondo3", "1", "S1");
     static readonly HardwareDescription Hardware = new HardwareDescription(ProcessorType.Button3, "1234567", ProcessorCoilType.DCoilT, ImplantType.CI512, "1", ElectrodeArrayType.Flex28);
 
-    // A Button 3 configuration built through part 015: one program from a new map.
-    // (015's AsmConfiguration.CreateForFitting throws, so the ASM takes 020's fitting preset.)
+    // A Button 3 configuration built through part 015: one fitting program from a new map.
     static Configuration Fitting(bool logging)
     {
         var map = new FittingController().CreateFittingMap(Product, Hardware, "Map 1", default, default, default, new Dictionary<byte, double>());
-        var asm = new AsmConfiguration(Hardware, map.CompressionRatio, 0.75, AutomaticSceneMode.Off, new BeamForming(BeamFormingMode.Adaptive, BeamFormingAdaptiveThresholdLevel.Low),
-            NoiseReductionMode.Off, TransientReductionMode.Off, WindNoiseReductionMode.Off);
-        var program = Program.CreateForButton3(Hardware, asm, IndicatorsConfiguration.CreateForButton3(Hardware, true, true, true, true, 3), map, 0, 100, 0);
+        var program = Program.CreateForFitting(map, IndicatorsConfiguration.CreateForButton3(Hardware, true, true, true, true, 3));
         return new Configuration(Hardware, Guid.NewGuid(), "Configuration 1", new Dictionary<int, Program> { [1] = program }, new DCoilTConfiguration(true, true, true),
             RemoteControlConfiguration.CreateForButton3(Hardware, RemoteControlType.Button3, true, true, true), new DataLoggingConfiguration(Hardware, logging, false), Product, DateTime.Now, DateTime.Now);
     }

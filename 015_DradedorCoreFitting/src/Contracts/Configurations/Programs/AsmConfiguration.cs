@@ -14,8 +14,8 @@ namespace Dradedor.Core.Fitting.Contracts.Configurations.Programs {
     /// Creates a new <see cref="AsmConfiguration"/> instance for usage on the fitting software.
     /// </summary>
     public static AsmConfiguration CreateForFitting(HardwareDescription hardwareDescription, double fittingMapCompressionRatio)
-      => new AsmConfiguration(hardwareDescription, fittingMapCompressionRatio, 0.75, AutomaticSceneMode.SceneRecognition,
-        new BeamForming(BeamFormingMode.Adaptive, null), CommonTypes.NoiseReductionMode.Comfort, CommonTypes.TransientReductionMode.Comfort, CommonTypes.WindNoiseReductionMode.Auto);
+      => new AsmConfiguration(hardwareDescription, fittingMapCompressionRatio, 0.75, AutomaticSceneMode.Off,
+        new BeamForming(BeamFormingMode.Adaptive, BeamFormingAdaptiveThresholdLevel.Low), CommonTypes.NoiseReductionMode.Comfort, CommonTypes.TransientReductionMode.Comfort, CommonTypes.WindNoiseReductionMode.Auto);
 
     /// <summary>
     /// Creates a new <see cref="AsmConfiguration"/> instance.
