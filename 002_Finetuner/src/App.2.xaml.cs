@@ -21,6 +21,12 @@ namespace Finetuner
     {
         #region methods
 
+        protected override void OnStart()
+        {
+            base.OnStart();
+            Initialize();
+        }
+
         /// <summary>
         /// The caller cannot await an async void method, so start-up carries on while this runs.
         /// </summary>

@@ -28,10 +28,6 @@ namespace Finetuner.Helpers
             switch (processorType)
             {
                 case ProcessorType.Unknown:
-                case ProcessorType.OpusXtw:
-                case ProcessorType.SweepTel:
-                case ProcessorType.Opus3Tinnitus:
-                case ProcessorType.Mipro:
                     return string.Empty;
 
                 case ProcessorType.Opus3:
@@ -42,19 +38,19 @@ namespace Finetuner.Helpers
 
                 // The 4p5 and 4p0 variants, with or without the 1CP940 suffix, all share one
                 // commercial name.
-                case ProcessorType.Opus4p5:
-                case ProcessorType.Opus4p5_1CP940:
-                case ProcessorType.Opus4p0:
-                case ProcessorType.Opus4p0_1CP940:
+                case ProcessorType.Opus4Variant0:
+                case ProcessorType.Opus4Variant1:
+                case ProcessorType.Opus4Variant2:
+                case ProcessorType.Opus4Variant3:
                     return CompanyResources.Company_Name_Opus4;
 
-                case ProcessorType.Opus4p5Eas:
-                case ProcessorType.Opus4p5Eas_c1cp940:
-                case ProcessorType.Opus4p0Eas:
-                case ProcessorType.Opus4p0Eas_1cp940:
+                case ProcessorType.Opus4EasVariant0:
+                case ProcessorType.Opus4EasVariant1:
+                case ProcessorType.Opus4EasVariant2:
+                case ProcessorType.Opus4EasVariant3:
                     return CompanyResources.Company_Name_Opus4Eas;
 
-                case ProcessorType.ButtonA3:
+                case ProcessorType.ButtonProcessor3Me1550:
                     return CompanyResources.Company_Name_Button3;
 
                 default:

@@ -52,27 +52,27 @@ namespace Finetuner.Models
             switch (processorType)
             {
                 // Sonnet and its scan variant both count as Opus3.
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Sonnet:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Sonnetscan:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus3:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus3Eas:
                     return ProcessorType.Opus3;
 
                 // All of these variants count as Opus4, left and right alike. The side is not
                 // carried into the result.
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Rondoscan:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.MegaLeft:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.MegaRight:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.BteLeft:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.BteRight:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.WidaLeft:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.WidaRight:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Sonnet2scan:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4Variant0:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4Variant1:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4Variant2:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4Variant3:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4EasVariant0:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4EasVariant1:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4EasVariant2:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Opus4EasVariant3:
                     return ProcessorType.Opus4;
 
                 // Every Button variant, sided or not, collapses to Button3.
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.Button:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonLeft:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonRight:
-                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonScan:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonProcessor3Me1550:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonProcessor3Me1551:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonProcessor3Me1552:
+                case Welsarex.Priririo.Finetuner.Core.Hardware.Processors.ProcessorType.ButtonProcessor3Me1553:
                     return ProcessorType.Button3;
 
                 default:

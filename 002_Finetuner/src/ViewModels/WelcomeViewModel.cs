@@ -240,7 +240,7 @@ namespace Finetuner.ViewModels
             string processorSerialNumber, Side processorSide)
         {
             IProcessor demoProcessor =
-                new DemoProcessorFactory().Create(ProcessorType.Opus4, processorId, processorSerialNumber,
+                new DemoProcessorFactory().Create(ProcessorType.Opus4Variant0, processorId, processorSerialNumber,
                     processorSide);
 
             var processorData = new DataContainer();

@@ -1,7 +1,6 @@
 using System;
 using Finetuner.Views.Base;
 using Xamarin.Forms;
-using Welsarex.Priririo.Finetuner.Core.UserSettings;
 using Welsarex.Core.Diagnostics.Loggers;
 using Welsarex.Core;
 using Finetuner.Services.Geolocation;

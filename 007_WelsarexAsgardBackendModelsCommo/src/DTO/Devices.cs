@@ -31,7 +31,7 @@ namespace Welsarex.Asgard.Backend.Models.DTO
         public long DeviceOwnerUserId { get; set; }
         public double? Latitude { get; set; }
         public double? Longitude { get; set; }
-        public DateTime Timestamp { get; set; }
+        public DateTime? Timestamp { get; set; }
     }
 
     /// <summary>

@@ -23,6 +23,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware
         CONNECTING = Connecting,
         DISCONNECTED = Disconnected,
         Online = Connected,
-        Offline = Disconnected
+        Offline = Disconnected,
+        NotConnected = Disconnected
     }
 }

@@ -14,6 +14,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
 	    Disabled,
 	    Disconnected,
 	    NotFound,
-	    Unpaired
+	    Unpaired,
+	    DeviceActivated = Connected,
+	    PreparingDeviceForDeactivation = Disconnected
     }
 }

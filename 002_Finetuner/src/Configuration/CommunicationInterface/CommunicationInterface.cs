@@ -12,5 +12,7 @@ namespace Finetuner.Configuration.CommunicationInterface
         NotDefined = 0,
         WirelessRelay = 1,
         BluetoothLe = 2,
+        // Every interface a remote control runs over.
+        RemoteControl = WirelessRelay | BluetoothLe,
     }
 }

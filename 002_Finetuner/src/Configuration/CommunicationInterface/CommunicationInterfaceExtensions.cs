@@ -28,9 +28,9 @@ namespace Finetuner.Configuration.CommunicationInterface
             switch (communicationInterface)
             {
                 case CommunicationInterface.WirelessRelay:
-                    return ScanningCommunicationInterface.Wrm10;
+                    return ScanningCommunicationInterface.WirelessRelay;
                 case CommunicationInterface.BluetoothLe:
-                    return ScanningCommunicationInterface.Ble;
+                    return ScanningCommunicationInterface.BluetoothLe;
                 case CommunicationInterface.NotDefined:
                 default:
                     throw new ArgumentOutOfRangeException(nameof(communicationInterface), communicationInterface, "Invalid value for conversion from communication interface to scanning interface.");

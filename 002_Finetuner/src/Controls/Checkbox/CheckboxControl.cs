@@ -4,10 +4,12 @@ using Xamarin.Forms;
 namespace Finetuner.Controls.Checkbox
 {
     /// <summary>
-    /// An image that shows the on/off state; a tap (when IsClickable) toggles it and runs Command.
+    /// A padded image that shows the on/off state; a tap (when IsClickable) toggles it and runs Command.
     /// </summary>
-    public class CheckboxControl : Image
+    public class CheckboxControl : ContentView
     {
+        private readonly Image image = new Image();
+
         public static readonly BindableProperty IsSelectedProperty =
             BindableProperty.Create(nameof(IsSelected), typeof(bool), typeof(CheckboxControl), false, BindingMode.TwoWay, propertyChanged: (b, o, n) => ((CheckboxControl)b).UpdateImage());
 
@@ -50,6 +52,7 @@ namespace Finetuner.Controls.Checkbox
 
         public CheckboxControl()
         {
+            Content = image;
             GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(OnTapped) });
             UpdateImage();
         }
@@ -65,7 +68,7 @@ namespace Finetuner.Controls.Checkbox
 
         private void UpdateImage()
         {
-            Source = IsSelected ? SelectedImage : UnselectedImage;
+            image.Source = IsSelected ? SelectedImage : UnselectedImage;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Finetuner.Configuration.CommunicationInterface;
 using Finetuner.Configuration.RemoteControlWidgetOrdering;
 using Welsarex.Core;
 using Finetuner.Models;

@@ -332,21 +332,21 @@ namespace Finetuner.ViewModels.AudioLinkConfiguration
                 {
                     switch (wroe.ErrorCode)
                     {
-                        case WirelessRelayOpenFailureErrorCode.Attempt:
+                        case WirelessRelayOpenFailureErrorCode.FailedToOpenUnderlyingConnection:
                             errorMessage = Resource.AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.AttemptClientAlreadyConnected:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveDeviceInformation:
                             errorMessage = string.Format(Resource.AppResource.ConnectivityOptions_ConfigurationFailedAlreadyInUse_error,
                                 Resource.CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.AttemptTryRestart:
+                        case WirelessRelayOpenFailureErrorCode.FailedToCommunicate:
                             errorMessage = string.Format(Resource.AppResource.ConnectivityOptions_ConfigurationFailedRestart_error,
                                 Resource.CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.Resend:
+                        case WirelessRelayOpenFailureErrorCode.FailedToAuthenticate:
                             errorMessage = Resource.AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ResendServerUnableToReachCloud:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveKey:
                             errorMessage = Resource.AppResource.General_ConnectInternet_error;
                             break;
                     }

@@ -389,8 +389,8 @@ namespace Finetuner.ViewModels.Statistics
             {
                 switch (device.ProcessorType)
                 {
-                    case ProcessorType.Lithium:
-                    case ProcessorType.Electra:
+                    case ProcessorType.Opus4:
+                    case ProcessorType.Button3:
                         return true;
                 }
             }
@@ -503,19 +503,19 @@ namespace Finetuner.ViewModels.Statistics
                     errorTitle = CompanyResources.Company_Name_AudioLink;
                     switch (relayOpenException.ErrorCode)
                     {
-                        case WirelessRelayOpenFailureErrorCode.DeviceNotPaired:
+                        case WirelessRelayOpenFailureErrorCode.FailedToOpenUnderlyingConnection:
                             errorMessage = AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.AlreadyInUse:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveDeviceInformation:
                             errorMessage = string.Format(AppResource.General_AudioLinkAlreadyInUse_error, CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ExceptionOccurred:
+                        case WirelessRelayOpenFailureErrorCode.FailedToCommunicate:
                             errorMessage = string.Format(AppResource.General_AudioLinkCommunication_error, CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.OtherFailure:
+                        case WirelessRelayOpenFailureErrorCode.FailedToAuthenticate:
                             errorMessage = AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.NotConnected:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveKey:
                             errorMessage = AppResource.General_ConnectInternet_error;
                             break;
                     }
@@ -524,12 +524,12 @@ namespace Finetuner.ViewModels.Statistics
                     switch (relayRequestException.ErrorCode)
                     {
                         case Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay
-                            .Communication.Packets.WirelessRelayErrorCode.RelayNotActive:
+                            .Communication.Packets.WirelessRelayErrorCode.WrongSystemState:
                             errorTitle = CompanyResources.Company_Name_AudioLink;
                             errorMessage = string.Format(AppResource.General_OperationFailedStreamingAudio_error, CompanyResources.Company_Name_AudioLink);
                             break;
                         case Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.
-                            Communication.Packets.WirelessRelayErrorCode.NotReachable:
+                            Communication.Packets.WirelessRelayErrorCode.CommandTimeout:
                             errorMessage = AppResource.General_DeviceNotReachable_error;
                             break;
                     }
@@ -537,19 +537,19 @@ namespace Finetuner.ViewModels.Statistics
                 case FinetunerMedicalDeviceManagerRequestException deviceManagerException:
                     switch (deviceManagerException.ErrorCode)
                     {
-                        case FinetunerMedicalDeviceManagerRequestError.BluetoothUnavailable:
+                        case FinetunerMedicalDeviceManagerRequestError.BluetoothAdapterOff:
                             errorMessage = AppResource.ConnectionWizard_ScanningPage_TurnOnBluetooth_txt;
                             break;
-                        case FinetunerMedicalDeviceManagerRequestError.WirelessRelayNotConnected:
+                        case FinetunerMedicalDeviceManagerRequestError.WirelessRelayNotAvailable:
                             errorMessage = string.Format(AppResource.General_AudioLinkNotAvailable_error, CompanyResources.Company_Name_AudioLink);
                             break;
-                        case FinetunerMedicalDeviceManagerRequestError.MedicalDeviceIdMismatch:
+                        case FinetunerMedicalDeviceManagerRequestError.ProcessorIdMismatch:
                             errorMessage = AppResource.General_ProcessorNotAvailableIDMismatch_error;
                             break;
-                        case FinetunerMedicalDeviceManagerRequestError.MedicalDeviceNotPaired:
+                        case FinetunerMedicalDeviceManagerRequestError.ProcessorNotPaired:
                             errorMessage = AppResource.General_ProcessorNotAvailableNotPaired_error;
                             break;
-                        case FinetunerMedicalDeviceManagerRequestError.CanNotConnectBluetooth:
+                        case FinetunerMedicalDeviceManagerRequestError.ProcessorBleBondingInformationMissing:
                             // On platforms other than Android and iOS the generic failure message
                             // stays.
                             switch (platformInfoService.Platform)
@@ -562,7 +562,7 @@ namespace Finetuner.ViewModels.Statistics
                                     break;
                             }
                             break;
-                        case FinetunerMedicalDeviceManagerRequestError.CanNotDiscoverOtherDevices:
+                        case FinetunerMedicalDeviceManagerRequestError.ProcessorBleNotConnectable:
                             switch (platformInfoService.Platform)
                             {
                                 case Platform.Android:

@@ -233,7 +233,7 @@ namespace Finetuner.ViewModels.Wizard
         {
             switch (message.Status)
             {
-                case FinetunerMedicalDeviceScannerStatus.Started:
+                case FinetunerMedicalDeviceScannerStatus.StartScan:
                     IsRescanVisible = false;
                     IsBusy = true;
                     ChangeCommandsCanExecute(false);
@@ -366,16 +366,16 @@ namespace Finetuner.ViewModels.Wizard
             ScanningTroubleshootMessage errorMessage = new ScanningTroubleshootMessage { MessageTitle = AppResource.General_ConnectionFailed_error };
             switch (error)
             {
-                case MedicalDeviceFailedToConnectError.BleServiceNotDiscovered:
+                case MedicalDeviceFailedToConnectError.NoConnection:
                     errorMessage.MessageDescription = AppResource.General_DeviceNotReachable_error;
                     break;
-                case MedicalDeviceFailedToConnectError.WrongDeviceConfiguration:
+                case MedicalDeviceFailedToConnectError.DeviceDisabled:
                     device.DescriptionLine = AppResource.General_ConfigurationIssue_error;
                     // The argument 2 is inserted into the resource format string.
                     errorMessage.MessageTitle = string.Format(AppResource.General_DeviceNotConfigured_error, 2);
                     errorMessage.MessageDescription = AppResource.ConnectioNwizard_ScanningPage_NotConfiguredForApp_Instruction_txt;
                     break;
-                case MedicalDeviceFailedToConnectError.DeviceIsAlreadyConnected:
+                case MedicalDeviceFailedToConnectError.WirelessRelayIsOccupied:
                     errorMessage.MessageDescription = AppResource.General_DeviceBusy_error;
                     break;
             }
@@ -391,22 +391,22 @@ namespace Finetuner.ViewModels.Wizard
             ScanningTroubleshootMessage errorMessage = new ScanningTroubleshootMessage { MessageTitle = AppResource.General_FailedToRead_error };
             switch (error)
             {
-                case MedicalDeviceFailedToReadError.CommunicationProblem:
+                case MedicalDeviceFailedToReadError.ProcessorNoAnswerToKeyRequest:
                     errorMessage.MessageDescription = AppResource.General_DeviceNotReachable_error;
                     break;
-                case MedicalDeviceFailedToReadError.CannotConnectToInternet:
+                case MedicalDeviceFailedToReadError.FailedToFetchDeviceCommunicationKey:
                     errorMessage.MessageTitle = AppResource.General_NoServer_title;
                     errorMessage.MessageDescription = AppResource.General_TryAgainLater_txt;
                     break;
-                case MedicalDeviceFailedToReadError.CannotGetData:
+                case MedicalDeviceFailedToReadError.NoData:
                     errorMessage.MessageDescription = AppResource.ConnectionWizard_ScanningPage_EmptyProcessor_error;
                     break;
-                case MedicalDeviceFailedToReadError.WrongDeviceConfiguration:
+                case MedicalDeviceFailedToReadError.ExternalControlModuleNotUsedForUserControls:
                     device.DescriptionLine = AppResource.General_ConfigurationIssue_error;
                     errorMessage.MessageTitle = string.Format(AppResource.General_DeviceNotConfigured_error, 2);
                     errorMessage.MessageDescription = AppResource.ConnectioNwizard_ScanningPage_NotConfiguredForApp_Instruction_txt;
                     break;
-                case MedicalDeviceFailedToReadError.DeviceNotConfigured:
+                case MedicalDeviceFailedToReadError.DeviceConfigurationEmpty:
                     errorMessage.MessageDescription = AppResource.General_ProcessorNotConfigured_error;
                     break;
             }
@@ -631,7 +631,7 @@ namespace Finetuner.ViewModels.Wizard
             // wireless relay.
             ScanningCommunicationInterface scanningCommunicationInterface = Settings.SelectedCommunicationInterface switch
             {
-                CommunicationInterface.BluetoothLe => ScanningCommunicationInterface.BluetoothLE,
+                CommunicationInterface.BluetoothLe => ScanningCommunicationInterface.BluetoothLe,
                 _ => ScanningCommunicationInterface.WirelessRelay,
             };
             progress = new Progress<FinetunerMedicalDeviceScannerMessage>();

@@ -29,6 +29,23 @@ namespace Finetuner.Views.Base
 
         }
 
+        /// <summary>
+        /// Hands the page's navigation and dialogs to its view model, whose delegates the page owns.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is BaseViewModel viewModel)
+            {
+                viewModel.PushView = (page, transitionArgs) => this.PushView(page, transitionArgs);
+                viewModel.PopView = transitionArgs => this.PopView(transitionArgs);
+                viewModel.PopToRoot = () => this.PopToRoot();
+                viewModel.DisplayDialog = DisplayDialog;
+                viewModel.DisplayRadioButtonsDialog = (title, requester, managed, close, accept) =>
+                    this.DisplayRadioButtonsDialog(title, requester, managed, close, accept);
+            }
+        }
+
         Task<bool> DisplayDialog(string icon, string title, string message, string cancel, string accept)
         {
             return NavigationExtension.DisplayDialog(this, icon, title, message, cancel, accept, true);

@@ -7,6 +7,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.MedicalDeviceDescriptor
     {        
         WirelessRelay = 1,
         WirelessRelayProcessor = 2,
-        BluetoothProcessor = 3
+        BluetoothProcessor = 3,
+        WIRELESS_RELAY_PROCESSOR = WirelessRelayProcessor,
+        BLUETOOTH_LOW_ENERGY_PROCESSOR = BluetoothProcessor
     }
 }

@@ -39,7 +39,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Common
         /// The returned task completes through the TaskCompletionSource, not through the action
         /// itself. A null token means the work item has no cancellation.
         /// </summary>
-        public Task EnqueueTask(Action action, CancellationToken? cancelToken)
+        public Task EnqueueTask(Action action, CancellationToken? cancelToken = null)
         {
             var taskSource = new TaskCompletionSource<object>();
             _actionsToBePerformed.Add(new QueueObject(taskSource, action, cancelToken));

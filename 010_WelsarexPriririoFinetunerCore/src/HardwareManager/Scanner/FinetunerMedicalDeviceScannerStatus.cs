@@ -69,6 +69,29 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
         DeviceInitialized = 18,
         ReadError = 19,
         Error = 20,
-        FinishScan = 21
+        FinishScan = 21,
+
+        // The app's names for what the scanner reports: scan start and end, the Bluetooth check,
+        // the device count, and per device found, error, reading, read success and read error.
+        ScanStarted = StartScan,
+        BluetoothStatusChecked = BluetoothStatus,
+        BluetoothAdapterChecked = BluetoothStatus,
+        ScanningFinished = NumberOfDevicesFoundAtBegin,
+        PeripheralListLoaded = NumberOfDevicesFoundAtBegin,
+        Connecting = DeviceFound,
+        FailedToConnect = Error,
+        ConnectionFailed = Error,
+        Reading = UpdatingDevice,
+        Success = FoundAndInitializedDevice,
+        ReadSuccessful = FoundAndInitializedDevice,
+        FailedToRead = ReadError,
+        DataReadFailed = ReadError,
+        Finished = DeviceInitialized,
+        Disconnecting = MedicalDeviceDisconnected,
+        Canceled = Stopped,
+        Cancelled = Stopped,
+        ScanningAllFinished = FinishScan,
+        ScanStopped = FinishScan,
+        ServiceDiscoveryFailed = 22
     }
 }

@@ -51,7 +51,7 @@ namespace Finetuner.Services.Hardware.Demo
 			var descriptors =
 				MedicalDeviceDescriptorValidator.ValidateDescriptors(medicalDeviceDescriptors);
 
-			switch (descriptors.hardwareConfiguration)
+			switch (descriptors.HardwareConfiguration)
 			{
 				case HardwareConfiguration.WirelessRelay:
 					{
@@ -67,8 +67,8 @@ namespace Finetuner.Services.Hardware.Demo
 					{
 						// Takes the first two valid descriptors as left then right; either may be
 						// null, in which case that side is simply left inactive.
-						SetupConfigurationWithDemoBluetoothProcessors(descriptors.validDescriptors.ElementAt(0),
-							descriptors.validDescriptors.ElementAt(1));
+						SetupConfigurationWithDemoBluetoothProcessors(descriptors.MedicalDeviceDescriptors.ElementAt(0),
+							descriptors.MedicalDeviceDescriptors.ElementAt(1));
 						break;
 					}
 

@@ -30,7 +30,7 @@ namespace Finetuner.Services.Hardware.Demo
 		}
 
 		public void StartScanning(IProgress<FinetunerMedicalDeviceScannerMessage> progress,
-			ScanningCommunicationInterface scanningCommunicationInterface = ScanningCommunicationInterface.Bluetooth,
+			ScanningCommunicationInterface scanningCommunicationInterface = ScanningCommunicationInterface.BluetoothLe,
 			IEnumerable<string> deviceDescriptors = null)
 		{
 			// Stopping first cancels and waits for any previous scan, so only one scan task runs
@@ -41,25 +41,25 @@ namespace Finetuner.Services.Hardware.Demo
 		}
 
 		private async Task ScanForDevices(IProgress<FinetunerMedicalDeviceScannerMessage> progress,
-			ScanningCommunicationInterface scanningCommunicationInterface = ScanningCommunicationInterface.Bluetooth,
+			ScanningCommunicationInterface scanningCommunicationInterface = ScanningCommunicationInterface.BluetoothLe,
 			IEnumerable<string> deviceDescriptors = null,
 			CancellationToken cancellationToken = default(CancellationToken))
 		{
 			try
 			{
-				// Any exception, including cancellation from Task.Delay, is only logged; Finished
+				// Any exception, including cancellation from Task.Delay, is only logged; FinishScan
 				// is always reported last.
-				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.Started);
-				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.ScanningInProgress, true);
+				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.StartScan);
+				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.BluetoothStatus, true);
 
 				await Task.Delay(1000, cancellationToken);
-				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.FoundMedicalDeviceInformation,
+				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.NumberOfDevicesFoundAtBegin,
 					(int)HardwareConfiguration.BluetoothProcessors);
 
 				// Fixed demo ids and serial numbers; left is reported before right.
-				await CreateAndReadDemoProcessor(progress, ProcessorType.RemoteControlV1, 6291456, "000123",
+				await CreateAndReadDemoProcessor(progress, ProcessorType.Opus4Variant0, 6291456, "000123",
 					Side.Left, cancellationToken);
-				await CreateAndReadDemoProcessor(progress, ProcessorType.RemoteControlV1, 6291457, "000456",
+				await CreateAndReadDemoProcessor(progress, ProcessorType.Opus4Variant0, 6291457, "000456",
 					Side.Right, cancellationToken);
 			}
 			catch(Exception e)
@@ -68,7 +68,7 @@ namespace Finetuner.Services.Hardware.Demo
 			}
 			finally
 			{
-				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.Finished);
+				ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.FinishScan);
 			}
 		}
 
@@ -82,13 +82,13 @@ namespace Finetuner.Services.Hardware.Demo
 			var processorDiscoveryInformation = new MedicalDeviceDiscoveryInformation()
 				{Id = demoProcessor.Id, DeviceType = MedicalDeviceType.Processor, Side = processorSide, ParentDeviceId = string.Empty};
 
-			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.FoundMatchingDevice,
+			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.DeviceFound,
 				processorDiscoveryInformation);
 			await Task.Delay(500, cancellationToken);
 
-			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.ConnectionPending,
+			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.MedicalDeviceConnecting,
 				processorDiscoveryInformation);
-			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.Connected, processorDiscoveryInformation);
+			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.DeviceConnected, processorDiscoveryInformation);
 			await Task.Delay(1000, cancellationToken);
 
 			var processorData = new DataContainer();
@@ -104,10 +104,10 @@ namespace Finetuner.Services.Hardware.Demo
 			
 			var discoveredInformation = new MedicalDeviceDiscoveredInformation()
 				{Device = demoProcessor, Descriptor = processorDescriptor.Get().Serialize()};
-			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.DescriptorCreated,
+			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.FoundAndInitializedDevice,
 				processorDiscoveryInformation, discoveredInformation);
 
-			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.Disconnected, processorDiscoveryInformation);
+			ReportProgress(progress, FinetunerMedicalDeviceScannerStatus.DeviceInitialized, processorDiscoveryInformation);
 		}
 
 		/// <summary>

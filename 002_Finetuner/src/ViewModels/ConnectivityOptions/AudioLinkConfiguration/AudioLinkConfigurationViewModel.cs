@@ -148,21 +148,21 @@ namespace Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration
                         {
                             // Owner address mismatch and a rejected connect both show the same
                             // connection instruction.
-                            case WirelessRelayOpenFailureErrorCode.ClientAuthFailureIncorrectOwnerAddress:
+                            case WirelessRelayOpenFailureErrorCode.FailedToAuthenticate:
                                 errorMessage = Resource.AppResource.General_ConnectionFailed_Instruction_error;
                                 break;
-                            case WirelessRelayOpenFailureErrorCode.ErrorConnectionNotFree:
+                            case WirelessRelayOpenFailureErrorCode.FailedToRetrieveDeviceInformation:
                                 errorMessage = string.Format(Resource.AppResource.ConnectivityOptions_ConfigurationFailedAlreadyInUse_error, Resource.CompanyResources.Company_Name_AudioLink);
                                 break;
-                            case WirelessRelayOpenFailureErrorCode.ErrorDeviceBusy:
+                            case WirelessRelayOpenFailureErrorCode.FailedToCommunicate:
                                 errorMessage = string.Format(Resource.AppResource.ConnectivityOptions_ConfigurationFailedRestart_error, Resource.CompanyResources.Company_Name_AudioLink);
                                 break;
-                            case WirelessRelayOpenFailureErrorCode.ErrorRejectedConnect:
+                            case WirelessRelayOpenFailureErrorCode.FailedToOpenUnderlyingConnection:
                                 errorMessage = Resource.AppResource.General_ConnectionFailed_Instruction_error;
                                 break;
                             // A socket error is shown to the user as a missing internet
                             // connection.
-                            case WirelessRelayOpenFailureErrorCode.ErrorSocketConnection:
+                            case WirelessRelayOpenFailureErrorCode.FailedToRetrieveKey:
                                 errorMessage = Resource.AppResource.General_ConnectInternet_error;
                                 break;
                         }
@@ -173,7 +173,7 @@ namespace Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration
                         {
                             // A write-block error gets its own message naming streaming audio;
                             // every other request error gets the generic one.
-                            case Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.WirelessRelayErrorCode.ErrorWriteBlock:
+                            case Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.WirelessRelayErrorCode.WrongSystemState:
                                 errorMessage = Resource.AppResource.ConnectivityOptions_ConfigurationFailedStreamingAudio_error;
                                 break;
                             default:
@@ -383,7 +383,7 @@ namespace Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration
                     leftProperty = false;
                     rightProperty = true;
                     break;
-                case ProcessorSide.None:
+                case ProcessorSide.Undefined:
                     leftProperty = false;
                     rightProperty = false;
                     break;

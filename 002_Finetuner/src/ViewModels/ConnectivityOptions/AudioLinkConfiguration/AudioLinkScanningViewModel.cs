@@ -290,19 +290,19 @@ namespace Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration
                 {
                     switch (wroe.ErrorCode)
                     {
-                        case WirelessRelayOpenFailureErrorCode.ClientAuthFailureIncorrectOwnerAddress:
+                        case WirelessRelayOpenFailureErrorCode.FailedToAuthenticate:
                             errorMessage = AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ErrorConnectionNotFree:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveDeviceInformation:
                             errorMessage = string.Format(AppResource.ConnectivityOptions_ConfigurationFailedAlreadyInUse_error, Resource.CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ErrorDeviceBusy:
+                        case WirelessRelayOpenFailureErrorCode.FailedToCommunicate:
                             errorMessage = string.Format(AppResource.ConnectivityOptions_ConfigurationFailedRestart_error, Resource.CompanyResources.Company_Name_AudioLink);
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ErrorRejectedConnect:
+                        case WirelessRelayOpenFailureErrorCode.FailedToOpenUnderlyingConnection:
                             errorMessage = AppResource.General_ConnectionFailed_Instruction_error;
                             break;
-                        case WirelessRelayOpenFailureErrorCode.ErrorSocketConnection:
+                        case WirelessRelayOpenFailureErrorCode.FailedToRetrieveKey:
                             errorMessage = AppResource.General_ConnectInternet_error;
                             break;
                     }

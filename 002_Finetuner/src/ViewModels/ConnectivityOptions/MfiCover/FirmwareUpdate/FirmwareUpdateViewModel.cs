@@ -125,12 +125,12 @@ namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.FirmwareUpdate
             CancelCommand = new Command(async _ => await OnCancelCommand(), _ => canExecute);
 
             // Two handlers for FirmwareUpdateException are told apart by Reason; a reason other
-            // than GeneralError or ConnectionError falls through to the Bluetooth LE base mapper.
+            // than Unknown or Timeout falls through to the Bluetooth LE base mapper.
             exceptionErrorMapperPerformUpdate = ExceptionErrorMapperBuilder.New(CommonExceptionErrorMappers.BluetoothLeMapper)
                 .AddExceptionHandler(typeof(NoDevicesFoundException), AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevices_title, platformInfo.ReturnForPlatform(AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevicesNoLocation_error, AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevices_error))
                 .AddExceptionHandler(typeof(MoreThanOneDeviceFoundException), AppResource.ConnectivityOptions_AudioStream_Configuration_MoreThanOne_title, AppResource.ConnectivityOptions_AudioStream_Configuration_MoreThanOne_error)
-                .AddExceptionHandler<FirmwareUpdateException>(AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_title, AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_txt, e => e.Reason == FirmwareUpdateErrorReason.GeneralError)
-                .AddExceptionHandler<FirmwareUpdateException>(AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_title, AppResource.ConnectivityOptions_AudioStream_FirmwareUpdate_Connection_error, e => e.Reason == FirmwareUpdateErrorReason.ConnectionError)
+                .AddExceptionHandler<FirmwareUpdateException>(AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_title, AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_txt, e => e.Reason == FirmwareUpdateErrorReason.Unknown)
+                .AddExceptionHandler<FirmwareUpdateException>(AppResource.ConnectivityOptions_AudioStream_FirmwareUpdates_GeneralError_title, AppResource.ConnectivityOptions_AudioStream_FirmwareUpdate_Connection_error, e => e.Reason == FirmwareUpdateErrorReason.Timeout)
                 .Build();
 
             if (!platformInfo.SupportsHearingAids)
@@ -247,7 +247,7 @@ namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.FirmwareUpdate
                 };
                 // The first value applies on one platform and the second on the other, as with the
                 // other ReturnForPlatform calls here.
-                var firmwareUpdateSpeed = platformInfo.ReturnForPlatform(FirmwareUpdateSpeed.Fast, FirmwareUpdateSpeed.Stable);
+                var firmwareUpdateSpeed = platformInfo.ReturnForPlatform(FirmwareUpdateSpeed.Fast, FirmwareUpdateSpeed.Slow);
                 await firmwareUpdate.PerformUpdate(firmware, firmwareUpdateSpeed, cts.Token);
                 HideProgress = true;
             }
