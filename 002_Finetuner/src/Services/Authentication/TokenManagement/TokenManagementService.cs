@@ -9,9 +9,11 @@ namespace Finetuner.Services.Authentication.TokenManagement
     /// </summary>
     public class TokenManagementService : Welsarex.Core.Service, ITokenManagementService
     {
-        private const string TokenIssuer = "https://api-backend.example/api";
+        // Issuer and audience come from the settings FINETUNER_BACKEND_ISSUER and
+        // FINETUNER_BACKEND_AUDIENCE, as the backend's do.
+        private static readonly string TokenIssuer = Environment.GetEnvironmentVariable("FINETUNER_BACKEND_ISSUER") ?? "https://api-backend.example/api";
 
-        private const string TokenValidationAudience = "Finetuner.Client";
+        private static readonly string TokenValidationAudience = Environment.GetEnvironmentVariable("FINETUNER_BACKEND_AUDIENCE") ?? "Finetuner.Client";
 
         /// <summary>
         /// <see cref="ITokenManagementService.GetBackendToken"/>

@@ -43,8 +43,11 @@ namespace Finetuner.Services.DataStorage.RestService
 	public class RestService:IFinetunerRestApi
 	{
         private const string apiKey = "YOUR_API_KEY";
-        private const string awsUrl = "https://app-backend.example";
-        private const int connectionCheckPort = 443;
+        // The backend's address comes from the setting FINETUNER_BACKEND_URL; by default the backend
+        // replacement on this machine.
+        private static readonly Uri backend = new Uri(Environment.GetEnvironmentVariable("FINETUNER_BACKEND_URL") ?? "http://127.0.0.1:5080");
+        private static readonly string awsUrl = backend.GetLeftPart(UriPartial.Authority);
+        private static readonly int connectionCheckPort = backend.Port;
         private readonly HashSet<string> certHashes = new HashSet<string>
         {
             "2b071c59a0a0ae76b0eadb2bad23bad4580b69c3601b630c2eaf0613afa83f92",
@@ -54,12 +57,12 @@ namespace Finetuner.Services.DataStorage.RestService
             "fbe3018031f9586bcbf41727e417b7d1c45c2f47f93be372a17b96b50757d5a2"
         };
 
-        private const string baseUri = "https://app-backend.example";
+        private static readonly string baseUri = awsUrl;
 	    private readonly IConnectivity connectivity;
         private const int appId = 1;
 		private const int appVersionId = 3;
 
-		private const string apiUri = "https://app-backend.example/api/Finetuner/2.0.4";
+		private static readonly string apiUri = awsUrl + "/api/Finetuner/2.0.4";
 
 		private static IFinetunerRestApi instance;
 
@@ -110,7 +113,7 @@ namespace Finetuner.Services.DataStorage.RestService
 	    public async Task<bool> IsConnected()
 	    {
 	        // With injected connectivity only the local flag is used. Without it, the backend host
-	        // must also answer on port 443 within 5000 ms.
+	        // must also answer on its port within 5000 ms.
 	        if (connectivity != null) return connectivity.IsConnected;
 
 	        bool isConnected = CrossConnectivity.Current.IsConnected;
