@@ -462,6 +462,8 @@ namespace Finetuner.BackendReplacement
             if (g.CreationDate == default) g.CreationDate = DateTime.UtcNow;
             if (g.InitialValueUpdatedDate == default) g.InitialValueUpdatedDate = g.CreationDate;
             g.Achievements ??= new List<Achievement>();
+            // A goal starts with its zero-star achievement at its creation (the app reads a goal's start from it).
+            if (g.Achievements.Count == 0) g.Achievements.Add(new Achievement { AchievementLevel = LevelOfAchivement.ZeroStar, AchievementDate = g.CreationDate });
             return goals[g.Id] = g;
         }
 
