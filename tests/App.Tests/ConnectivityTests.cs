@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using Finetuner.Resource;
+using Finetuner.Services.PlatformInfo;
+using Finetuner.ViewModels;
+using Finetuner.ViewModels.ConnectivityOptions;
+using Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration;
+using Finetuner.ViewModels.ConnectivityOptions.MfiCover;
+using Finetuner.ViewModels.ConnectivityOptions.MfiCover.BondDeletion;
+using Finetuner.ViewModels.ConnectivityOptions.MfiCover.ConfigurationWizard;
+using Finetuner.ViewModels.ConnectivityOptions.MfiCover.FirmwareUpdate;
+using Finetuner.ViewModels.ConnectivityOptions.MfiCover.MixSettings;
+using Finetuner.ViewModels.Wizard;
+using Finetuner.Views;
+using Finetuner.Views.AudioLinkConfiguration;
+using Finetuner.Views.ConnectivityOptions;
+using Finetuner.Views.ConnectivityOptions.MfiCover;
+using Finetuner.Views.ConnectivityOptions.MfiCover.BondingDeletion;
+using Finetuner.Views.ConnectivityOptions.MfiCover.ConfigurationWizard;
+using Finetuner.Views.ConnectivityOptions.MfiCover.FirmwareUpdates;
+using Finetuner.Views.ConnectivityOptions.MfiCover.MixSettings;
+using Finetuner.Views.Wizard;
+using Xamarin.Forms;
+using Xunit;
+
+/// <summary>AudioLink and AudioStream from the drawer's connectivity options, with no device answering.</summary>
+public class ConnectivityTests
+{
+    /// <summary>A phone that supports hearing aids (the host answers no, which stops these pages before BLE).</summary>
+    private class HearingAidPhone : IPlatformInfo
+    {
+        public Platform Platform => Platform.Android;
+        public PlatformVersion Version => new PlatformVersion(10, 0);
+        public bool SupportsHearingAids => true;
+    }
+
+    private static void OnMain(Action action) => Device.BeginInvokeOnMainThread(action);
+
+    [Fact]
+    public void AudioLinkAndAudioStreamPages_ShowTheirNoDeviceStates()
+    {
+        // Demo mode, wizard cancelled: the drawer's detail is the user page.
+        var run = AppRun.Start();
+        run.Run(((WelcomeViewModel)run.WaitFor<WelcomePage>().BindingContext).OpenDemoModeCommand);
+        run.Confirm();
+        run.Run(((ProcessorsViewModel)run.WaitFor<ProcessorsPage>().BindingContext).CancelCommand);
+        run.Confirm();
+        run.WaitFor<UserPage>();
+        var drawer = (DrawerViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
+        OnMain(() => drawer.TappedCommand.Execute(drawer.MenuItems.Single(i => i.TargetPageType == typeof(ConnectivityOptionsPage))));
+        var options = (ConnectivityOptionsViewModel)run.WaitFor<ConnectivityOptionsPage>().BindingContext;
+
+        // AudioLink: no classic Bluetooth transport, so the scan reports Bluetooth off.
+        OnMain(() => options.TapCommand.Execute(options.Entries[0]));
+        var scanning = (AudioLinkScanningViewModel)run.WaitFor<AudioLinkScanningPage>().BindingContext;
+        run.Until(() => scanning.IsSystemTroubleshootVisible, "the troubleshoot message");
+        Assert.Equal(AppResource.General_NoBluetooth_error, Assert.Single(scanning.SystemTroubleshootMessages).MessageTitle);
+        Assert.True(scanning.IsRescanVisible && scanning.RescanCommand.CanExecute(null));
+        Assert.Empty(scanning.SelectableAudioLinks);
+
+        OnMain(() => ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PopAsync());
+        run.WaitFor<ConnectivityOptionsPage>();
+        OnMain(() => options.TapCommand.Execute(options.Entries[1]));
+        var cover = (MfiCoverViewModel)run.WaitFor<MfiCoverPage>().BindingContext;
+        DependencyService.RegisterSingleton<IPlatformInfo>(new HearingAidPhone());
+        var noDevices = AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevices_title;
+
+        // Configuration: left side chosen, the scan finds no accessory.
+        OnMain(() => cover.TapCommand.Execute(cover.Entries[0]));
+        var selection = (MfiCoverSelectionViewModel)run.WaitFor<MfiCoverSelectionPage>().BindingContext;
+        Assert.False(selection.NextCommand.CanExecute(null));
+        run.Run(selection.LeftCommand);
+        run.Run(selection.NextCommand);
+        var reading = (MfiCoverReadingViewModel)run.WaitFor<MfiCoverReadingPage>().BindingContext;
+        run.Run(reading.NextCommand);
+        run.Until(() => reading.ShowLeftError, "the left accessory's error");
+        Assert.Equal((noDevices, AppResource.General_TryAgain_btn), (reading.MessageTitle, reading.NextButtonText));
+        run.Run(reading.CancelCommand);
+        run.Confirm();
+        run.WaitFor<MfiCoverPage>();
+
+        // Firmware update: the image is asked of the backend first; in demo mode no signed-in user gets it, so
+        // the page stays at its download error and Next only asks again.
+        OnMain(() => cover.TapCommand.Execute(cover.Entries[1]));
+        var firmware = (FirmwareUpdateViewModel)run.WaitFor<FirmwareUpdatePage>().BindingContext;
+        run.Until(() => firmware.NextCommand.CanExecute(null), "the firmware download");
+        Assert.Equal(AppResource.General_TryAgain_btn, firmware.NextButtonText);
+        run.Run(firmware.CancelCommand);
+        run.WaitFor<MfiCoverPage>();
+
+        // Reset: no bonded accessory.
+        OnMain(() => cover.TapCommand.Execute(cover.Entries[2]));
+        var bonds = (BondingDeletionViewModel)run.WaitFor<BondingDeletionPage>().BindingContext;
+        run.Until(() => bonds.ErrorOccured, "the reset's error");
+        Assert.Equal((noDevices, AppResource.ConnectivityOptions_AudioStream_Reset_Error_dialog), (bonds.ErrorTitle, bonds.ErrorMessage));
+        run.Run(bonds.SecondaryCommand);
+        run.WaitFor<MfiCoverPage>();
+
+        // Mix settings (a branch no menu entry lists): no connected accessory.
+        OnMain(() => cover.TapCommand.Execute(new MenuEntry("Mix", typeof(MixSettingsPage), "Mix")));
+        var mix = (MixSettingsViewModel)run.WaitFor<MixSettingsPage>().BindingContext;
+        run.Until(() => mix.ErrorOccured, "the mix settings' error");
+        Assert.Equal(noDevices, mix.ErrorTitle);
+    }
+}
