@@ -150,7 +150,8 @@ namespace Finetuner.Host
 
             public PlatformVersion Version => new PlatformVersion(Environment.OSVersion.Version.Major, Environment.OSVersion.Version.Minor);
 
-            public bool SupportsHearingAids => false;
+            // The Android head's BLE radio serves the hearing-aid profile (010's BluetoothProfile).
+            public bool SupportsHearingAids => true;
         }
 
         /// <summary>The location switch never changes here.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Finetuner.Resource;
-using Finetuner.Services.PlatformInfo;
 using Finetuner.ViewModels;
 using Finetuner.ViewModels.ConnectivityOptions;
 using Finetuner.ViewModels.ConnectivityOptions.AudioLinkConfiguration;
@@ -26,14 +25,6 @@ using Xunit;
 /// <summary>AudioLink and AudioStream from the drawer's connectivity options, with no device answering.</summary>
 public class ConnectivityTests
 {
-    /// <summary>A phone that supports hearing aids (the host answers no, which stops these pages before BLE).</summary>
-    private class HearingAidPhone : IPlatformInfo
-    {
-        public Platform Platform => Platform.Android;
-        public PlatformVersion Version => new PlatformVersion(10, 0);
-        public bool SupportsHearingAids => true;
-    }
-
     private static void OnMain(Action action) => Device.BeginInvokeOnMainThread(action);
 
     [Fact]
@@ -62,7 +53,6 @@ public class ConnectivityTests
         run.WaitFor<ConnectivityOptionsPage>();
         OnMain(() => options.TapCommand.Execute(options.Entries[1]));
         var cover = (MfiCoverViewModel)run.WaitFor<MfiCoverPage>().BindingContext;
-        DependencyService.RegisterSingleton<IPlatformInfo>(new HearingAidPhone());
         var noDevices = AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevices_title;
 
         // Configuration: left side chosen, the scan finds no accessory.
