@@ -12,7 +12,10 @@ using Finetuner.Services.Localization;
 using Finetuner.Services.PlatformInfo;
 using SkiaSharp;
 using Welsarex.Core;
+using Welsarex.Priririo.Finetuner.Core.Communication.Common;
+using Welsarex.Priririo.Finetuner.Core.Communication.Bluetooth;
 using Welsarex.Priririo.Finetuner.Core.Communication.BluetoothLe;
+using Welsarex.Priririo.Finetuner.Core.Communication.Common.Services;
 using Xamarin.Forms;
 
 namespace Finetuner.Host
@@ -37,6 +40,7 @@ namespace Finetuner.Host
             DependencyService.RegisterSingleton<IPlatformInfo>(new PlatformInfo());
             DependencyService.RegisterSingleton<ILocationBroadcastsReceiverService>(new LocationBroadcastsReceiver());
             DependencyService.RegisterSingleton<IBluetoothLe>(new BluetoothLe());
+            DependencyService.RegisterSingleton<IBluetooth>(new ClassicBluetooth());
             DependencyService.RegisterSingleton<ILoginUiPresenter>(new global::SignIn.LoginUiPresenter());
         }
 
@@ -175,6 +179,30 @@ namespace Finetuner.Host
 
             public Task<IEnumerable<Uuid>> GetConnectedDevicesAsync(BluetoothProfile bluetoothProfile) =>
                 Task.FromResult<IEnumerable<Uuid>>(new Uuid[0]);
+        }
+
+        /// <summary>
+        /// The phone's classic Bluetooth: the same radio as the central (on when it is on), no paired
+        /// device (AudioLink) here; it can't be switched from here.
+        /// </summary>
+        private class ClassicBluetooth : Service, IBluetooth, IBluetoothAdapterController, IEndpointsManager
+        {
+            public IEnumerable<Type> SupportedEndpointTypes => new[] { typeof(IBluetoothDevice) };
+
+            public bool AdapterEnabled => CentralFactory.GetCentral().IsEnabled();
+
+            public event EventHandler<AdapterStateEventArgs> AdapterStateChanged;
+
+            public Task<bool> EnableAdapter() => Task.FromResult(AdapterEnabled);
+
+            public Task<bool> DisableAdapter() => Task.FromResult(false);
+
+            public Task<IEnumerable<IEndpoint>> GetAvailableEndpointsAsync(CancellationToken cancellationToken = default) =>
+                Task.FromResult<IEnumerable<IEndpoint>>(new IEndpoint[0]);
+
+            public void Dispose()
+            {
+            }
         }
     }
 }
