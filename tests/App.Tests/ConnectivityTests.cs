@@ -41,11 +41,11 @@ public class ConnectivityTests
         OnMain(() => drawer.TappedCommand.Execute(drawer.MenuItems.Single(i => i.TargetPageType == typeof(ConnectivityOptionsPage))));
         var options = (ConnectivityOptionsViewModel)run.WaitFor<ConnectivityOptionsPage>().BindingContext;
 
-        // AudioLink: no classic Bluetooth transport, so the scan reports Bluetooth off.
+        // AudioLink: the classic Bluetooth radio has no relay paired.
         OnMain(() => options.TapCommand.Execute(options.Entries[0]));
         var scanning = (AudioLinkScanningViewModel)run.WaitFor<AudioLinkScanningPage>().BindingContext;
         run.Until(() => scanning.IsSystemTroubleshootVisible, "the troubleshoot message");
-        Assert.Equal(AppResource.General_NoBluetooth_error, Assert.Single(scanning.SystemTroubleshootMessages).MessageTitle);
+        Assert.Equal(AppResource.General_NoAudioLinkPaired_error, Assert.Single(scanning.SystemTroubleshootMessages).MessageTitle);
         Assert.True(scanning.IsRescanVisible && scanning.RescanCommand.CanExecute(null));
         Assert.Empty(scanning.SelectableAudioLinks);
 
