@@ -70,12 +70,13 @@ namespace Welsarex.Asgard.Backend.Models.Common
         VolumeSensitiveMutePermissionCode = 2008,
         ActivatedPermissionCode = 2009,
         ActivatedStatusPermissionCode = 2010,
-        ManageMedicalDeviceSlot1 = 2101,
-        ManageMedicalDeviceSlot2 = 2102,
-        ManageMedicalDeviceSlot3 = 2103,
-        ManageMedicalDeviceSlot4 = 2104,
-        ManageMedicalDeviceSlot5 = 2105,
-        ManageMedicalDeviceSlot6 = 2106,
+        // The demo user's device-control codes (its only caller): volume to audio streaming.
+        ManageMedicalDeviceSlot1 = CanChangeVolume,
+        ManageMedicalDeviceSlot2 = CanChangeSensitivity,
+        ManageMedicalDeviceSlot3 = CanChangeProgram,
+        ManageMedicalDeviceSlot4 = CanChangeMicMonitorMode,
+        ManageMedicalDeviceSlot5 = CanChangeInput,
+        ManageMedicalDeviceSlot6 = CanUseAudioStreaming,
 
         // Administration and assignment roles.
         IsUserAdministrator = 4000,

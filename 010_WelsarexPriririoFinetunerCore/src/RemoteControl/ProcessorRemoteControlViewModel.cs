@@ -36,16 +36,16 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
         private readonly IAnalyticsService _analyticsService;
         private readonly ProcessorSide _side;
         /// <summary>
-        /// This maps a program number from ChangeActiveProgramCommand to the press that selects it
-        /// on the device. The same presses also step volume and sensitivity.
+        /// This maps a program number from ChangeActiveProgramCommand to the command that selects it
+        /// on the device.
         /// </summary>
         private static readonly IDictionary<int, RemoteControlCommand>
             VolumeAndSensitivityCommandMapper = new Dictionary<int, RemoteControlCommand>
             {
-                {1, RemoteControlCommand.RemoteVolumeProgramLeftPress},
-                {2, RemoteControlCommand.RemoteVolumeProgramRightPress},
-                {3, RemoteControlCommand.RemoteVolumeProgramUpPress},
-                {4, RemoteControlCommand.RemoteVolumeProgramDownPress},
+                {1, RemoteControlCommand.ToggleProgram1},
+                {2, RemoteControlCommand.ToggleProgram2},
+                {3, RemoteControlCommand.ToggleProgram3},
+                {4, RemoteControlCommand.ToggleProgram4},
             };
 
         private static readonly IDictionary<ProcessorInputSelection, RemoteControlCommand> InputsCommandMapper =

@@ -354,7 +354,7 @@ namespace Finetuner.ViewModels.Wizard
         }
 
         /// <summary>
-        /// Inputs are rebuilt the same way; the mixed setting is recorded as a Bluetooth input.
+        /// Inputs are rebuilt the same way.
         /// </summary>
         public void SetupInputs(MedicalDevice processor)
         {
@@ -380,7 +380,7 @@ namespace Finetuner.ViewModels.Wizard
             {
                 processor.Inputs.Add(new Input
                 {
-                    Type = ProcessorInputSelection.Bluetooth
+                    Type = ProcessorInputSelection.Mtmix
                 });
             }
         }

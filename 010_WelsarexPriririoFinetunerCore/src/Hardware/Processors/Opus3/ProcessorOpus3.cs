@@ -56,6 +56,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3
         public override Communication.IProcessorRemoteControl RemoteControl
         {
             get { return _processorRemoteController.ProcessorRemoteControl; }
+            set { _processorRemoteController.ProcessorRemoteControl = value; }
         }
 
         public IEnumerable<Type> SupportedCommandTypes { get { return _processorRemoteController.SupportedCommandTypes; } }

@@ -45,7 +45,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4
             }
         }
 
-        public override IProcessorRemoteControl RemoteControl => _processorRemoteController.ProcessorRemoteControl;
+        public override IProcessorRemoteControl RemoteControl { get => _processorRemoteController.ProcessorRemoteControl; set => _processorRemoteController.ProcessorRemoteControl = value; }
         public IEnumerable<Type> SupportedCommandTypes => _processorRemoteController.SupportedCommandTypes;
         public int AutoRefreshInterval
         {
