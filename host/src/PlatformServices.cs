@@ -42,7 +42,9 @@ namespace Finetuner.Host
 
         private class Localize : ILocalize
         {
-            public CultureInfo GetCurrentCultureInfo() => CultureInfo.CurrentUICulture;
+            // A phone always reports a language; a machine set to no language (LANG=C) answers English.
+            public CultureInfo GetCurrentCultureInfo() =>
+                CultureInfo.CurrentUICulture.Name == "" ? CultureInfo.GetCultureInfo("en") : CultureInfo.CurrentUICulture;
 
             public void SetLocale(CultureInfo ci)
             {

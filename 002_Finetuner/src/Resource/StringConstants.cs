@@ -8,23 +8,23 @@ namespace Finetuner.Resource
     /// </summary>
     public static class StringConstants
     {
-        public const string GeneralWebsiteName = "GeneralWebsite";
-        public const string GeneralInformationWebsiteName = "GeneralInformationWebsite";
-        public const string SupportWebsiteName = "SupportWebsite";
-        public const string SupportWebsiteRehabilitationName = "SupportWebsiteRehabilitation";
-        public const string FaQsWebsiteName = "FaQsWebsite";
-        public const string CommunityPageWebsiteName = "CommunityPageWebsite";
-        public const string ClinicFinderWebsiteName = "ClinicFinderWebsite";
-        public const string DradedorFacebookWebsiteName = "DradedorFacebookWebsite";
-        public const string DradedorYoutubeWebsiteName = "DradedorYoutubeWebsite";
-        public const string TwitterWebsiteName = "TwitterWebsite";
-        public const string BlogWebsiteName = "BlogWebsite";
-        public const string HearPeersWebsiteName = "HearPeersWebsite";
+        public const string GeneralWebsiteName = "General Website";
+        public const string GeneralInformationWebsiteName = "General Information Website";
+        public const string SupportWebsiteName = "Support Website";
+        public const string SupportWebsiteRehabilitationName = "Support Website Rehabilitation";
+        public const string FaQsWebsiteName = "FAQs Website";
+        public const string CommunityPageWebsiteName = "Community Page Website";
+        public const string ClinicFinderWebsiteName = "Clinic Finder Website";
+        public const string DradedorFacebookWebsiteName = "Facebook Website";
+        public const string DradedorYoutubeWebsiteName = "Youtube Website";
+        public const string TwitterWebsiteName = "Twitter Website";
+        public const string BlogWebsiteName = "Blog Website";
+        public const string HearPeersWebsiteName = "HearPeers Website";
 
-        public const string TermsAndConditionsPolicyName = "TermsAndConditions";
-        public const string GeneralPolicyName = "GeneralPolicy";
-        public const string ApplicationUsageDataPolicyName = "ApplicationUsageDataPolicy";
-        public const string AudioProcessorUsageDataPolicyName = "AudioProcessorUsageDataPolicy";
+        public const string TermsAndConditionsPolicyName = "Terms and Conditions";
+        public const string GeneralPolicyName = "General Privacy Policy";
+        public const string ApplicationUsageDataPolicyName = "Application Usage Data";
+        public const string AudioProcessorUsageDataPolicyName = "Audio Processor Usage Data";
 
         public const string DefaultLanguage = "en";
         public static readonly ICollection<string> SupportedLanguages = new HashSet<string> { "en" };

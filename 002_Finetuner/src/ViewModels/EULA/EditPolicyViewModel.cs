@@ -111,12 +111,13 @@ namespace Finetuner.ViewModels.EULA
 
             try
             {
-                // On success the policies list is pushed modally. A false result leaves the page
-                // open with nothing shown.
+                // On success the policies list is pushed onto the same navigation stack, where the
+                // pages after it (missing data) push too. A false result leaves the page open with
+                // nothing shown.
                 var result = await policyManagmentService.UpdatePolicyAcceptanceState(userId, policyStateId, PolicyAcceptanceState.Accept);
                 if (result)
                 {
-                    await PushView(new PoliciesPage(userId, true), new ViewTransitionArgs(isModal: true, isAnimated: false));
+                    await PushView(new PoliciesPage(userId, true), new ViewTransitionArgs(isModal: false, isAnimated: false));
                 }
             }
             catch (GeneralException e)
