@@ -32,17 +32,7 @@ using RestService = Finetuner.Services.DataStorage.RestService.RestService;
 
 public class DeviceFinderTests
 {
-    static readonly Uri BackendUri = new Uri(Environment.GetEnvironmentVariable("FINETUNER_BACKEND_URL") ?? "http://127.0.0.1:5080");
-    static WebApplication backend;
-
-    /// <summary>The backend replacement where RestService looks for it, started here unless one answers already.</summary>
-    static void Backend()
-    {
-        using (var tcp = new TcpClient())
-            try { tcp.Connect(BackendUri.Host, BackendUri.Port); return; } catch (SocketException) { }
-        backend = BackendServer.Build(new[] { "--urls", BackendUri.GetLeftPart(UriPartial.Authority) });
-        backend.StartAsync().GetAwaiter().GetResult();
-    }
+    static readonly Uri BackendUri = new Uri(SignedIn.Url);
 
     static DeviceLocation At(long device, long owner, double lat, double lon, double hoursAgo) => new DeviceLocation
     { DeviceId = device, DeviceOwnerUserId = owner, Latitude = lat, Longitude = lon, Timestamp = DateTime.UtcNow.AddHours(-hoursAgo) };
@@ -55,7 +45,7 @@ public class DeviceFinderTests
     [Fact]
     public void Demo_DeviceFinderFromTheDrawer_ShowsEachDeviceAtItsNewestPlace()
     {
-        Backend();
+        SignedIn.StartBackend();
         var run = AppRun.Start();
         run.Run(((WelcomeViewModel)run.WaitFor<WelcomePage>().BindingContext).OpenDemoModeCommand);
         run.Confirm();
@@ -97,7 +87,7 @@ public class DeviceFinderTests
     [Fact]
     public void Backend_LinkedDeviceLocations_NewestPerDeviceWinsAndIsSynced_NoGpsShowsItsReason()
     {
-        Backend();
+        SignedIn.StartBackend();
         var run = AppRun.Start();
         // Awaits go on on the app's main thread, pumped here.
         var test = Linked();

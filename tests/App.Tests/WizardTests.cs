@@ -100,7 +100,7 @@ public class WizardTests
     [Fact]
     public void ScanOutsideDemoEndsWithNoProcessorFound()
     {
-        Backend.EnsureRunning();
+        SignedIn.StartBackend();
         var run = AppRun.Start();
         var welcome = (WelcomeViewModel)run.WaitFor<WelcomePage>().BindingContext;
         Settings.IsDemoMode = false;
@@ -133,28 +133,5 @@ public class WizardTests
         run.Until(() => refresh.ErrorOccurred, "the end of the re-scan", 40);
         Assert.Equal((AppResource.General_Error_error, AppResource.ConnectionWizard_ScanningPage_NoPairedProcessorFound_error),
             (refresh.ErrorTitle, refresh.ErrorSubtitle));
-    }
-}
-
-/// <summary>The backend replacement in this process, on a free port chosen before the app reads its address.</summary>
-public static class Backend
-{
-    private static Microsoft.AspNetCore.Builder.WebApplication server;
-
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void ChooseAddress()
-    {
-        if (Environment.GetEnvironmentVariable("FINETUNER_BACKEND_URL") != null) return;
-        var tcp = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        tcp.Start();
-        Environment.SetEnvironmentVariable("FINETUNER_BACKEND_URL", "http://127.0.0.1:" + ((System.Net.IPEndPoint)tcp.LocalEndpoint).Port);
-        tcp.Stop();
-    }
-
-    public static void EnsureRunning()
-    {
-        if (server != null) return;
-        server = Finetuner.BackendReplacement.BackendServer.Build(new string[0]);
-        try { server.StartAsync().Wait(); } catch (AggregateException) { } // already served in this process
     }
 }
