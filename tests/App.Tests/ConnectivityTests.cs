@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using Finetuner.Helpers;
 using Finetuner.Resource;
 using Finetuner.ViewModels;
 using Finetuner.ViewModels.ConnectivityOptions;
@@ -19,12 +22,26 @@ using Finetuner.Views.ConnectivityOptions.MfiCover.ConfigurationWizard;
 using Finetuner.Views.ConnectivityOptions.MfiCover.FirmwareUpdates;
 using Finetuner.Views.ConnectivityOptions.MfiCover.MixSettings;
 using Finetuner.Views.Wizard;
+using Welsarex.Asgard.Backend.Models.Common;
 using Xamarin.Forms;
 using Xunit;
 
 /// <summary>AudioLink and AudioStream from the drawer's connectivity options, with no device answering.</summary>
-public class ConnectivityTests
+public class ConnectivityTests : IDisposable
 {
+    private static readonly string FirmwareDir = Path.Combine(Path.GetTempPath(), "finetuner-firmware-" + Guid.NewGuid().ToString("N"));
+
+    // Before any test starts the backend replacement, which reads its firmware folder once.
+    [ModuleInitializer]
+    internal static void PointTheBackendAtTheFirmware() => Environment.SetEnvironmentVariable("FINETUNER_BACKEND_FIRMWARE_DIR", FirmwareDir);
+
+    // Signed out and no image left, whatever test runs next.
+    public void Dispose()
+    {
+        Settings.IsLoggedIn = false;
+        if (Directory.Exists(FirmwareDir)) Directory.Delete(FirmwareDir, true);
+    }
+
     private static void OnMain(Action action) => Device.BeginInvokeOnMainThread(action);
 
     [Fact]
@@ -91,5 +108,28 @@ public class ConnectivityTests
         var mix = (MixSettingsViewModel)run.WaitFor<MixSettingsPage>().BindingContext;
         run.Until(() => mix.ErrorOccured, "the mix settings' error");
         Assert.Equal(noDevices, mix.ErrorTitle);
+    }
+
+    [Fact]
+    public void FirmwareUpdate_SignedIn_DownloadsTheImage_ThenFindsNoAccessory()
+    {
+        Directory.CreateDirectory(FirmwareDir);
+        File.WriteAllBytes(Path.Combine(FirmwareDir, MedicalDeviceType.MfiCover + ".bin"), new byte[] { 1, 2, 3 });
+        var run = SignedIn.Start();
+        var drawer = (DrawerViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
+        OnMain(() => drawer.TappedCommand.Execute(drawer.MenuItems.Single(i => i.TargetPageType == typeof(ConnectivityOptionsPage))));
+        var options = (ConnectivityOptionsViewModel)run.WaitFor<ConnectivityOptionsPage>().BindingContext;
+        OnMain(() => options.TapCommand.Execute(options.Entries[1]));
+        var cover = (MfiCoverViewModel)run.WaitFor<MfiCoverPage>().BindingContext;
+        OnMain(() => cover.TapCommand.Execute(cover.Entries[1]));
+        var firmware = (FirmwareUpdateViewModel)run.WaitFor<FirmwareUpdatePage>().BindingContext;
+
+        // Downloaded: the instructions and Next; Next then scans for an accessory in update mode.
+        run.Until(() => firmware.NextCommand.CanExecute(null), "the firmware download");
+        Assert.Equal((string.Empty, AppResource.General_Next_btn), (firmware.MessageTitle, firmware.NextButtonText));
+        run.Run(firmware.NextCommand);
+        run.Until(() => firmware.MessageTitle == AppResource.ConnectivityOptions_AudioStream_Configuration_NoDevices_title, "the no-accessory error");
+        run.Until(() => firmware.NextCommand.CanExecute(null), "Next again");
+        Assert.Equal(AppResource.General_TryAgain_btn, firmware.NextButtonText);
     }
 }

@@ -39,7 +39,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware
 			progressHandler(this, new FirmwareUpdateProgressEventArgs(FirmwareUpdateProgressState.Discovering, 0));
 			progressHandler(this, new FirmwareUpdateProgressEventArgs(FirmwareUpdateProgressState.Initializing, 29));
 			// Zero or several candidates both abort before any connection is made.
-			var discoveries = await discoverer.DiscoverAsync(10, 36_200, cancellationToken);
+			var discoveries = await discoverer.DiscoverAsync(ConnectionTimeout, MinimumRssi, cancellationToken);
 			if (discoveries.Count == 0) throw new NoDevicesFoundException("No device with firmware updatability found");
 
 			if (discoveries.Count != 1) throw new MoreThanOneDeviceFoundException("More than one device with updatability found");
