@@ -8,6 +8,7 @@ using Finetuner.Controls.Entries;
 using Finetuner.Helpers;
 using Finetuner.Resource;
 using Finetuner.ViewModels;
+using Finetuner.ViewModels.Dialogs;
 using Finetuner.ViewModels.EULA;
 using Finetuner.ViewModels.User;
 using Finetuner.Views;
@@ -82,6 +83,15 @@ public static class SignedIn
         vm.CountryButtonCommand.Execute(vm.CountriesSource.First());
         run.Run(vm.NextCommand);
         run.Confirm();
+        return PastTheWizard(run);
+    }
+
+    /// <summary>A user who may link devices and has none (nor managed users) gets the pairing wizard over the user page: cancelled at its first question.</summary>
+    public static AppRun PastTheWizard(AppRun run)
+    {
+        run.WaitFor<Finetuner.Views.Wizard.ScanningPage>();
+        run.Until(() => run.Popup?.BindingContext is CommunicationTypeSelectionViewModel, "the communication type");
+        run.Run(((CommunicationTypeSelectionViewModel)run.Popup.BindingContext).SecondaryCommand);
         run.WaitFor<UserPage>();
         return run;
     }
@@ -100,8 +110,7 @@ public class SignInTests : IDisposable
         Assert.True(Settings.PolicyStates.All(p => p.AcceptanceState == PolicyAcceptanceState.Accepted));
         Assert.Equal(("Ann", "Lee"), (Settings.MainUser.FirstName, Settings.MainUser.LastName));
 
-        var again = AppRun.Start();
-        again.WaitFor<UserPage>();
+        var again = SignedIn.PastTheWizard(AppRun.Start());
         Assert.DoesNotContain(again.Log, l => l.Contains(nameof(WelcomePage)) || l.Contains("EULA") || l.Contains(nameof(MissingDataPage)));
     }
 

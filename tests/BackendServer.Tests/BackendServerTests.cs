@@ -130,7 +130,7 @@ public sealed class BackendServerTests : IAsyncLifetime
             RequestedPermissions = new[] { new PermissionStatus(PermissionCode.AllowView, UserPermissionStatus.Granted) } });
 
         Assert.Equal("Kid", (await dad.User.Read(kid.Id)).FirstName);
-        Assert.Equal(new[] { PermissionCode.AllowView }, Assert.Single(await dad.User.GetManagedUsers(dadId, 1)).Permissions);
+        Assert.Equal(new[] { PermissionCode.AllowView }, Assert.Single(await dad.User.GetManagedUsers(dadId, 1), m => m.User.Id == kid.Id).Permissions);
         Assert.Equal("PermissionsAccepted", Assert.Single(await dad.Notifications.GetNotifications(dadId)).Properties["Type"]);
     }
 }

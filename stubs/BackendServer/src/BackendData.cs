@@ -29,8 +29,14 @@ namespace Finetuner.BackendReplacement
     {
         public const long AppId = 1, AppVersionId = 3;
         public const string AppName = "AudioKey";
-        static readonly PermissionCode[] CreatorPermissions = { PermissionCode.Creator, PermissionCode.ManageUserPermissions, PermissionCode.EditUserData,
-            PermissionCode.ReadUserData, PermissionCode.AllowView, PermissionCode.AllowModify, PermissionCode.RemoteProcessorControl };
+        // What the app reads as its Administrator role (FinetunerUser.RoleToPermissionCodes) and the device-control codes: a user's own, and a creator's.
+        static readonly PermissionCode[] OwnPermissions = { PermissionCode.IsUserAdministrator, PermissionCode.IsDataAdministrator, PermissionCode.UpdateMasterdata,
+            PermissionCode.CreateAssignment, PermissionCode.UpdateAssignment, PermissionCode.DeleteAssignment, PermissionCode.TriggerAssignment, PermissionCode.ReadAssignment,
+            PermissionCode.UpdateMasterdataTerm, PermissionCode.CreateAssignmentTerm, PermissionCode.DeleteAssignmentTerm, PermissionCode.TriggerAssignmentTerm,
+            PermissionCode.CanChangeVolume, PermissionCode.CanChangeSensitivity, PermissionCode.CanChangeProgram, PermissionCode.CanChangeMicMonitorMode,
+            PermissionCode.CanChangeInput, PermissionCode.CanUseAudioStreaming };
+        static readonly PermissionCode[] CreatorPermissions = new[] { PermissionCode.Creator, PermissionCode.ManageUserPermissions, PermissionCode.EditUserData,
+            PermissionCode.ReadUserData, PermissionCode.AllowView, PermissionCode.AllowModify, PermissionCode.RemoteProcessorControl }.Concat(OwnPermissions).ToArray();
         // The catalogue: policies (resource id = policy id) and links. Texts are kept in English only.
         static readonly Policy[] Policies =
         {
@@ -179,11 +185,15 @@ namespace Finetuner.BackendReplacement
         public IEnumerable<App> Apps(long me, long userId) { Access(me, userId); return userApps.Values.Where(a => a.UserId == userId).Select(a => new App { Id = a.AppId, Name = AppName }); }
 
         // ---- managed users, guardians and permission requests
-        public List<ManagedUser> ManagedUsers(long managerId) => links.Where(l => l.Manager == managerId).Select(l => new ManagedUser
+        // The list starts with the user's own entry (own permissions, guardians), as the app builds its user from it.
+        public List<ManagedUser> ManagedUsers(long managerId) => links.Where(l => l.Manager == managerId).Prepend(new Link { Managed = managerId, Permissions = OwnPermissions.ToList() })
+            .Select(l => new ManagedUser
         {
             User = users[l.Managed], Permissions = l.Permissions.ToList(),
             Managers = links.Where(m => m.Managed == l.Managed).Select(m => new LinkedUser { User = users[m.Manager], Permissions = m.Permissions.ToList() }).ToList()
         }).ToList();
+
+        static bool Administers(Link l) => l.Permissions.Contains(PermissionCode.ManageUserPermissions) || l.Permissions.Contains(PermissionCode.IsUserAdministrator);
 
         public LinkToNewUserResponse CreateLinkedUser(long me, long managerId, LinkToNewUserRequest r)
         {
@@ -199,7 +209,8 @@ namespace Finetuner.BackendReplacement
 
         public bool RemoveLink(long me, long userId, long linkedId)
         {
-            Access(me, userId);
+            // Either side of the link (or who acts for it) may end it: a manager leaves, or a guardian is removed.
+            if (me != userId && !Manages(me, userId)) Access(me, linkedId);
             if (links.RemoveAll(l => l.Manager == userId && l.Managed == linkedId || l.Manager == linkedId && l.Managed == userId) == 0) throw Missing($"Link {userId}-{linkedId}");
             requests.RemoveAll(q => q.Linked == linkedId && q.Requester == userId);
             // A profile that only its managers kept (no account of its own) goes with its last manager.
@@ -215,7 +226,7 @@ namespace Finetuner.BackendReplacement
             if (linked.Id == requesterId) throw new ApiError(InvalidArgument, "A user can't manage himself");
             if (r.Permissions == null || r.Permissions.Length == 0) throw new ApiError(InvalidArgument, "Some permissions must be requested");
             // The guardian is who manages the linked user's permissions, else the linked user.
-            var guardian = links.FirstOrDefault(l => l.Managed == linked.Id && l.Permissions.Contains(PermissionCode.ManageUserPermissions))?.Manager ?? linked.Id;
+            var guardian = links.FirstOrDefault(l => l.Managed == linked.Id && Administers(l))?.Manager ?? linked.Id;
             var q = AddRequest(guardian, linked.Id, requesterId, r.Permissions);
             return new LinkToExistingUserResponse { UserId = requesterId, LinkedUserId = linked.Id, GuardianId = guardian, RequesterId = requesterId, RequestTime = q.Time, RequestedPermissions = q.Permissions };
         }
@@ -266,7 +277,7 @@ namespace Finetuner.BackendReplacement
         {
             if (me != responderId || r.ResponderUserId != responderId) throw new ApiError(Unauthorized, "Only the responder answers");
             FindUser(r.LinkedUserId); FindUser(r.RequesterUserId);
-            if (responderId != r.LinkedUserId && !links.Any(l => l.Manager == responderId && l.Managed == r.LinkedUserId && l.Permissions.Contains(PermissionCode.ManageUserPermissions)))
+            if (responderId != r.LinkedUserId && !links.Any(l => l.Manager == responderId && l.Managed == r.LinkedUserId && Administers(l)))
                 throw new ApiError(Unauthorized, "The responder can't grant permissions for this user");
             var statuses = (r.RequestedPermissions ?? Enumerable.Empty<PermissionStatus>()).ToList();
             var link = links.FirstOrDefault(l => l.Manager == r.RequesterUserId && l.Managed == r.LinkedUserId);
