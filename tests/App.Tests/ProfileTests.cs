@@ -10,7 +10,6 @@ using Finetuner.Services.DataStorage.RestService;
 using Finetuner.Services.Navigation;
 using Finetuner.ViewModels;
 using Finetuner.ViewModels.Dialogs.MoreOptions;
-using Finetuner.ViewModels.Hardware;
 using Finetuner.ViewModels.SettingsVM;
 using Finetuner.ViewModels.User;
 using Finetuner.Views;
@@ -188,5 +187,67 @@ public class ProfileTests : IDisposable
         list = (NotificationsViewModel)run.WaitFor<NotificationsPage>().BindingContext;
         run.Until(() => !list.IsBusy, "the notifications");
         Assert.Equal(approve ? typeof(PermissionsAcceptedNotification) : typeof(PermissionsRejectedNotification), Assert.Single(list.UserNotifications).Type);
+    }
+
+    [Fact]
+    public void Hardware_ListedFromTheBackend_RenamedOnTheEditPage_EmptyNameRefused_ThenRemoved()
+    {
+        var run = SignedIn.Start();
+        var me = Settings.MainUser;
+        // Pairing is another job: the processor is stored as the wizard stores it, then the app syncs its user as after a push.
+        var md = new MedicalDevice { OwnerId = me.Id, SerialNumber = "H-1", Name = "", CommercialName = "SONNET 2", Side = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common.Side.Left,
+            Type = Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.MedicalDeviceType.Processor, ProcessorType = Finetuner.Models.ProcessorType.Opus4, MedicalDeviceSettings = new MedicalDeviceSettings() };
+        Assert.True(Await(run, () => RestService.Instance.StoreMedicalDevice(me, md)));
+        Await(run, async () => { await ((UserViewModel)run.Top.BindingContext).UpdateData(); return 0; });
+        run.Until(() => (run.Top.BindingContext as UserViewModel)?.CurrentUser.MedicalDevices.Count == 1, "the processor on the user page");
+        var user = (UserViewModel)run.Top.BindingContext;
+        Assert.Equal("SONNET 2", user.CurrentUser.MedicalDevices.Single().Name);
+
+        Run(user.ProcessorSelectedCommand, user.CurrentUser.MedicalDevices.Single());
+        run.WaitFor<HardwarePage>();
+        Menu(run, "OpenPersonalizeAudioProcessorsPageButton");
+        // EditHardwareViewModel is internal: read through its page's binding context.
+        var edit = run.WaitFor<EditHardwarePage>().BindingContext;
+        T Get<T>(string name) => (T)edit.GetType().GetProperty(name).GetValue(edit);
+        run.Run(Get<ICommand>("ChooseFromGalleryCommand"));
+        Get<MedicalDevice>("TempDevice").Name = " ";
+        run.Run(Get<ICommand>("DeviceNameChangedCommand"));
+        run.Run(Get<ICommand>("SaveChangesCommand"));
+        Answer(run, AppResource.UserPage_Hardware_MissingProcessorName_error);
+        Get<MedicalDevice>("TempDevice").Name = "My left";
+        run.Run(Get<ICommand>("DeviceNameChangedCommand"));
+        run.Run(Get<ICommand>("SaveChangesCommand"));
+        Answer(run, AppResource.UserPage_Hardware_ProcessorPersonalized_dialog);
+        run.WaitFor<HardwarePage>();
+        Assert.Equal("My left", Settings.MainUser.MedicalDevices.Single().Name);
+        Assert.Contains("My left", Await(run, () => RestService.Instance.GetMedicalDevices(me.Id)).Single().Configuration);
+
+        Menu(run, "RemoveProcessorFromUserButton");
+        Tap(run, AppResource.UserPage_Hardware_RemoveProcessor_dialog);
+        user = (UserViewModel)run.WaitFor<UserPage>().BindingContext;
+        run.Until(() => user.NoDevicesAvailable, "no processor on the user page");
+        Assert.Empty(Settings.MainUser.MedicalDevices);
+        Assert.Empty(Await(run, () => RestService.Instance.GetMedicalDevices(me.Id)));
+    }
+
+    [Fact]
+    public void RemoveGuardian_DadApprovedAsController_RemovedFromMumsGuardians()
+    {
+        var (run, mum, dad, _) = RequestFromDad();
+        // Approval is the notifications job: sent as it sends it, then the app syncs its user as after a push.
+        Assert.True(Await(run, () => RestService.Instance.UpdateUserPermissions(dad, mum, mum, FinetunerUser.RoleToPermissions(Role.Controller))));
+        Await(run, async () => { await ((UserViewModel)run.Top.BindingContext).UpdateData(); return 0; });
+        run.Until(() => (run.Top.BindingContext as UserViewModel)?.HasManagers == true, "Dad as Mum's guardian");
+        Menu(run, "OpenGuardiansPageButton");
+        var guardians = (GuardiansViewModel)run.WaitFor<GuardiansPage>().BindingContext;
+        Assert.True(Assert.Single(guardians.Guardians).IsController);
+        Menu(run, "OpenRemoveGuardianPageButton");
+        var remove = (RemoveGuardianViewModel)run.WaitFor<RemoveGuardianPage>().BindingContext;
+        Assert.Equal(dad, remove.SelectedGuardian.User.Id);
+        run.Run(remove.SaveCommand);
+        Tap(run, AppResource.Guardian_RemoveGuardian_dialog);
+        Answer(run, AppResource.Guardian_ChangedPermissions_title);
+        Assert.DoesNotContain(Await(run, () => RestService.Instance.GetManagedUsers(mum)).Single(m => m.User.Id == mum).Managers, m => m.User.Id == dad);
+        Assert.Empty(Settings.MainUser.Managers);
     }
 }

@@ -341,7 +341,8 @@ namespace Finetuner.ViewModels.Hardware
                 }
 
 
-                await PopView(new ViewTransitionArgs(isModal: true, isAnimated: false));
+                // The page's one caller (the user page) pushes it on the navigation stack, not modally.
+                await PopView(new ViewTransitionArgs(isModal: false, isAnimated: false));
 
                 analyticsService.TrackEvent("AudioProcessorUnlinked");
             }
