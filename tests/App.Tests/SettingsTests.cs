@@ -92,8 +92,7 @@ public class SettingsTests : IDisposable
 
         foreach (var shown in new[] { false, true })
         {
-            var run = AppRun.Start();
-            run.WaitFor<UserPage>();
+            var run = SignedIn.PastTheWizard(AppRun.Start());
             Device.BeginInvokeOnMainThread(() => App.Services.FindService<IFeedbackService>().ShowFeedbackDialogIfConditionsAreMet());
             var end = DateTime.UtcNow.AddMilliseconds(500);
             run.Until(() => run.Popup != null || DateTime.UtcNow > end, "a moment");
