@@ -5,6 +5,10 @@ using System.Linq;
 using System.Windows.Input;
 using Finetuner;
 using Finetuner.Host;
+using Finetuner.ViewModels;
+using Finetuner.ViewModels.Wizard;
+using Finetuner.Views;
+using Finetuner.Views.Wizard;
 using HeadlessForms;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -61,5 +65,21 @@ public class AppRun
     {
         Until(() => Popup != null, "a dialog");
         Run(((dynamic)Popup.BindingContext).PrimaryCommand);
+    }
+
+    /// <summary>Welcome -> demo mode -> both demo processors paired to the demo user through the wizard.</summary>
+    public void EnterDemoAndPairBoth()
+    {
+        Run(((WelcomeViewModel)WaitFor<WelcomePage>().BindingContext).OpenDemoModeCommand);
+        Confirm();
+        for (int i = 0; i < 2; i++)
+        {
+            var processors = (ProcessorsViewModel)WaitFor<ProcessorsPage>().BindingContext;
+            Until(() => processors.NextCommand.CanExecute(null), "a processor to pair");
+            Run(processors.NextCommand);
+            Run(((OwnersViewModel)WaitFor<OwnersPage>().BindingContext).NextCommand);
+            Confirm();
+            Until(() => Popup == null, "the dialog closed");
+        }
     }
 }

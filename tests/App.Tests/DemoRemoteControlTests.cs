@@ -21,17 +21,7 @@ public class DemoRemoteControlTests
     /// <summary>Welcome -> demo -> scanning -> both demo processors paired to the demo user -> remote control, both sides connected.</summary>
     static RemoteControlPage EnterDemo(AppRun run)
     {
-        run.Run(((WelcomeViewModel)run.WaitFor<WelcomePage>().BindingContext).OpenDemoModeCommand);
-        run.Confirm();
-        for (int i = 0; i < 2; i++)
-        {
-            var processors = (ProcessorsViewModel)run.WaitFor<ProcessorsPage>().BindingContext;
-            run.Until(() => processors.NextCommand.CanExecute(null), "a processor to pair");
-            run.Run(processors.NextCommand);
-            run.Run(((OwnersViewModel)run.WaitFor<OwnersPage>().BindingContext).NextCommand);
-            run.Confirm();
-            run.Until(() => run.Popup == null, "the dialog closed");
-        }
+        run.EnterDemoAndPairBoth();
         return Connected(run);
     }
 

@@ -49,17 +49,7 @@ public class GoalsTests
     /// <summary>Demo mode through the pairing wizard (two demo processors), then the drawer's statistics entry, read.</summary>
     static StatisticsViewModel OpenDemoStatistics(AppRun run)
     {
-        run.Run(((WelcomeViewModel)run.WaitFor<WelcomePage>().BindingContext).OpenDemoModeCommand);
-        run.Confirm();
-        for (int i = 0; i < 2; i++)
-        {
-            var processors = (ProcessorsViewModel)run.WaitFor<ProcessorsPage>().BindingContext;
-            run.Until(() => processors.NextCommand.CanExecute(null), "a processor to pair");
-            run.Run(processors.NextCommand);
-            run.Run(((OwnersViewModel)run.WaitFor<OwnersPage>().BindingContext).NextCommand);
-            run.Confirm();
-            run.Until(() => run.Popup == null, "the dialog closed");
-        }
+        run.EnterDemoAndPairBoth();
         run.WaitFor<RemoteControlPage>();
         var drawer = (DrawerViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
         Run(drawer.TappedCommand, drawer.MenuItems.Single(item => item.TargetPageType == typeof(StatisticsPage)));
