@@ -1,4 +1,4 @@
-// Restored from the twin of this part (Core.Hardware Opus4): the Swift/Abf fields and the private constructor that lays out the bank.
+// Moved from part 012's Opus4 copy of this part: the Swift/Abf fields and the private constructor that lays out the bank.
 using Dradedor.SignalProcessing.Asp2.Banks;
 using Dradedor.SignalProcessing.Asp2.Banks.Field;
 using Dradedor.SignalProcessing.Asp2.FixedPointArithmetic;
