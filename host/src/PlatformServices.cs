@@ -1,3 +1,4 @@
+// Stands in for the Android head's platform services (phone devices and OS), done for this machine where they can be.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Stands in for the Android head (the phone app's start), which can't be built here: starts the app on the headless Forms platform.
 using System;
 using System.IO;
 using System.Linq;

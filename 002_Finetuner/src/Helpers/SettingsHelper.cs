@@ -36,8 +36,7 @@ namespace Finetuner.Helpers
                 case ProcessorType.Opus3Eas:
                     return CompanyResources.Company_Name_Opus3Eas;
 
-                // The 4p5 and 4p0 variants, with or without the 1CP940 suffix, all share one
-                // commercial name.
+                // The four Opus 4 variants share one commercial name.
                 case ProcessorType.Opus4Variant0:
                 case ProcessorType.Opus4Variant1:
                 case ProcessorType.Opus4Variant2:

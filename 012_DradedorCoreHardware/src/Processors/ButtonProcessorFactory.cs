@@ -29,7 +29,7 @@ namespace Dradedor.Core.Hardware.Processors
           ProcessorCoilType coilType,
           ICoilSocket coilSocket)
          {
-         // Only a Button 3 with a native solid coil is accepted; every other combination throws
+         // Only a Button 3 with a DCoil T is accepted; every other combination throws
          // before any hardware object is built.
          if (processorType != ProcessorType.Button3 || coilType != ProcessorCoilType.DCoilT)
             {

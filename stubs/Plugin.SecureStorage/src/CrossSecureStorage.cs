@@ -1,6 +1,7 @@
 // Stand-in for Plugin.SecureStorage's CrossSecureStorage / ISecureStorage: string values kept in securestorage.json
 // (see FileStore); the platform key store that would encrypt them is not on this machine.
 using Plugin.SecureStorage.Abstractions;
+using Plugin.Settings;
 
 namespace Plugin.SecureStorage.Abstractions
 {

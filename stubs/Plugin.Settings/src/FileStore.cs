@@ -1,4 +1,4 @@
-// Stand-in part of Plugin.Settings: the file its values are kept in, one JSON object of strings, in the folder named
+// Stand-in part of Plugin.Settings and Plugin.SecureStorage (linked into both): the file their values are kept in, one JSON object of strings, in the folder named
 // by the environment variable FINETUNER_DATA_DIR (default: "Finetuner" under the user's local application data).
 using System;
 using System.Collections.Generic;
