@@ -141,7 +141,9 @@ public class GoalsTests
         var item = history.GoalHistoryItemsSource.Single(g => g.TargetGoalValue == 4);
         Assert.Equal(LevelOfAchivement.LevelThree, item.AchievementLevel);
         Run(history.OpenCommand, item);
-        Assert.Equal(4, ((Finetuner.ViewModels.Statistics.History.Detail.GoalDetailViewModel)run.WaitFor<GoalDetailPage>().BindingContext).Achievements.Count);
+        var detail = run.WaitFor<GoalDetailPage>();
+        Assert.Equal(4, ((Finetuner.ViewModels.Statistics.History.Detail.GoalDetailViewModel)detail.BindingContext).Achievements.Count);
+        Assert.Contains(Descendants(detail).OfType<Label>(), l => l.Text?.EndsWith("processor usage 4 hours") == true);
     }
 
     /// <summary>The goal rules against the backend replacement in this process, through GoalManagementService and RestService as the app builds them.</summary>

@@ -167,6 +167,15 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void Demo_TheDrawerShowsTheDemoLogoutText()
+    {
+        var run = AppRun.Start();
+        run.EnterDemoAndPairBoth();
+        run.WaitFor<RemoteControlPage>();
+        Assert.Equal(AppResource.DemoMode_Logout_btn, ((Label)((MasterDetailPage)Application.Current.MainPage).Master.FindByName("LogoutLbl")).Text);
+    }
+
+    [Fact]
     public void Logout_FromTheDrawer_EmptiesTheStore_AndReturnsToTheWelcomePage()
     {
         var run = SignedIn.Start();

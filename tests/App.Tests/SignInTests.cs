@@ -63,8 +63,8 @@ public static class SignedIn
         return run;
     }
 
-    /// <summary>Signs a new user in and through onboarding (every policy accepted, name and country given).</summary>
-    public static AppRun Start(string email = null)
+    /// <summary>Signs a new user in and accepts every policy: the missing-data page comes next.</summary>
+    public static AppRun ToMissingData(string email = null)
     {
         StartBackend();
         var run = TapStart(email ?? $"user-{Guid.NewGuid():N}@example.com");
@@ -76,6 +76,13 @@ public static class SignedIn
         foreach (var policy in policies.SelectablePolicies) policy.IsAccepted = true;
         run.Run(policies.SaveCommand);
         run.Confirm();
+        return run;
+    }
+
+    /// <summary>Signs a new user in and through onboarding (every policy accepted, name and country given).</summary>
+    public static AppRun Start(string email = null)
+    {
+        var run = ToMissingData(email);
         var missingData = run.WaitFor<MissingDataPage>();
         ((EntryControl)missingData.FindByName("firstNameEntry")).Text = "Ann";
         ((EntryControl)missingData.FindByName("lastNameEntry")).Text = "Lee";
@@ -112,6 +119,17 @@ public class SignInTests : IDisposable
 
         var again = SignedIn.PastTheWizard(AppRun.Start());
         Assert.DoesNotContain(again.Log, l => l.Contains(nameof(WelcomePage)) || l.Contains("EULA") || l.Contains(nameof(MissingDataPage)));
+    }
+
+    [Fact]
+    public void MissingData_SaveBeforeAnythingIsTyped_AsksForTheFirstName()
+    {
+        var run = SignedIn.ToMissingData();
+        run.Run(((MissingDataViewModel)run.WaitFor<MissingDataPage>().BindingContext).NextCommand);
+        run.Until(() => run.Popup != null, "a dialog");
+        Assert.Equal(AppResource.UserPage_MissingFirstName_error, ((Label)run.Popup.FindByName("Text")).Text);
+        run.Confirm();
+        run.Until(() => run.Popup == null, "the dialog closed");
     }
 
     [Theory]

@@ -1,6 +1,7 @@
 // Part of the Xamarin.Forms platform stand-in: what the phone's renderers do when a page comes on
 // screen or leaves it. It finds the page on top (modal stack, navigation stack, flyout detail, tab)
-// and sends it Appearing, and Disappearing to the one it replaces. Nothing is drawn.
+// and sends it Appearing, and Disappearing to the one it replaces; the main page appears while no
+// modal page covers it, and a flyout page passes that on to its flyout (drawer) page. Nothing is drawn.
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -45,7 +46,11 @@ namespace HeadlessForms
                 return;
             }
             shown?.SendDisappearing();
-            root?.SendAppearing();
+            bool covered = root?.Navigation.ModalStack.Count > 0;
+            foreach (var page in new[] { root, (root as FlyoutPage)?.Flyout })
+            {
+                if (covered) page?.SendDisappearing(); else page?.SendAppearing();
+            }
             shown = top;
             top?.SendAppearing();
             PageShown?.Invoke(this, top);

@@ -200,10 +200,10 @@ namespace Finetuner.ViewModels.User
             {
                 // These checks run in order, so only the first problem found is shown; a last name
                 // over 20 characters is only reported when name and country are otherwise fine.
-                if (NewUser.FirstName.Trim() == string.Empty)
+                if (string.IsNullOrWhiteSpace(NewUser.FirstName))
                     await DisplayDialog.Invoke("", Resource.AppResource.General_InvalidInformation_error,
                     Resource.AppResource.UserPage_MissingFirstName_error, Resource.AppResource.General_OK_btn);
-                else if (NewUser.Country.Trim() == string.Empty || !IsCountryValid)
+                else if (string.IsNullOrWhiteSpace(NewUser.Country) || !IsCountryValid)
                 {
                     await DisplayDialog.Invoke("", Resource.AppResource.General_InvalidInformation_error,
                     Resource.AppResource.General_Failed_error, Resource.AppResource.General_OK_btn);
