@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Finetuner.BackendReplacement;
+using Finetuner.Controls.Layouts.GoalsHorizontalCollectionView;
 using Finetuner.Exceptions;
 using Finetuner.Models.Goal;
 using Finetuner.Models;
@@ -107,6 +108,9 @@ public class GoalsTests
         statistics = Read(run);
         run.Until(() => statistics.ActiveGoalsProgress.Count == 1, "the new goal shown");
         Assert.Equal(LevelOfAchivement.None, statistics.ActiveGoalsProgress[0].AchievementLevel);
+        var card = (View)run.Top.FindByName<GoalsHorizontalCollectionView>("activeGoalsView").ItemTemplate.CreateContent();
+        card.BindingContext = statistics.ActiveGoalsProgress[0];
+        Assert.Contains(Descendants(card).OfType<Label>(), l => l.Text == "Average usage 4 hours");
 
         // The demo levels go by the goal's age: 80 s make level three.
         var repository = App.Services.FindService<IGoalManagementLocalStorageRepository>();

@@ -31,6 +31,7 @@ namespace Finetuner.Views.Statistics
         public StatisticsPage() : base(false)
         {
             InitializeComponent();
+            SetItemTemplates();
             // An empty title shows the back arrow without text on pages pushed from here.
             NavigationPage.SetBackButtonTitle(this, string.Empty);
 			// Each service comes from the demo container in demo mode and the live container
