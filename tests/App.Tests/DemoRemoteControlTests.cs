@@ -41,6 +41,9 @@ public class DemoRemoteControlTests
     /// <summary>The value the page shows beside a +/- button.</summary>
     static double Shown(Page page, string buttonId) => ((Layout<View>)Button(page, buttonId).Parent.Parent).Children.OfType<ValueIndicator>().Single().Value;
 
+    /// <summary>The on/off state the page shows above an Off/On button.</summary>
+    static string State(Page page, string buttonId) => ((Layout<View>)Button(page, buttonId).Parent.Parent).Children.OfType<Label>().Last().Text;
+
     static void Tap(AppRun run, Button b) => Device.BeginInvokeOnMainThread(() => b.Command.Execute(b.CommandParameter));
 
     static void Pause(AppRun run)
@@ -70,10 +73,12 @@ public class DemoRemoteControlTests
         run.Until(() => Shown(page, "RemoteControlPageLeftVolumeUp") != left, "the left volume shown to change");
         Assert.Equal(right, Shown(page, "RemoteControlPageRightVolumeUp"));
 
-        var program2 = All(page).OfType<ProgramButton>().First(b => b.Command == rc.RightProcessorViewModel.ChangeActiveProgramCommand && (int)b.CommandParameter == 2);
-        Tap(run, program2);
-        run.Until(() => program2.ActiveProgram == 2, "program 2 active on the right");
-        Assert.NotEqual(2, rc.LeftProcessorViewModel.Program);
+        var program4 = All(page).OfType<ProgramButton>().First(b => b.Command == rc.RightProcessorViewModel.ChangeActiveProgramCommand && (int)b.CommandParameter == 4);
+        Tap(run, program4);
+        run.Until(() => program4.ActiveProgram == 4 && program4.IsSelected, "program 4 active on the right");
+        Assert.Equal(program4.Text, rc.RightProcessorViewModel.ProgramName);
+        Assert.NotEmpty(program4.Text);
+        Assert.NotEqual(4, rc.LeftProcessorViewModel.Program);
     }
 
     [Fact]
@@ -111,6 +116,20 @@ public class DemoRemoteControlTests
         page = Connected(run, page);
         rc = (RemoteControlViewModel)page.BindingContext;
         Assert.Equal("Music", All(page).OfType<ProgramButton>().First(b => b.Command == rc.LeftProcessorViewModel.ChangeActiveProgramCommand && (int)b.CommandParameter == 2).Text);
+    }
+
+    [Fact]
+    public void DemoStreamingAndMicMonitorFollowTheButtons()
+    {
+        var run = AppRun.Start();
+        var page = EnterDemo(run);
+        Tap(run, Button(page, "RemoteControlPageLeftSetStreamingStateOff"));
+        run.Until(() => State(page, "RemoteControlPageLeftSetStreamingStateOff") == "False", "streaming shown off");
+        Tap(run, Button(page, "RemoteControlPageLeftChangeMonitorOutputStateOn"));
+        run.Until(() => State(page, "RemoteControlPageLeftChangeMonitorOutputStateOn") == "True", "the mic monitor shown on");
+        Assert.Equal("False", State(page, "RemoteControlPageLeftSetStreamingStateOff")); // kept through the next command's answer
+        Tap(run, Button(page, "RemoteControlPageLeftSetStreamingStateOn"));
+        run.Until(() => State(page, "RemoteControlPageLeftSetStreamingStateOn") == "True", "streaming shown on");
     }
 
     [Fact]

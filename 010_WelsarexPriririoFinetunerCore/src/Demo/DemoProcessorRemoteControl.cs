@@ -121,6 +121,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Demo
 
         private DspProgram[] _programs;
         private DspProgram _selectedProgram;
+        private bool _i2Creq;
 
         public static IProcessorRemoteControl GetInstance(int id)
         {
@@ -212,6 +213,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Demo
                 case RemoteControlCommand.SwitchToProgramNo4:
                     SelectProgram(4);
                     break;
+                case RemoteControlCommand.OtaModeOn:
                 case RemoteControlCommand.EnableDisableMonitorOutput:
                     _asicStatus.MonitorStatus = _asicStatus.MonitorStatus ? false : true;
                     break;
@@ -220,10 +222,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Demo
                     _asicStatus.Thr = _asicStatus.ThrScaled = _selectedProgram.ThrDef;
                     break;
                 case RemoteControlCommand.BlockDataTimeSlotPhases:
-                    command.I2Creq = true;
+                    _i2Creq = true;
                     break;
                 case RemoteControlCommand.UnblockDataTimeSlotPhases:
-                    command.I2Creq = false;
+                    _i2Creq = false;
                     break;
                 case RemoteControlCommand.NoOperation:
                     // Do nothing
@@ -241,6 +243,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Demo
             // Every command that is not cancelled returns the current status image and reports
             // success, including commands that made no change.
             command.AsicStatus = _asicStatus.MemoryImage;
+            command.I2Creq = _i2Creq;
             command.SuccessfullyExecuted = true;
 
             return true;

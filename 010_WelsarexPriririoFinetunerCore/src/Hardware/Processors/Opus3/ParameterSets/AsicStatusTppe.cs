@@ -698,9 +698,9 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
             GenFinished = image[4].GetBitValue(5);
             Coil = image[4].GetBitValue(4);
             Mic = image[4].GetBitValue(3);
-            // Only bits 0 and 1 are taken, so the program read back is always in 0 to 3. Bits 3 to
-            // 7 of this byte are the flags read just above.
-            Prog = image[4] & Convert.ToByte(3);
+            // Bits 0 to 2 hold the program, so the program read back is in 0 to 7. Bits 3 to 7 of
+            // this byte are the flags read just above.
+            Prog = image[4] & Convert.ToByte(7);
             StepVol = (image[5] & Convert.ToByte(128)) >> 6;
             // The default volume takes the low six bits of byte 5, so it is always in 0 to 63.
             DefVol = image[5] & Convert.ToByte(63);
