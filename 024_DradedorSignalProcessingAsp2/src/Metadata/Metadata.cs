@@ -178,7 +178,6 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
     public enum ScParameterSet
     {
         SET_20180618 = 0,
-        Disabled = 1,
     }
 
     public enum ScSceneType

@@ -8,7 +8,7 @@ namespace Dradedor.SignalProcessing.Asp2.Modules
     /// Frequency-indexed tables of the maplaw module, indexed by frequency in Hz (0 = channel not
     /// connected). The pre-emphasis is the front end's 3 dB/octave above 650 Hz.
     /// </summary>
-    internal class MaplawModuleConstants
+    internal partial class MaplawModuleConstants
     {
         private const double PreemphasisCornerHz = 650.0;
 

@@ -1,4 +1,6 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4
+using AsicConstantsOpus4 = Dradedor.SignalProcessing.Asp2.AsicConstants;
+
+namespace Dradedor.SignalProcessing.Asp2
 {
     internal class ProgramBankInternals
     {

@@ -1,4 +1,4 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4
+namespace Dradedor.SignalProcessing.Asp2
 {
     /// <summary>
     /// Holds the on/off switches of the DSP setting; every flag defaults to false.
@@ -12,5 +12,9 @@ namespace Dradedor.Core.Hardware.Processors.Opus4
         public bool WindNoiseReductionEnabled { get; set; }
 
         public bool OmniOnBackMicrophone { get; set; }
+
+        public double Me1550MicLevelForDai_p { get; set; } = 100.0;
+
+        public bool Me1550NotOpus4 { get; set; }
     }
 }

@@ -5,11 +5,11 @@ using System.Linq;
 using System.Numerics;
 using MathNet.Numerics;
 using MathNet.Numerics.IntegralTransforms;
-using Dradedor.Core.Hardware.Processors.Opus4.ParameterSets;
+using Dradedor.SignalProcessing.Asp2.ParameterSets;
 using Dradedor.Core.Utility.Common;
 using Point = Dradedor.Core.Utility.Common.SimplexFunction.Point;
 
-namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
+namespace Dradedor.SignalProcessing.Asp2.Modules
 {
     /** @class FilterBankModule
      *  @brief C# implementation of the matlab file called 'MDB3_baseline_2_094.m'. The class contains a static Assemble() function that computes

@@ -1,11 +1,11 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4.Modules;
+namespace Dradedor.SignalProcessing.Asp2.Modules;
 
 internal class DspSystemSignalClassificationModule
 {
     /// <summary>
     /// Writes the fixed classifier settings for the preset named in the metadata into the bank. The
     /// fade values are written for every preset. The filter, feature, classifier and transition
-    /// settings are written only for NormalImplantCoilEarsLevel2. Any other preset leaves those
+    /// settings are written only for SET_20180618. Any other preset leaves those
     /// fields as they were, so the bank keeps whatever it held before this call.
     /// </summary>
     internal static void Assemble(Metadata.DspSystemSignalClassificationMetadata signalClassificationMetadata, ParameterSets.DspSystemBankParameterSet bank)
@@ -20,7 +20,7 @@ internal class DspSystemSignalClassificationModule
         // would keep values from an earlier load.
         switch (signalClassificationMetadata.ParameterSet)
         {
-            case Metadata.ScParameterSet.NormalImplantCoilEarsLevel2:
+            case Metadata.ScParameterSet.SET_20180618:
                 // Each filter is a cascade of biquad sections with coefficients B0, B1, B2, A1, A2
                 // and a ScaleFactor. In the low-pass shaped sections, B1 is exactly twice B0 and
                 // B2 equals B0. For example, 0.003309048345274679 × 2 gives 0.006618096690549358.

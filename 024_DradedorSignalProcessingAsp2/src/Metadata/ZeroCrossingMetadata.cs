@@ -1,4 +1,4 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
+namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
     /// Per-channel zero-crossing settings for exactly 6 channels. The arrays are get-only, so
@@ -17,8 +17,8 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
                 OperationModes[i] = ZcOperationMode.ZC;
                 LimitationModes[i] = ZcLimitationMode.CenterFrequencyNextChannel;
                 SmoothingModes[i] = ZcSmoothingMode.Soft;
-                InhibitionTimeInMs[i] = 100;
-                OnsetTimeInMs[i] = 10;
+                InhibitionTime_ms[i] = 100;
+                OnsetTime_ms[i] = 10;
                 SignalEventModes[i] = ZcSignalEventMode.Onset;
                 SignalEventAmplitudeThresholds[i] = ZcSignalEventAmplitudeThreshold.Low;
                 SignalEventOnsetThresholds[i] = ZcSignalEventOnsetThreshold.Low;
@@ -28,8 +28,8 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
         public ZcOperationMode[] OperationModes { get; } = new ZcOperationMode[zcChannels];
         public ZcLimitationMode[] LimitationModes { get; } = new ZcLimitationMode[zcChannels];
         public ZcSmoothingMode[] SmoothingModes { get; } = new ZcSmoothingMode[zcChannels];
-        public uint[] InhibitionTimeInMs { get; } = new uint[zcChannels];
-        public uint[] OnsetTimeInMs { get; } = new uint[zcChannels];
+        public uint[] InhibitionTime_ms { get; } = new uint[zcChannels];
+        public uint[] OnsetTime_ms { get; } = new uint[zcChannels];
         public ZcSignalEventMode[] SignalEventModes { get; } = new ZcSignalEventMode[zcChannels];
 
         public ZcSignalEventAmplitudeThreshold[] SignalEventAmplitudeThresholds { get; } =

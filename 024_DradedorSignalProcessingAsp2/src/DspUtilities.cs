@@ -1,6 +1,6 @@
 using System;
 
-namespace Dradedor.Core.Hardware.Processors.Opus4
+namespace Dradedor.SignalProcessing.Asp2
 {
     /// <summary>
     /// Utility functions of digital signal processing.
@@ -251,7 +251,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4
         {
             // Only forwards to the data-logging module, so this and that module stay bound to the
             // same routine.
-            return Opus4.Modules.DspSettingDataLoggingModule.calc_volume_range_thresholds(mapVolumeDefault_p, mapVolumeMinimum_p, mapVolumeMaximum_p);
+            return Modules.DspSettingDataLoggingModule.calc_volume_range_thresholds(mapVolumeDefault_p, mapVolumeMinimum_p, mapVolumeMaximum_p);
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4
         /// </remarks>
         public static int[] CalculateThrRangeThresholds(int mapSensitivityDefault_p, int mapSensitivityMinimum_p, int mapSensitivityMaximum_p)
         {
-            return Opus4.Modules.DspSettingDataLoggingModule.calc_thr_range_thresholds(mapSensitivityDefault_p, mapSensitivityMinimum_p, mapSensitivityMaximum_p);
+            return Modules.DspSettingDataLoggingModule.calc_thr_range_thresholds(mapSensitivityDefault_p, mapSensitivityMinimum_p, mapSensitivityMaximum_p);
         }
     }
 }

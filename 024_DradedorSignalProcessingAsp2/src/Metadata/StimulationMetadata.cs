@@ -1,4 +1,4 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
+namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
     /// Holds 32 sequence RAM groups of 12 entries each. Only the first 12 groups get defaults;
@@ -13,7 +13,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
             for (var i = 0; i < SequenceRamGroups.Length; i++)
             {
                 SequenceRamGroups[i] = new uint[12];
-                // This relies on SequenceRamGroupsCount and SequenceRamGroupsTime already being
+                // This relies on SequenceRamGroupsCount and SequenceRamGroupsTime_us already being
                 // allocated. Their property initializers run before the constructor body, so if
                 // either is turned into a plain property without an initializer, this loop throws
                 // a NullReferenceException.
@@ -23,7 +23,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
                     // holds 12. Its count is set to 1 to match.
                     SequenceRamGroups[i][0] = (uint) (i + 1);
                     SequenceRamGroupsCount[i] = 1;
-                    SequenceRamGroupsTime[i] = 422.5;
+                    SequenceRamGroupsTime_us[i] = 422.5;
                 }
             }
         }
@@ -35,9 +35,9 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
         public StmImplantType ImplantType { get; set; } = StmImplantType.PULSAR;
         public StmDatawordProtocol DatawordProtocol { get; set; } = StmDatawordProtocol.Dp40PlusPlus;
         public uint[][] SequenceRamGroups { get; set; }
-        public double StaticDuration { get; set; } = 8;
+        public double StaticDuration_us { get; set; } = 8;
         public uint[] SequenceRamGroupsCount { get; set; } = new uint[32];
-        public double[] SequenceRamGroupsTime { get; set; } = new double[32];
+        public double[] SequenceRamGroupsTime_us { get; set; } = new double[32];
         public StmInterPhaseGap InterPhaseGap { get; set; }
         public bool UseFixedFrameTiming { get; set; } = true;
         public bool UseDesiredPulseDistance { get; set; } = true;

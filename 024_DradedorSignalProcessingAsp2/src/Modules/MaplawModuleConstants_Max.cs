@@ -1,4 +1,4 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4.Modules {
+namespace Dradedor.SignalProcessing.Asp2.Modules {
     /// <summary>
     /// Constants for the relevant fields in the multitude of registers
     /// for the Maplaw module. 

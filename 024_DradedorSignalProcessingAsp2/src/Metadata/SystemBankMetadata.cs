@@ -1,4 +1,4 @@
-namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
+namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
     /// Settings for one system bank: the enabled user commands, the per-program volumes and
@@ -37,11 +37,13 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Metadata
 
         public SystemBankMetadata() { }
 
+        public SystemBankMetadata(int processorId) { ProcessorId = processorId; }
+
         /// <summary>
         /// Builds the settings from a bank parameter set. The arrays are filled in place, so the
         /// array lengths set by the initializers must be kept.
         /// </summary>
-        internal SystemBankMetadata(ParameterSets.SystemBankParameterSet bank)
+        public SystemBankMetadata(ParameterSets.SystemBankParameterSet bank)
         {
             ProcessorId = bank.ProcessorId.Get();
             VolumeUpEnabled = bank.EnabledVolumeUp.Get();
