@@ -11,7 +11,7 @@ namespace Asp2.Tests
         [Fact]
         public void SystemBankImageReadsBack()
         {
-            var md = new SystemBankMetadata { ProcessorId = 0x123456, ProgramNumber = 3, Volumes = new[] { 1, 2, 3, 4, 5 } };
+            var md = new SystemBankMetadata { ProcessorId = 0x123456, ProgramNumber = 3, Volumes = new[] { 1, 2, 3, 4, 5 }, ThresholdUpEnabled = false };
             var image = new SystemBankParameterSet(md).CreateImage();
             var back = new SystemBankParameterSet(image);
             Assert.Equal(0x123456, back.ProcessorId.Get());
@@ -19,6 +19,9 @@ namespace Asp2.Tests
             Assert.Equal(5, back.VolumeBank4.Get());
             Assert.True(back.SwitchToProgram1.Get());
             Assert.Equal(image, back.CreateImage());
+            var read = new SystemBankMetadata(back);
+            Assert.False(read.ThresholdUpEnabled);
+            Assert.True(read.ThresholdDownEnabled);
         }
 
         [Fact]

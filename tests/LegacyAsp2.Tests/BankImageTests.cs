@@ -9,7 +9,7 @@ public class BankImageTests
     [Fact]
     public void SystemBankImageReadsBackTheMetadata()
     {
-        var md = new SystemBankMetadata(0x123456) { ProgramNumber = 3, RemoteControlInterface = RemoteControlInterface.WirelessModule };
+        var md = new SystemBankMetadata(0x123456) { ProgramNumber = 3, RemoteControlInterface = RemoteControlInterface.WirelessModule, ThresholdUpEnabled = false };
         md.Volumes[2] = 17;
         md.Thresholds[1] = 40;
         md.SwitchToProgramEnabled[6] = true;
@@ -23,6 +23,8 @@ public class BankImageTests
         Assert.Equal(17, back.Volumes[2]);
         Assert.Equal(40, back.Thresholds[1]);
         Assert.True(back.SwitchToProgramEnabled[6]);
+        Assert.False(back.ThresholdUpEnabled);
+        Assert.True(back.ThresholdDownEnabled);
     }
 
     [Fact]

@@ -127,8 +127,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Metadata
 
             VolumeUpEnabled = bank.EnabledVolumeUp.Get();
             VolumeDownEnabled = bank.EnabledVolumeDown.Get();
-            ThresholdDownEnabled = bank.EnabledSensitivityDown.Get();
-            ThresholdUpEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdDownEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdUpEnabled = bank.EnabledSensitivityDown.Get();
             CommandSetDefaultEnabled = bank.SetToDefaultVolumeAndSensitivity.Get();
             ActivateMicrophoneEnabled = bank.ActivateMicrophone.Get();
             ActivateTeleCoilEnabled = bank.ActivateTelecoil.Get();

@@ -48,8 +48,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
             ProcessorId = bank.ProcessorId.Get();
             VolumeUpEnabled = bank.EnabledVolumeUp.Get();
             VolumeDownEnabled = bank.EnabledVolumeDown.Get();
-            ThresholdDownEnabled = bank.EnabledSensitivityDown.Get();
-            ThresholdUpEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdDownEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdUpEnabled = bank.EnabledSensitivityDown.Get();
             CommandSetDefaultEnabled = bank.SetToDefaultVolumeAndSensitivity.Get();
             ActivateMicrophoneEnabled = bank.ActivateMicrophone.Get();
             ActivateTeleCoilEnabled = bank.ActivateTelecoil.Get();
