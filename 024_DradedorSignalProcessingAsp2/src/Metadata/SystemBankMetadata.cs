@@ -1,15 +1,21 @@
 namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
-    /// Settings of one system bank: enabled user commands, per-program volumes and thresholds, and
-    /// the remote control setup. Volumes and Thresholds need at least 5 entries, SwitchToProgramEnabled 8.
+    /// Settings for one system bank: the enabled user commands, the per-program volumes and
+    /// thresholds, and the remote control setup. The parameter-set constructor expects Volumes and
+    /// Thresholds to hold at least 5 entries and SwitchToProgramEnabled at least 8, because it
+    /// writes into the arrays the initializers create.
     /// </summary>
     public class SystemBankMetadata
     {
         public int ProcessorId { get; set; }
         public int ProgramNumber { get; set; } = 1;
         public int[] Volumes { get; set; } = new int[5];
-        public int[] Thresholds { get; set; } = { 63, 63, 63, 63, 63 };
+        /// <summary>
+        /// Without a parameter set, every one of the 5 thresholds starts at 63.
+        /// </summary>
+        public int[] Thresholds { get; set; } = {63, 63, 63, 63, 63};
+
         public bool VolumeUpEnabled { get; set; } = true;
         public bool VolumeDownEnabled { get; set; } = true;
         public bool ThresholdUpEnabled { get; set; } = true;
@@ -18,20 +24,20 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
         public bool ActivateMicrophoneEnabled { get; set; } = true;
         public bool ActivateTeleCoilEnabled { get; set; } = true;
         public bool ActivateMicrophoneTeleCoilMixEnabled { get; set; } = true;
-        /// <summary>Index n is program n; by default programs 1 to 4 can be switched to.</summary>
-        public bool[] SwitchToProgramEnabled { get; set; } = { false, true, true, true, true, false, false, false };
+        /// <summary>
+        /// Index n is program n. By default only programs 1 to 4 can be switched to.
+        /// </summary>
+        public bool[] SwitchToProgramEnabled { get; set; } = {false, true, true, true, true, false, false, false};
         public bool UseLocalThreshold { get; set; } = true;
         public bool UseLocalVolume { get; set; } = true;
-        public RemoteControlInterface RemoteControlInterface { get; set; } = RemoteControlInterface.Telecoil;
-        public LateralConfiguration LateralConfiguration { get; set; } = LateralConfiguration.FactorySettings;
+        public RemoteControlInterface RemoteControlInterface { get; set; } =
+            RemoteControlInterface.Telecoil;
+        public LateralConfiguration LateralConfiguration { get; set; } =
+            LateralConfiguration.FactorySettings;
 
-        // Constructors restored from the twin of this class in Core.Hardware (Opus4).
         public SystemBankMetadata() { }
 
-        public SystemBankMetadata(int processorId)
-        {
-            ProcessorId = processorId;
-        }
+        public SystemBankMetadata(int processorId) { ProcessorId = processorId; }
 
         /// <summary>
         /// Builds the settings from a bank parameter set. The arrays are filled in place, so the
@@ -42,8 +48,8 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
             ProcessorId = bank.ProcessorId.Get();
             VolumeUpEnabled = bank.EnabledVolumeUp.Get();
             VolumeDownEnabled = bank.EnabledVolumeDown.Get();
-            ThresholdDownEnabled = bank.EnabledSensitivityDown.Get();
-            ThresholdUpEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdDownEnabled = bank.EnabledSensitivityUp.Get();
+            ThresholdUpEnabled = bank.EnabledSensitivityDown.Get();
             CommandSetDefaultEnabled = bank.SetToDefaultVolumeAndSensitivity.Get();
             ActivateMicrophoneEnabled = bank.ActivateMicrophone.Get();
             ActivateTeleCoilEnabled = bank.ActivateTelecoil.Get();

@@ -1,14 +1,15 @@
 namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
-    /// Transient reduction defaults: off, with a suppression time of 50 ms.
+    /// Only SuppressionTime_ms has a non-zero default (50 ms). The other fields start at 0 or the
+    /// enum's zero value.
     /// </summary>
     public class TransientReductionMetadata
     {
-        public TrOperationMode OperationMode { get; set; } = TrOperationMode.Off;
+        public uint SuppressionTime_ms { get; set; } = 50;
+        public TrOperationMode OperationMode { get; set; }
         public uint DetectorSensitivity { get; set; }
         public uint SuppressionExtend { get; set; }
-        public uint SuppressionTime_ms { get; set; } = 50;
         public uint FadingMode { get; set; }
     }
 }

@@ -1,23 +1,17 @@
 namespace Dradedor.SignalProcessing.Asp2.Metadata
 {
     /// <summary>
-    /// Zero crossing settings per channel; every array has one entry per zero crossing channel.
+    /// Per-channel zero-crossing settings for exactly 6 channels. The arrays are get-only, so
+    /// callers change individual elements but can never replace or resize an array.
     /// </summary>
     public class ZeroCrossingMetadata
     {
         private const int zcChannels = 6;
 
-        public ZcOperationMode[] OperationModes { get; } = new ZcOperationMode[zcChannels];
-        public ZcLimitationMode[] LimitationModes { get; } = new ZcLimitationMode[zcChannels];
-        public ZcSmoothingMode[] SmoothingModes { get; } = new ZcSmoothingMode[zcChannels];
-        public uint[] InhibitionTime_ms { get; } = new uint[zcChannels];
-        public uint[] OnsetTime_ms { get; } = new uint[zcChannels];
-        public ZcSignalEventMode[] SignalEventModes { get; } = new ZcSignalEventMode[zcChannels];
-        public ZcSignalEventAmplitudeThreshold[] SignalEventAmplitudeThresholds { get; } = new ZcSignalEventAmplitudeThreshold[zcChannels];
-        public ZcSignalEventOnsetThreshold[] SignalEventOnsetThresholds { get; } = new ZcSignalEventOnsetThreshold[zcChannels];
-
         public ZeroCrossingMetadata()
         {
+            // Every channel gets the same defaults: ZC mode, soft smoothing, 100 ms inhibition and
+            // 10 ms onset, with low amplitude and onset thresholds.
             for (var i = 0; i < zcChannels; i++)
             {
                 OperationModes[i] = ZcOperationMode.ZC;
@@ -30,5 +24,18 @@ namespace Dradedor.SignalProcessing.Asp2.Metadata
                 SignalEventOnsetThresholds[i] = ZcSignalEventOnsetThreshold.Low;
             }
         }
+
+        public ZcOperationMode[] OperationModes { get; } = new ZcOperationMode[zcChannels];
+        public ZcLimitationMode[] LimitationModes { get; } = new ZcLimitationMode[zcChannels];
+        public ZcSmoothingMode[] SmoothingModes { get; } = new ZcSmoothingMode[zcChannels];
+        public uint[] InhibitionTime_ms { get; } = new uint[zcChannels];
+        public uint[] OnsetTime_ms { get; } = new uint[zcChannels];
+        public ZcSignalEventMode[] SignalEventModes { get; } = new ZcSignalEventMode[zcChannels];
+
+        public ZcSignalEventAmplitudeThreshold[] SignalEventAmplitudeThresholds { get; } =
+            new ZcSignalEventAmplitudeThreshold[zcChannels];
+
+        public ZcSignalEventOnsetThreshold[] SignalEventOnsetThresholds { get; } =
+            new ZcSignalEventOnsetThreshold[zcChannels];
     }
 }

@@ -1,65 +1,28 @@
-// Restored from the legacy twin of this part (023, Legacy.SignalProcessing.Asp2): the constructor that assembles the bank from metadata.
+using System.Numerics;
 using Dradedor.SignalProcessing.Asp2.Banks;
-using Dradedor.SignalProcessing.Asp2.Metadata;
 using Dradedor.SignalProcessing.Asp2.Modules;
+using Dradedor.SignalProcessing.Asp2.Metadata;
 
-namespace Dradedor.SignalProcessing.Asp2.ParameterSets;
-
-/// <summary>
-/// Representation of a DSP system.
-/// </summary>
-public partial class DspSystemBankParameterSet : Bank
+namespace Dradedor.SignalProcessing.Asp2.ParameterSets
 {
-	/// <summary>
-	/// Creates the DSP system with signal routing and processing based on the provided metadata.
-	/// </summary>
-	/// <param name="metadata"><see cref="DspSystemBankMetadata"/> to build the DSP system with.</param>
-	public DspSystemBankParameterSet(
-		DspSystemBankMetadata metadata
-		)
-		: this()
-	{
-
-		#region Assembly of processing chain
-
-		// Defaults
-
-		DspSystemDefaultsModule.Assemble(
-			metadata.Defaults,
-			this);
-
-		// Input expansion
-
-		DspSystemInputExpanderModule.Assemble(
-			metadata.InputExpander,
-			this);
-
-		// Beamforming
-
-		DspSystemBeamFormingModule.Assemble(
-			metadata.Defaults,
-			this);
-		
-		// Data logging
-
-		DspSystemDataLoggingModule.Assemble(
-			metadata.DataLogging,
-			metadata.Defaults,
-			metadata.AcousticMechanicalStimulation,
-			this);
-
-		// Acoustic-mechanical stimulation
-
-		DspSystemAcousticMechanicalStimulationModule.Assemble(
-			metadata.AcousticMechanicalStimulation,
-			metadata.Defaults,
-			this);
-
-		// Signal classification
-
-		DspSystemSignalClassificationModule.Assemble(
-			metadata.SignalClassification,
-			this);
-		#endregion
-	}
+    public partial class DspSystemBankParameterSet : Bank
+    {
+        /// <summary>
+        /// Fills this bank from the metadata by handing it to each system module in turn, after the
+        /// parameterless constructor has run.
+        /// </summary>
+        public DspSystemBankParameterSet(DspSystemBankMetadata metadata) : this()
+        {
+            DspSystemDefaultsModule.Assemble(metadata.Defaults, this);
+            DspSystemInputExpanderModule.Assemble(metadata.InputExpander, this);
+            // Beam forming is assembled from the defaults metadata, not from a beam forming
+            // section of its own.
+            DspSystemBeamFormingModule.Assemble(metadata.Defaults, this);
+            // Data logging reads the defaults and acoustic-mechanical stimulation metadata as well
+            // as its own.
+            DspSystemDataLoggingModule.Assemble(metadata.DataLogging, metadata.Defaults, metadata.AcousticMechanicalStimulation, this);
+            DspSystemAcousticMechanicalStimulationModule.Assemble(metadata.AcousticMechanicalStimulation, metadata.Defaults, this);
+            DspSystemSignalClassificationModule.Assemble(metadata.SignalClassification, this);
+        }
+    }
 }
