@@ -20,7 +20,6 @@ using Finetuner.Views;
 using Finetuner.Views.Dialogs.Feedback;
 using Finetuner.Views.Settings;
 using Finetuner.Views.Settings.Preferences;
-using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json;
 using FeedbackItem = Welsarex.Asgard.Backend.Models.DTO.Feedback.FeedbackItem;
 using Welsarex.Core;
@@ -68,14 +67,8 @@ public class SettingsTests : IDisposable
     }
 
     /// <summary>The replacement's feedback store (it serves no route to read it).</summary>
-    static List<FeedbackItem> FeedbackOnTheReplacement()
-    {
-        var app = (IEndpointRouteBuilder)typeof(SignedIn).GetField("server", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        var route = app.DataSources.SelectMany(d => d.Endpoints).First().RequestDelegate.Target;
-        var server = route.GetType().GetFields().Select(f => f.GetValue(route)).OfType<BackendServer>().First();
-        var data = typeof(BackendServer).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-        return (List<FeedbackItem>)typeof(BackendData).GetField("feedback", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(data);
-    }
+    static List<FeedbackItem> FeedbackOnTheReplacement() =>
+        (List<FeedbackItem>)typeof(BackendData).GetField("feedback", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SignedIn.Data());
 
     /// <summary>
     /// The remote control page asks FeedbackService on loading; it can't load for a signed-in user here (the replacement

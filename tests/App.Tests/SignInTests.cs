@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Finetuner.BackendReplacement;
 using Finetuner.Controls.Entries;
@@ -14,6 +15,7 @@ using Finetuner.ViewModels.User;
 using Finetuner.Views;
 using Finetuner.Views.EULA;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Routing;
 using Xamarin.Forms;
 using Welsarex.Asgard.Backend.Models.Common;
 using Xunit;
@@ -44,6 +46,14 @@ public static class SignedIn
         if (server != null) return;
         server = BackendServer.Build(new[] { "--urls", Url, "--Logging:LogLevel:Default=Warning" });
         server.StartAsync().GetAwaiter().GetResult();
+    }
+
+    /// <summary>The running replacement's store.</summary>
+    public static BackendData Data()
+    {
+        var route = ((IEndpointRouteBuilder)server).DataSources.SelectMany(d => d.Endpoints).First().RequestDelegate.Target;
+        var backend = route.GetType().GetFields().Select(f => f.GetValue(route)).OfType<BackendServer>().First();
+        return (BackendData)typeof(BackendServer).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(backend);
     }
 
     public static void StopBackend()
@@ -80,12 +90,12 @@ public static class SignedIn
     }
 
     /// <summary>Signs a new user in and through onboarding (every policy accepted, name and country given).</summary>
-    public static AppRun Start(string email = null)
+    public static AppRun Start(string email = null, string lastName = "Lee")
     {
         var run = ToMissingData(email);
         var missingData = run.WaitFor<MissingDataPage>();
         ((EntryControl)missingData.FindByName("firstNameEntry")).Text = "Ann";
-        ((EntryControl)missingData.FindByName("lastNameEntry")).Text = "Lee";
+        if (lastName != null) ((EntryControl)missingData.FindByName("lastNameEntry")).Text = lastName;
         var vm = (MissingDataViewModel)missingData.BindingContext;
         vm.CountryButtonCommand.Execute(vm.CountriesSource.First());
         run.Run(vm.NextCommand);
@@ -130,6 +140,17 @@ public class SignInTests : IDisposable
         Assert.Equal(AppResource.UserPage_MissingFirstName_error, ((Label)run.Popup.FindByName("Text")).Text);
         run.Confirm();
         run.Until(() => run.Popup == null, "the dialog closed");
+    }
+
+    [Fact]
+    public void MissingData_LastNameLeftUntouched_ReachesTheUserPage_AndTheBackendHoldsAnEmptyLastName()
+    {
+        SignedIn.Start(lastName: null);
+
+        var id = Settings.MainUser.Id;
+        var user = SignedIn.Data().Access(id, id);
+        Assert.Equal(("Ann", "", UserState.Enabled), (user.FirstName, user.LastName, user.UserStatus));
+        Assert.Equal(UserState.Enabled, Settings.UserStatus);
     }
 
     [Theory]

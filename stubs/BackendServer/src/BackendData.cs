@@ -89,10 +89,10 @@ namespace Finetuner.BackendReplacement
 
         PolicyAcceptanceState PolicyState(long user, long policy) => policyStates.GetValueOrDefault((user, policy), PolicyAcceptanceState.Unaccepted);
 
-        // Account holders accept the mandatory policies first, then give their name and country.
+        // Account holders accept the mandatory policies first, then give a first name and a country (the app's missing-data page leaves the last name optional).
         void Restate(User u) => u.UserStatus =
             accounts.Contains(u.Id) && Policies.Any(p => p.IsMandatory && PolicyState(u.Id, p.Id) != PolicyAcceptanceState.Accepted) ? UserState.MissingPolicies
-            : string.IsNullOrWhiteSpace(u.FirstName) || string.IsNullOrWhiteSpace(u.LastName) || accounts.Contains(u.Id) && string.IsNullOrWhiteSpace(u.Country) ? UserState.MissingData
+            : string.IsNullOrWhiteSpace(u.FirstName) || accounts.Contains(u.Id) && string.IsNullOrWhiteSpace(u.Country) ? UserState.MissingData
             : UserState.Enabled;
 
         // The access token the sign-in stand-in hands out is the user's e-mail address.
@@ -103,7 +103,7 @@ namespace Finetuner.BackendReplacement
                 throw new ApiError(Unauthorized, "Access token not accepted");
             if (string.IsNullOrEmpty(r.Udid)) throw new ApiError(InvalidArgument, "Udid missing");
             var user = users.Values.FirstOrDefault(u => Same(u.Email, email));
-            if (user == null) users.Add((user = new User { Id = NewId(), Email = email, DataRevision = 1 }).Id, user);
+            if (user == null) users.Add((user = new User { Id = NewId(), Email = email, FirstName = "", LastName = "", DataRevision = 1 }).Id, user);
             accounts.Add(user.Id);
             Restate(user);
             var device = devices.Values.FirstOrDefault(d => d.Udid == r.Udid);
