@@ -1,24 +1,9 @@
-using System;
-using System.Globalization;
-using Xamarin.Forms;
-
 namespace Finetuner.Converters
 {
     /// <summary>
-    /// Builds an automation id from a goal-history time filter value and AdditionalSuffix.
+    /// Builds an automation id from a goal-history time filter value and AdditionalSuffix, as <see cref="ResultToAutomationIdConverter"/> does for the result filter.
     /// </summary>
-    public class WhenToAutomationIdConverter : IValueConverter
+    public class WhenToAutomationIdConverter : ResultToAutomationIdConverter
     {
-        public string AdditionalSuffix { get; set; } = string.Empty;
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return value + AdditionalSuffix;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
-        }
     }
 }
