@@ -44,7 +44,7 @@ namespace Finetuner.Behaviors
         {
             // Equals compares ordinally and case-sensitively. For example, "abcdefg" fails at 7
             // characters even when both fields match.
-            IsValid = ((Xamarin.Forms.Entry)sender).Text.Length >= MinPasswordLength && EntryToCompare.Text.Equals(e.NewTextValue);
+            IsValid = ((Xamarin.Forms.Entry)sender).Text.Length >= MinPasswordLength && string.Equals(EntryToCompare.Text, e.NewTextValue);
             ((Xamarin.Forms.Entry)sender).TextColor = IsValid ? Color.Black : Color.Red;
             ((Controls.ExtendedEntry)sender).BorderColor = IsValid ? (Color)Application.Current.Resources["DisabledImageColor"] : Color.Red;
         }
