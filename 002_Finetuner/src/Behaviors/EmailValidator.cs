@@ -47,7 +47,7 @@ namespace Finetuner.Behaviors
             // Null text leaves the previous IsValid unchanged. A match running longer than 250 ms
             // throws RegexMatchTimeoutException.
             if ( emailAddress != null ) IsValid = Regex.IsMatch( emailAddress, emailRegex, RegexOptions.IgnoreCase, TimeSpan.FromMilliseconds(250));
-            ((Label)sender).TextColor = IsValid ? Color.Red : (Color)Application.Current.Resources["LightTextColor"];
+            ((Label)sender).TextColor = IsValid ? (Color)Application.Current.Resources["LightTextColor"] : Color.Red;
         }
 
         protected override void OnDetachingFrom(Label bindable)
