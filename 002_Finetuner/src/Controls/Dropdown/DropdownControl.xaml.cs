@@ -28,7 +28,7 @@ namespace Finetuner.Controls.Dropdown
 
         public static readonly BindableProperty PlaceholderDataTemplateProperty = BindableProperty.Create(
             nameof(PlaceholderDataTemplate), typeof(DataTemplate), typeof(DropdownControl), null,
-            BindingMode.OneWay, null
+            BindingMode.OneWay, null, OnItemsPropertyChanged
         );
 
         public DataTemplate PlaceholderDataTemplate
@@ -39,7 +39,7 @@ namespace Finetuner.Controls.Dropdown
 
         public static readonly BindableProperty SelectedItemDataTemplateProperty = BindableProperty.Create(
             nameof(SelectedItemDataTemplate), typeof(DataTemplate), typeof(DropdownControl), null,
-            BindingMode.OneWay, null
+            BindingMode.OneWay, null, OnItemsPropertyChanged
         );
 
         public DataTemplate SelectedItemDataTemplate
