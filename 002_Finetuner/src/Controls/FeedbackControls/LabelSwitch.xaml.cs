@@ -82,11 +82,17 @@ namespace Finetuner.Controls.FeedbackControls
             set { SetValue(SelectedTextColorProperty, value); }
         }
 
-        public static BindableProperty IsSelectedProperty = BindableProperty.Create(propertyName: "IsSelected", returnType: typeof(bool), declaringType: typeof(LabelSwitch), defaultValue: false, defaultBindingMode: BindingMode.TwoWay);
+        public static BindableProperty IsSelectedProperty = BindableProperty.Create(propertyName: "IsSelected", returnType: typeof(bool), declaringType: typeof(LabelSwitch), propertyChanged: OnIsSelectedPropertyChanged, defaultValue: false, defaultBindingMode: BindingMode.TwoWay);
+
+        static void OnIsSelectedPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
+        {
+            var control = (LabelSwitch)bindable;
+            control.button.TextColor = (bool)newvalue ? control.SelectedTextColor : control.NotSlectedTextColor;
+        }
 
         /// <summary>
-        /// The colour is applied only in this setter; a change arriving through a binding or
-        /// SetValue does not recolour the Label.
+        /// The colour is applied in this setter and whenever the value changes through a binding or
+        /// SetValue.
         /// </summary>
         public bool IsSelected
         {
@@ -121,6 +127,7 @@ namespace Finetuner.Controls.FeedbackControls
         public LabelSwitch()
         {
             InitializeComponent();
+            button.TextColor = IsSelected ? SelectedTextColor : NotSlectedTextColor;
         }
 
         /// <summary>
