@@ -63,6 +63,7 @@ namespace Finetuner.Controls.Images
             {
                 // Only true stops the pulse; setting false again does not restart it.
                 controle.AbortAnimation(firstBorderAnimationIdentifier);
+                controle.BorderLabel0.IsVisible = false;
             }
         }
 
