@@ -151,11 +151,14 @@ namespace Finetuner.Controls.Layouts
 		#region Events
 
 		/// <summary>
-		/// Only Add is applied incrementally; Remove, Replace, Move and Reset rebuild all rows.
+		/// Only Add at the end is applied incrementally; other Adds, Remove, Replace, Move and Reset
+		/// rebuild all rows.
 		/// </summary>
 		private void OnItemsSourceChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			if (e.Action == NotifyCollectionChangedAction.Add)
+			if (e.Action == NotifyCollectionChangedAction.Add
+				&& (e.NewStartingIndex < 0 || this.ItemsSource == null
+					|| e.NewStartingIndex + e.NewItems.Count >= this.ItemsSource.Count()))
 			{
 				UpdateStackLayoutNewItems(e.NewItems);
 			}
