@@ -248,12 +248,10 @@ namespace Finetuner.Controls.Picker
         /// </summary>
         void ExtendedPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // This notifies the command twice on each change. Here it gets the selected item and
-            // CanExecute is not checked; the next line passes the index, after CanExecute.
-            ItemSelectedCommand?.Execute(extendedPicker.SelectedItem);
-            // On no selection the index is -1 and SelectedItem is null. Both calls still run, so
-            // the command must accept these values.
-            ExecuteCommand(ItemSelectedCommand, extendedPicker.SelectedIndex);
+            // The command gets the selected item once per change, after CanExecute.
+            // On no selection SelectedItem is null. The call still runs, so the command must
+            // accept this value.
+            ExecuteCommand(ItemSelectedCommand, extendedPicker.SelectedItem);
         }
 
         private void ExecuteCommand(ICommand command, object parameter = null)
