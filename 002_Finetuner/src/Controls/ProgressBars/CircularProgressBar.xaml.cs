@@ -65,7 +65,7 @@ namespace Finetuner.Controls.ProgressBars
             // The percentage is taken against MaximumValue as it stands when Value changes, so set
             // MaximumValue first. For example, Value 30 with MaximumValue 60 animates the ring to
             // 50.
-            progressBar.AnimateProgress((float)(newPercentageValue / maxValue * 100.0));
+            progressBar.AnimateProgress(maxValue == 0 ? 0f : (float)(newPercentageValue / maxValue * 100.0));
         }
 
         public double MaximumValue
