@@ -25,6 +25,8 @@ namespace Finetuner.Controls
             set => SetValue(ItemsSourceProperty, value);
         }
 
+        private NotifyCollectionChangedEventHandler collectionChangedHandler;
+
         public static readonly BindableProperty HasSeperatorLineProperty = BindableProperty.Create(
             propertyName: "HasSeperatorLine",
             returnType: typeof(bool),
@@ -73,6 +75,12 @@ namespace Finetuner.Controls
 
             INotifyCollectionChanged newValueAsObservableCollection = pNewVal as INotifyCollectionChanged;
             INotifyCollectionChanged oldValueAsObservableCollection = pOldVal as INotifyCollectionChanged;
+
+            if (oldValueAsObservableCollection != null && layout?.collectionChangedHandler != null)
+            {
+                oldValueAsObservableCollection.CollectionChanged -= layout.collectionChangedHandler;
+                layout.collectionChangedHandler = null;
+            }
 
             if (newValueAsObservableCollection != null)
             {
@@ -128,6 +136,11 @@ namespace Finetuner.Controls
                 });
 
                 newValueAsObservableCollection.CollectionChanged += handler;
+
+                if (layout != null)
+                {
+                    layout.collectionChangedHandler = handler;
+                }
             }
 
             if (layout != null && layout.ItemTemplate != null) // to get rid of crash because oldItems is null witch is false and if you remove group throu selectgroup popup
