@@ -150,11 +150,12 @@ namespace Finetuner.Controls.ValueIndicators.CircularIndicators
                 // ratio. Example: a 300 px canvas with a sample width of 40 at size 12 gives 180 *
                 // 12 / 40 = 54.
                 valuePaint.TextSize = (valueTextWidthPercentage * drawingArea.Width) * valuePaint.TextSize / ttBounds;
+                valuePaint.MeasureText(testFormat, ref textBounds);
 
-                // Adding the midpoint of the sample's top and bottom bounds, which are negative
+                // Subtracting the midpoint of the sample's top and bottom bounds, which are negative
                 // above the baseline, centres the glyphs vertically on the canvas rather than
                 // placing the baseline at the centre.
-                canvas.DrawText(valueStr, (drawingArea.MidX), drawingArea.MidY + (textBounds.Top + textBounds.Bottom) / 2f, valuePaint);
+                canvas.DrawText(valueStr, (drawingArea.MidX), drawingArea.MidY - (textBounds.Top + textBounds.Bottom) / 2f, valuePaint);
             }
         }
 
