@@ -27,12 +27,12 @@ namespace Finetuner.Extensions.Goal
         }
 
         /// <summary>
-        /// Max throws on an empty sequence; a goal counts as achieved when any level above None is
+        /// An empty sequence counts as None; a goal counts as achieved when any level above None is
         /// present.
         /// </summary>
         public static bool ToIsAchieved(this IEnumerable<GoalAchievement> goalAchievements)
         {
-            var maxAchievement = goalAchievements.Max(x => x.AchievementLevel);
+            var maxAchievement = goalAchievements.Select(x => x.AchievementLevel).DefaultIfEmpty(Models.Goal.LevelOfAchivement.None).Max();
             return maxAchievement != Models.Goal.LevelOfAchivement.None;
         }
     }
