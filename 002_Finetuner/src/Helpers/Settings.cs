@@ -412,9 +412,9 @@ namespace Finetuner.Helpers
                 var rcSetupKeys = RemoteControlScreenSetupKeys;
 
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, MainUserKey);
-                ExecuteAndLogException(AppSecureSettings.DeleteKey, IsDemoModeKey);
+                ExecuteAndLogException(key => { AppSettings.Remove(key); return true; }, IsDemoModeKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, BackendTokenKey);
-                ExecuteAndLogException(AppSecureSettings.DeleteKey, NotificationsKey);
+                ExecuteAndLogException(key => { AppSettings.Remove(key); return true; }, NotificationsKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, PolicyStatesKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, PublicSigningKeyKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, DevicesLocationKey);

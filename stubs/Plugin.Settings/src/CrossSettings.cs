@@ -10,6 +10,7 @@ namespace Plugin.Settings.Abstractions
         bool GetValueOrDefault(string key, bool defaultValue);
         bool AddOrUpdateValue(string key, string value);
         bool AddOrUpdateValue(string key, bool value);
+        void Remove(string key);
     }
 }
 
@@ -36,5 +37,7 @@ namespace Plugin.Settings
         }
 
         public bool AddOrUpdateValue(string key, bool value) => AddOrUpdateValue(key, value.ToString(CultureInfo.InvariantCulture));
+
+        public void Remove(string key) => store.Remove(key);
     }
 }
