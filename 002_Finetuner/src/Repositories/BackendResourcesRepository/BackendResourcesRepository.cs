@@ -125,14 +125,15 @@ namespace Finetuner.Repositories.BackendResourcesRepository
                 {
                     var localLocalizedResource = resourceInStorage.LocalizedResources.FirstOrDefault(x => x.Id == remoteLocalizedResource.Id && x.LanguageCode == remoteLocalizedResource.LanguageCode);
                     // When the resource revision is unchanged, new or changed translations are
-                    // appended. An older entry with the same id and language stays in the list
-                    // ahead of the new one.
+                    // appended. An older entry with the same id and language is replaced by the
+                    // new one.
                     if (localLocalizedResource == null || localLocalizedResource.DataRevision != remoteLocalizedResource.DataRevision)
                     {
                         var list = new List<LocalizedResource>();
                         foreach (var localizedResource in resourceInStorage.LocalizedResources)
                         {
-                            list.Add(localizedResource);
+                            if (localizedResource != localLocalizedResource)
+                                list.Add(localizedResource);
                         }
                         list.Add(remoteLocalizedResource);
                         resourceInStorage.LocalizedResources = list;
@@ -148,7 +149,7 @@ namespace Finetuner.Repositories.BackendResourcesRepository
         {
             // A cached resource counts only if it has the name, the type and a translation in the
             // language. Otherwise the language is downloaded with an empty region.
-            var resource = Settings.BackendResources.FirstOrDefault(x => x.Name == name && x.ResourceType == resourceType && x.LocalizedResources.FirstOrDefault(y => y.LanguageCode == language) != null);
+            var resource = Settings.BackendResources?.FirstOrDefault(x => x.Name == name && x.ResourceType == resourceType && x.LocalizedResources.FirstOrDefault(y => y.LanguageCode == language) != null);
             if (resource == null)
             {
                 var newlyDownloadedResources = await DownloadResourcesForLanguage(language, string.Empty);
