@@ -53,9 +53,9 @@ namespace Finetuner.Repositories.GoalRepository
 
         public void UpdateGoal(DataLoggingGoalStored updatedGoal)
         {
-            // Only the goals of updatedGoal's user are loaded, so saving drops goals stored for
+            // All stored goals are loaded, so saving keeps goals stored for
             // any other user. The updated goal always ends up last.
-            var goals = GetAllGoals()?.Where(x => x.UserId == updatedGoal.UserId)?.ToList() ?? new List<DataLoggingGoalStored>();
+            var goals = GetAllGoals()?.ToList() ?? new List<DataLoggingGoalStored>();
 
             if (goals != null)
             {
@@ -97,7 +97,7 @@ namespace Finetuner.Repositories.GoalRepository
 
         public void DeleteGoals(IEnumerable<long> goalIds)
         {
-            var goals = GetAllGoals().ToList();
+            var goals = GetAllGoals()?.ToList() ?? new List<DataLoggingGoalStored>();
 
             foreach (var goalId in goalIds)
             {
