@@ -72,8 +72,8 @@ namespace Finetuner.Repositories.LocationRepository
 
         public IEnumerable<DeviceLocation> GetAllLocationsForUserDevices(long userId)
         {
-            // Throws if no locations have been stored yet.
-            var userDevicesLocation = Settings.DevicesLocation.Where(x => x.DeviceOwnerUserId == userId);
+            // Returns an empty sequence if no locations have been stored yet.
+            var userDevicesLocation = (Settings.DevicesLocation ?? Enumerable.Empty<DeviceLocation>()).Where(x => x.DeviceOwnerUserId == userId);
             return userDevicesLocation;
         }
 
