@@ -54,7 +54,7 @@ namespace Finetuner.Services.UserManual
             ExtractTheUserManualArchive(fullPathToStoreZip, pathToExtractTheZip);
             
             // The archive is deleted only after a successful extraction. If extraction fails, the
-            // archive stays for the next try.
+            // archive stays for the next try, unless the archive itself cannot be read.
             File.Delete(fullPathToStoreZip);
         }
         
@@ -102,7 +102,28 @@ namespace Finetuner.Services.UserManual
         {
             try
             {
-                ZipFile.ExtractToDirectory(fullPathToStoreZip, pathToExtractTheZip);
+                var destinationRoot = Path.GetFullPath(pathToExtractTheZip);
+                using (var archive = ZipFile.OpenRead(fullPathToStoreZip))
+                {
+                    foreach (var entry in archive.Entries)
+                    {
+                        var destination = Path.GetFullPath(Path.Combine(destinationRoot, entry.FullName));
+                        if (!destination.StartsWith(destinationRoot, StringComparison.Ordinal))
+                            throw new IOException("Extracting the entry would place it outside the target directory");
+                        if (string.IsNullOrEmpty(entry.Name))
+                        {
+                            Directory.CreateDirectory(destination);
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(destination));
+                        entry.ExtractToFile(destination, true);
+                    }
+                }
+            }
+            catch (InvalidDataException)
+            {
+                File.Delete(fullPathToStoreZip);
+                throw;
             }
             catch (Exception)
             {
