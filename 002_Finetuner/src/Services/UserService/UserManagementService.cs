@@ -147,13 +147,13 @@ namespace Finetuner.Services.UserService
         public async Task<string> SaveDevicePictureAndGetPath(long medicalDeviceId)
         {
             var medicalDevicePictureBase64 = await userRepository.GetMedicalDevicePictureFromBackend(medicalDeviceId);
-            var imagePath = TransformAndStoreImage(medicalDeviceId.ToString(), medicalDevicePictureBase64);
+            var imagePath = TransformAndStoreImage("device_" + medicalDeviceId, medicalDevicePictureBase64);
             return imagePath;
         }
 
         /// <summary>
         /// The image is decoded from base64, resized by the platform service and stored under the
-        /// given id. An id is therefore reused for both user and device pictures.
+        /// given identifier. Device pictures use a prefixed identifier, apart from user pictures.
         /// </summary>
         static string TransformAndStoreImage(string identifier, string userPictureBase64)
         {
