@@ -277,7 +277,7 @@ namespace Finetuner.ViewModels
 
         public void InitializeDetailPage()
         {
-            IUserManagementService userManagementService = App.Services.FindService<IUserManagementService>();
+            IUserManagementService userManagementService = Settings.IsDemoMode ? App.DemoServices.FindService<IUserManagementService>() : App.Services.FindService<IUserManagementService>();
             // A user with a medical device lands on the remote control; anyone else lands on the
             // user page.
             if (userManagementService.IsThereAUserWithMedicalDevice())
