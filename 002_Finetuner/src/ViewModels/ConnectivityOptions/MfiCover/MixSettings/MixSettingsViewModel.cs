@@ -293,11 +293,17 @@ namespace Finetuner.ViewModels.ConnectivityOptions.MfiCover.MixSettings
 
             try
             {
+                CancellationToken token = default;
 
                 try
                 {
                     // cts is null if this runs before LoadAsync has created it.
-                    await this.mfiMixEnabler.EnableMix(mixDevice.Uuid, mixDevice.MixEnabled, 5000, cts.Token);
+                    token = cts.Token;
+                    await this.mfiMixEnabler.EnableMix(mixDevice.Uuid, mixDevice.MixEnabled, 5000, token);
+                }
+                catch (OperationCanceledException) when (token.IsCancellationRequested)
+                {
+                    // The page was left; nothing to show.
                 }
                 catch (Exception e)
                 {
