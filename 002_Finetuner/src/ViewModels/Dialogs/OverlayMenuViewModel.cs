@@ -34,13 +34,13 @@ namespace Finetuner.ViewModels.Dialogs
             // The can-execute check reads canOpenPage, which stays false for the whole time a
             // selection is being handled.
             OpenMenuPage = new Command<BaseMenuItem>(async(e) => await OnOpenMenuPageCommand(e), (e) => canOpenPage);
-            GoBackToPreviousPage = new Command(async () => await OnGoBackToPreviousPageCommand());
+            GoBackToPreviousPage = new Command(async () => await OnGoBackToPreviousPageCommand(), () => canGoBack);
         }
 
         private async Task OnGoBackToPreviousPageCommand()
         {
-            // The canGoBack flag is set here, but the GoBackToPreviousPage command is built
-            // without a can-execute check, so ChangeCanExecute alone does not block repeated taps.
+            // The canGoBack flag is set here and read by the GoBackToPreviousPage can-execute
+            // check, so repeated taps are blocked while the popup is closing.
             CanInitiateGoBack(false);
             await PopupNavigation.Instance.PopAsync();
             CanInitiateGoBack(true);
