@@ -48,20 +48,25 @@ namespace Finetuner.ViewModels.EULA
         }
 
         /// <summary>
-        /// Any failure from GetPolicy or the text fetch propagates, and IsBusy then stays true.
+        /// Any failure from GetPolicy or the text fetch propagates, after IsBusy is reset.
         /// </summary>
         public override async Task LoadAsync(object parameter = null)
         {
             IsBusy = true;
 
-            var policyState = policyManagmentService.GetPolicy(policyStateId);
+            try
+            {
+                var policyState = policyManagmentService.GetPolicy(policyStateId);
 
-            var policyText = await backendResourcesService.GetPolicyTextByName(policyState.Name);
+                var policyText = await backendResourcesService.GetPolicyTextByName(policyState.Name);
 
-            PolicyHtml = policyText;
-            Name = policyState.Name;
-
-            IsBusy = false;
+                PolicyHtml = policyText;
+                Name = policyState.Name;
+            }
+            finally
+            {
+                IsBusy = false;
+            }
 
             await base.LoadAsync(parameter);
         }
