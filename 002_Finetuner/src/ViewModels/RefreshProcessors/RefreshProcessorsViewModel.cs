@@ -364,7 +364,7 @@ namespace Finetuner.ViewModels.RefreshProcessors
                 // records. The lookup below reads the serial number and type from
                 // processorDeviceInfo, so the data must be complete before matching against the
                 // user's devices.
-                discoveredInformation.Device.ReadData(dataContainer).Wait();
+                Task.Run(() => discoveredInformation.Device.ReadData(dataContainer)).Wait();
 
                 // Find local processor.
                 var localProcessor = currentUser.MedicalDevices.FirstOrDefault(dev =>
