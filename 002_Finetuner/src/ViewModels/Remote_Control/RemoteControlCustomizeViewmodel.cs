@@ -65,9 +65,11 @@ namespace Finetuner.ViewModels.Remote_Control
         private void ChangeCanExecute(bool canExecute)
         {
             this.canExecute = canExecute;
-            // Only SelectCommand is refreshed, so the Save and Cancel buttons are not told when
+            // All three commands are refreshed, so the Save and Cancel buttons are told when
             // canExecute changes.
             SelectCommand.ChangeCanExecute();
+            PrimaryCommand.ChangeCanExecute();
+            SecondaryCommand.ChangeCanExecute();
         }
 
         private void ChangeCanPrimaryExecute(bool canExecute)
