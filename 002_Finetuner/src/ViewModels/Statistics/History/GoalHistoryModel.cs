@@ -52,7 +52,7 @@ namespace Finetuner.ViewModels.Statistics.History
                this.DisplayDate = displayDate;
                this.IsGoalCurrent = isGoalCurrent;
                this.AutomationId = automationId;
-               this.IsAchieved = isGoalNotAchieved;
+               this.IsAchieved = !isGoalNotAchieved;
                this.AchievementLevel = goalAchievement.AchievementLevel;
          }
       }
