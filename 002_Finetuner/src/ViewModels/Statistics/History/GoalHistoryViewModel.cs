@@ -182,8 +182,9 @@ namespace Finetuner.ViewModels.Statistics.History
          {
             ShowError(generalException.ErrorTitle, generalException.Message);
          }
-         catch (Exception)
+         catch (Exception exception)
          {
+            ShowError(Resource.AppResource.StatisticsPage_Goal_History_NoHistory_error, exception.Message);
          }
 
          IsBusy = false;
@@ -222,6 +223,7 @@ namespace Finetuner.ViewModels.Statistics.History
          }
          catch (Exception)
          {
+            ShowMessage(Resource.AppResource.StatisticsPage_Goal_History_NoHistory_error, Resource.AppResource.StatisticsPage_Goal_History_NoHistoryFilter_error);
          }
 
          ChangeCanExecute(true);
@@ -245,23 +247,26 @@ namespace Finetuner.ViewModels.Statistics.History
 
       /// <summary>
       /// A new query (isInitialization true) clears the list and starts at offset 0. Loading more
-      /// first moves the offset forward by one page, for example from 0 to 50, then from 50 to 100.
+      /// moves the offset forward by one page once the fetch succeeds, for example from 0 to 50, then from 50 to 100.
       /// </summary>
       private async Task FetchAndSetItems(bool isInitialization)
       {
          ResetMessageAndError();
 
+         int nextSkip;
          if (isInitialization)
          {
             skip = 0;
+            nextSkip = 0;
             GoalHistoryItemsSource.Clear();
          }
          else
          {
-            skip += take;
+            nextSkip = skip + take;
          }
 
-         IEnumerable<DataLoggingGoal> goalsHistory = await this.goalManagementService.GetHistoryOfGoalsAsync(this.userId, this.FilterParameters.ShowAchievedGoals, this.FilterParameters.UtcFrom, this.FilterParameters.UtcTo, skip, take);
+         IEnumerable<DataLoggingGoal> goalsHistory = await this.goalManagementService.GetHistoryOfGoalsAsync(this.userId, this.FilterParameters.ShowAchievedGoals, this.FilterParameters.UtcFrom, this.FilterParameters.UtcTo, nextSkip, take);
+         skip = nextSkip;
 
          if (isInitialization && !goalsHistory.Any())
             ShowMessage(Resource.AppResource.StatisticsPage_Goal_History_NoHistory_error, Resource.AppResource.StatisticsPage_Goal_History_NoHistoryFilter_error);
