@@ -263,8 +263,12 @@ namespace Finetuner.ViewModels.Statistics.SetNewGoal
                                                    generalException.Message,
                                                    Resource.AppResource.General_OK_btn, null, true);
          }
-         catch (Exception)
+         catch (Exception exception)
          {
+            await this.dialogService.DisplayDialog("error.png",
+                                                   Resource.AppResource.General_Error_error,
+                                                   exception.Message,
+                                                   Resource.AppResource.General_OK_btn, null, true);
          }
 
          this.IsBusy = false;
