@@ -942,8 +942,8 @@ namespace Finetuner.ViewModels.Statistics
             
             // This overwrites the retry flag set in the catch block and in PopulateLoggingData, so
             // the final Try Again state follows the selected side's error; when neither side is
-            // available it follows the right side.
-            IsTryAgainVisible = LoggingDataLeft.IsAvailable ? LoggingDataLeft.HasError : LoggingDataRight.HasError;
+            // available the flag set earlier is kept.
+            IsTryAgainVisible = LoggingDataLeft.IsAvailable ? LoggingDataLeft.HasError : LoggingDataRight.IsAvailable ? LoggingDataRight.HasError : IsTryAgainVisible;
             AreLeftValueIndicatorsEnabled = LoggingDataLeft.IsSelected;
             AreRightValueIndicatorsEnabled = LoggingDataRight.IsSelected;
             ChangeCommandsCanExecute(true);
