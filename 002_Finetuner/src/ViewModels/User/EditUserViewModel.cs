@@ -600,7 +600,7 @@ namespace Finetuner.ViewModels.User
 
         private async Task<bool> ValidateFieldsAndShowValidationErrors()
         {
-            // Trim throws if FirstName or Country is null. The 20-character checks below also
+            // Trim throws if FirstName is null. The 20-character checks below also
             // assume LastName, Street, City and PostalCode are not null.
             if (TempUser.FirstName.Trim() == string.Empty)
             {
@@ -610,7 +610,7 @@ namespace Finetuner.ViewModels.User
 
             // A country typed but not matched by the converter leaves IsCountryValid false, so it
             // is rejected here even though the text is not empty.
-            if (TempUser.Country.Trim() == string.Empty || !IsCountryValid)
+            if (string.IsNullOrWhiteSpace(TempUser.Country) || !IsCountryValid)
             {
                 await DisplayDialog.Invoke("", AppResource.General_InvalidInformation_error, AppResource.General_Failed_error, AppResource.General_OK_btn, null);
                 return false;
