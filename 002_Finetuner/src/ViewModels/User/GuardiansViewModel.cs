@@ -92,13 +92,13 @@ namespace Finetuner.ViewModels.User
                 var oldGuardian = Guardians.FirstOrDefault(guard => guard.User.Id == guardianUser.Id);
                 if (oldGuardian != null)
                 {
-                    // This assumes each manager has a non-Managed permission over the current
-                    // user; without one the next line throws on null.
+                    // A manager without a non-Managed permission over the current user is shown
+                    // as an observer, as in the Guardian constructor.
                     var permission = guardianUser.Permissions.Where(perm => perm.UserId == currentUser.Id).FirstOrDefault(perm => perm.Role != Role.Managed);
 
-                    oldGuardian.IsAdmin = permission.Role == Role.Administrator;
-                    oldGuardian.IsController = permission.Role == Role.Controller;
-                    oldGuardian.IsObserver = permission.Role == Role.Observer;
+                    oldGuardian.IsAdmin = permission?.Role == Role.Administrator;
+                    oldGuardian.IsController = permission?.Role == Role.Controller;
+                    oldGuardian.IsObserver = permission == null || permission.Role == Role.Observer;
 
                     // Observer rights are left as they were, so switching back to controller in
                     // the UI keeps the earlier checkbox values.
@@ -292,9 +292,9 @@ namespace Finetuner.ViewModels.User
                 var previousRole = permission?.Role;
 
                 var updatedPermissions = new System.Collections.Generic.List<PermissionStatus>();
-                // The codes are copied before permission is checked for null, so a guardian with
-                // no matching permission throws here.
-                var permissionCodes = new System.Collections.Generic.List<PermissionCode>(permission.PermissionCodes);
+                // The codes are copied before permission is checked for null; a guardian with no
+                // matching permission starts from an empty list and is not sent.
+                var permissionCodes = new System.Collections.Generic.List<PermissionCode>(permission?.PermissionCodes ?? Enumerable.Empty<PermissionCode>());
                 var permissionCodesChanged = false;
 
                 if (permission != null)
@@ -710,9 +710,9 @@ namespace Finetuner.ViewModels.User
         /// </summary>
         public void RestoreCurrentUser(FinetunerUser currentUser)
         {
+            CurrentUser = currentUser;
             Guardians.Clear();
             guardiansRoleTracker.ClearGuardiansRoles();
-            CurrentUser = currentUser;
 
             foreach (var guardianUser in currentUser.Managers)
             {
