@@ -59,7 +59,8 @@ namespace Finetuner.ViewModels.User
 
                 // Each listed manager is expected to hold a permission entry for the managed user;
                 // if none matches, FirstOrDefault yields null and reading Role throws.
-                Role role = manager.Permissions.FirstOrDefault(permission => permission.UserId == currentManagedUserId).Role;
+                Role role = (manager.Permissions.FirstOrDefault(permission => permission.UserId == currentManagedUserId && permission.Role != Role.Managed)
+                    ?? manager.Permissions.FirstOrDefault(permission => permission.UserId == currentManagedUserId)).Role;
                 Guardians.Add(new SelectableGuardian(manager, role));
             }
 
@@ -76,8 +77,8 @@ namespace Finetuner.ViewModels.User
                 ? user
                 : user.ManagedUsers.FirstOrDefault(child => child.Id == currentManagedUserId);
 
-            // Guardians is not cleared first, so each call appends the managers again to the
-            // entries already listed.
+            // Guardians is cleared first, so each call lists the managers once.
+            Guardians.Clear();
             InitiateManagers();
         }
 
@@ -141,7 +142,7 @@ namespace Finetuner.ViewModels.User
                 // this user is counted.
                 Role? perm = manager.Permissions
                         .Where(permission => permission.UserId == currentManagedUserId)?
-                        .FirstOrDefault(p => p.Role != Role.Managed)
+                        .FirstOrDefault(p => p.Role != Role.Managed)?
                         .Role;
 
                 if (perm == Role.Administrator)
