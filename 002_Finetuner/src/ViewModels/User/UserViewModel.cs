@@ -420,7 +420,7 @@ namespace Finetuner.ViewModels.User
 
         /// <summary>
         /// On a backend failure its title and message are shown and navigation stays put. Any other
-        /// exception is swallowed, so the page stays open with no message.
+        /// exception shows a general error dialog with its message, and the page stays open.
         /// </summary>
         private async Task DeleteProfileAsync(bool IsLoggedInUserCurrentUser)
         {
@@ -434,9 +434,9 @@ namespace Finetuner.ViewModels.User
                 await DisplayDialog.Invoke("error.png", requestFailedExc.ErrorTitle, requestFailedExc.Message, Resource.AppResource.General_OK_btn, null);
                 return;
             }
-            catch (Exception)
+            catch (Exception exc)
             {
-
+                await DisplayDialog.Invoke("error.png", Resource.AppResource.General_Error_error, exc.Message, Resource.AppResource.General_OK_btn, null);
             }
         }
 
