@@ -87,6 +87,7 @@ namespace Finetuner.ViewModels.Wizard
 
         private async Task OnNextAsync()
         {
+            if (selectedOwner == null) return;
             ChangeCommandsCanExecute(false);
             IsBusy = true;
             // The "create user" entry is recognised only by its display text, so NameAndSurname of
@@ -140,6 +141,7 @@ namespace Finetuner.ViewModels.Wizard
             SetupPrograms(processorToLink);
             SetupInputs(processorToLink);
             IsProcessorLinked = true;
+            MedicalDevice storedAudioLink = audioLink;
             if (!Settings.IsDemoMode)
             {
                     // On failure the helper has already shown the error, cleared IsProcessorLinked
@@ -156,9 +158,15 @@ namespace Finetuner.ViewModels.Wizard
 
                     if (audioLink != null)
                     {
-                    // If the accessory fails after the processor succeeded, the processor stays
-                    // stored remotely but is not added to the local user objects below.
-                    if (!await StoreMedicalDeviceToBackend(SelectedOwner.User, audioLink)) return;
+                    // If the accessory fails after the processor succeeded, the processor is still
+                    // added to the local user objects below, without the accessory.
+                    if (!await StoreMedicalDeviceToBackend(SelectedOwner.User, audioLink))
+                    {
+                        storedAudioLink = null;
+                        IsProcessorLinked = true;
+                        IsBusy = true;
+                        ChangeCommandsCanExecute(false);
+                    }
 
                     }
             }
@@ -183,19 +191,19 @@ namespace Finetuner.ViewModels.Wizard
                 if (newlyAddedUser == null)
                 {
                     SelectedOwner.User.MedicalDevices.Add(processorToLink);
-                    if (audioLink != null) SelectedOwner.User.AudioLink = audioLink;
+                    if (storedAudioLink != null) SelectedOwner.User.AudioLink = storedAudioLink;
                     mainUser.ManagedUsers.Add(SelectedOwner.User);
                 }
                 else
                 {
                     newlyAddedUser.MedicalDevices.Add(processorToLink);
-                    if (audioLink != null) newlyAddedUser.AudioLink = audioLink;
+                    if (storedAudioLink != null) newlyAddedUser.AudioLink = storedAudioLink;
                 }
             }
             else
             {
                 mainUser.MedicalDevices.Add(processorToLink);
-                if (audioLink != null) mainUser.AudioLink = audioLink;
+                if (storedAudioLink != null) mainUser.AudioLink = storedAudioLink;
             }
 
             MainUserUpdate(mainUser);
