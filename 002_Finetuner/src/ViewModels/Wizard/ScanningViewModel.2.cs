@@ -44,6 +44,7 @@ namespace Finetuner.ViewModels.Wizard
         private bool isViewModelUnloaded=false;
         private bool isProcessorsListVisible = true;
         private bool isRescanVisible = false;
+        private readonly List<Task> pendingReads = new List<Task>();
         public ScanningViewModel(ICommunicationTypeSelectionDialog communicationTypeSelectionDialog,IBluetoothAvailabilityService bluetoothAvailabilityService, IAnalyticsService analyticsService)
         {
             // The parameter names passed are interface type names, not parameter names.
@@ -297,6 +298,8 @@ namespace Finetuner.ViewModels.Wizard
                 // Only this status moves the wizard on; the per-device statuses before it just
                 // update the list.
                 case FinetunerMedicalDeviceScannerStatus.ScanningAllFinished:
+                    await Task.WhenAll(pendingReads.ToArray());
+                    pendingReads.Clear();
                     await GoToNextAsync();
                 break;
             }
@@ -325,11 +328,11 @@ namespace Finetuner.ViewModels.Wizard
                             // On Success the second parameter carries the discovered device to
                             // read; if it is not a MedicalDeviceDiscoveredInformation, the cast
                             // gives null and the read is skipped.
-                            ReadAudioLink(medicalDevice, message.Status, ((object[])message.Parameters)[1] as MedicalDeviceDiscoveredInformation);
+                            pendingReads.Add(ReadAudioLink(medicalDevice, message.Status, ((object[])message.Parameters)[1] as MedicalDeviceDiscoveredInformation));
                         }
                         else
                         {
-                            ReadProcessors(medicalDevice, message.Status, ((object[])message.Parameters)[1] as MedicalDeviceDiscoveredInformation);
+                            pendingReads.Add(ReadProcessors(medicalDevice, message.Status, ((object[])message.Parameters)[1] as MedicalDeviceDiscoveredInformation));
                         }
                     }
                     else if (message.Status == FinetunerMedicalDeviceScannerStatus.FailedToRead)
@@ -415,7 +418,7 @@ namespace Finetuner.ViewModels.Wizard
         }
 
 
-        private void ReadProcessors(ScannedMedicalDevice scannedMedicalDevice, FinetunerMedicalDeviceScannerStatus scannerStatus, MedicalDeviceDiscoveredInformation info)
+        private async Task ReadProcessors(ScannedMedicalDevice scannedMedicalDevice, FinetunerMedicalDeviceScannerStatus scannerStatus, MedicalDeviceDiscoveredInformation info)
         {
             if ((info?.Device) != null)
             {
@@ -425,10 +428,11 @@ namespace Finetuner.ViewModels.Wizard
                 data.Add(new ProcessorEnabledRemoteControlCommands());
                 data.Add(new ProcessorSideInformation());
 
-                // ReadData is blocked on with .Result, so this runs synchronously on the progress
-                // callback's thread; the device fields below are filled before the handler returns
-                // and before ScanningAllFinished can be handled.
-                if (info.Device.ReadData(data).Result)
+                // ReadData is awaited; ScanningAllFinished waits for the pending reads, so the
+                // device fields below are filled before the wizard moves on.
+                bool readOk;
+                try { readOk = await info.Device.ReadData(data); } catch (Exception) { readOk = false; }
+                if (readOk)
                 {
                     IProcessorDeviceInformation deviceInformation = data.FindService<IProcessorDeviceInformation>();
                     string serialNumber = deviceInformation.SerialNumber;
@@ -476,7 +480,7 @@ namespace Finetuner.ViewModels.Wizard
             }
         }
 
-        private void ReadAudioLink(ScannedMedicalDevice audioLink, FinetunerMedicalDeviceScannerStatus scannerStatus, MedicalDeviceDiscoveredInformation info)
+        private async Task ReadAudioLink(ScannedMedicalDevice audioLink, FinetunerMedicalDeviceScannerStatus scannerStatus, MedicalDeviceDiscoveredInformation info)
         {
             if ((info?.Device) != null)
             {
@@ -489,7 +493,9 @@ namespace Finetuner.ViewModels.Wizard
                 data.Add(deviceInformation);
                 data.Add(processorsInformation);
 
-                if (info.Device.ReadData(data).Result)
+                bool readOk;
+                try { readOk = await info.Device.ReadData(data); } catch (Exception) { readOk = false; }
+                if (readOk)
                 {
                     // Each paired flag counts as 0 or 1, so the total ranges from 0 to 2.
                     int numOfPairedProcessors = Convert.ToInt32(processorsInformation.LeftProcessorPaired) + Convert.ToInt32(processorsInformation.RightProcessorPaired);             
@@ -593,6 +599,7 @@ namespace Finetuner.ViewModels.Wizard
 
             SystemTroubleshootMessages.Clear();
             ScannedMedicalDevices.Clear();
+            pendingReads.Clear();
             // The previous scan is stopped and its handler detached before the new Progress is
             // created, so late messages from it cannot add rows to the cleared list.
             scanner?.StopScanning();
