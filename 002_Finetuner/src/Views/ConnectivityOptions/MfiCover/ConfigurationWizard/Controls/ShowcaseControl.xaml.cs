@@ -135,7 +135,8 @@ namespace Finetuner.Views.ConnectivityOptions.MfiCover.ConfigurationWizard.Contr
             rightMfi.AbortAnimation(animationHandle);
             if (!enable)
             {
-                leftMfi.Opacity = 0;
+                if (leftMfi.Opacity != 0)
+                    leftMfi.Opacity = 1;
                 rightMfi.Opacity = 0;
                 return;
             }
