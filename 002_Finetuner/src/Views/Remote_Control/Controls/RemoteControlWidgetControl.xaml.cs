@@ -18,9 +18,10 @@ namespace Finetuner.Views.Remote_Control.Controls
             var control = (RemoteControlWidgetControl)bindable;
             var text = (string)newValue;
             control.label.Text = text;
-            // The caption also becomes the AutomationId, so cards with the same caption share an
+            // The first caption also becomes the AutomationId, so cards with the same caption share an
             // id.
-            control.AutomationId = text;
+            if (control.AutomationId == null)
+                control.AutomationId = text;
         }
 
         public string Text
