@@ -31,10 +31,11 @@ namespace Finetuner.Views.Statistics.ExtractedViews {
 
         private static void UIModelPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
             var programEntriesStackLayout = (ProgramEntriesStackLayout)bindable;
-            // The cast is unchecked and uiModel is dereferenced at once, so setting UIModel to
-            // null (its default) throws here; the callback fires only when the value actually
+            // The cast is unchecked; setting UIModel to null (its default) leaves the entries as
+            // they are; the callback fires only when the value actually
             // changes, so the initial null never reaches it.
             var uiModel = (ProgramsUsageViewModel)newValue;
+            if (uiModel == null) return;
             // Each entry's visibility follows its IsProgramNActive flag, so inactive programs are
             // hidden rather than removed and the four XAML entries stay in fixed order.
             programEntriesStackLayout.ProgramEntry1.IsVisible = uiModel.IsProgram1Active;
