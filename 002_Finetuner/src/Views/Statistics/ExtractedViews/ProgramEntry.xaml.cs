@@ -20,9 +20,8 @@ namespace Finetuner.Views.Statistics.ExtractedViews
             ProgramEntry statisticsCard = (ProgramEntry)bindable;
 
             bool isEnabled = (bool)newvalue;
-            // Scales the percentage to a fraction, so 42 becomes 0.42. The bar is set only here,
-            // when the switch changes, and a later UsePercentage change leaves it as it is, so set
-            // the percentage before switching on.
+            // Scales the percentage to a fraction, so 42 becomes 0.42. The bar is set here when the
+            // switch changes, and again on each UsePercentage change while the switch is on.
             statisticsCard.ValueIndicator.Value = isEnabled
                 ? statisticsCard.UsePercentage * 0.01
                 : 0.0;
@@ -67,6 +66,8 @@ namespace Finetuner.Views.Statistics.ExtractedViews
             double percentage = (double)newValue;
             // F0 rounds to a whole number, so 42.6 shows as "43%".
             statisticsCard.PercentageText.Text = $"{percentage:F0}%";
+            if (statisticsCard.IsValueIndicatorEnabled)
+                statisticsCard.ValueIndicator.Value = percentage * 0.01;
         }
 
         public ProgramEntry()
