@@ -471,9 +471,10 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
         {
             var sliderWihtTooltip = bindable as SliderWithTooltipView;
 
-            // Only the labels depend on the limits. The thumb position is recomputed on the next
-            // slider redraw.
+            // The labels, the thumb position and the red segment all depend on the limits, so
+            // both canvases are redrawn.
             sliderWihtTooltip.sliderMaxMinText.InvalidateSurface();
+            sliderWihtTooltip.slider.InvalidateSurface();
         }
 
         private static void OnMinimumPropertyChanged(BindableObject bindable, object oldValue, object newValue)
@@ -481,6 +482,7 @@ namespace Finetuner.Views.Statistics.SetNewGoal.ExtractedViews.Slider
             var sliderWihtTooltip = bindable as SliderWithTooltipView;
 
             sliderWihtTooltip.sliderMaxMinText.InvalidateSurface();
+            sliderWihtTooltip.slider.InvalidateSurface();
         }
 
         /// <summary>
