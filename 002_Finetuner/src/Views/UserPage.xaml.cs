@@ -99,9 +99,9 @@ namespace Finetuner.Views
                 if (user.Id != Helpers.Settings.MainUser.Id)
                 {
                     this.viewModel.PopView(new ViewTransitionArgs(false, true));
-                    // Returning false lets Xamarin.Forms also run its default back handling after
-                    // PopView has been requested.
-                    return false;
+                    // Returning true stops Xamarin.Forms from also running its default back handling
+                    // after PopView has been requested.
+                    return true;
                 }
                 else
                 {
