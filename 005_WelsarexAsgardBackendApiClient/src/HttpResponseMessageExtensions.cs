@@ -22,13 +22,13 @@ namespace Welsarex.Asgard.Backend.ApiClient
 			}
 			var content = await response.Content.ReadAsStringAsync();
 			BackEndError backEndError = null;
-			// Only JsonSerializationException is caught. An empty body yields a null BackEndError.
-			// Other Json.NET exceptions propagate to the caller.
+			// Json.NET exceptions are caught. An empty body yields a null BackEndError.
+			// A body that is not valid JSON also yields a null BackEndError.
 			try
 			{
 				backEndError = JsonConvert.DeserializeObject<BackEndError>(content);
 			}
-			catch (JsonSerializationException)
+			catch (JsonException)
 			{
 				// ignored
 			}
