@@ -78,6 +78,10 @@ namespace Welsarex.Asgard.Backend.Jwt
             {
                 return false;
             }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
         }
     }
 }
