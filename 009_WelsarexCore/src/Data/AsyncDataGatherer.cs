@@ -44,7 +44,8 @@ namespace Welsarex.Core.Data
         /// </summary>
         private readonly Dictionary<T, Result> results = new Dictionary<T, Result>();
         /// <summary>
-        /// Auto-reset, so each Set wakes one waiter, which then re-checks the results table.
+        /// Auto-reset and set on each new result; Get waits on the results lock, which is pulsed
+        /// for every waiter.
         /// </summary>
         private readonly AutoResetEvent signalAdded = new AutoResetEvent(false);
 
@@ -121,7 +122,8 @@ namespace Welsarex.Core.Data
                     }
                     lock (results)
                     {
-                        results.Add(item.Point, new Result() { Data = item.Data, Error = item.Error });
+                        results[item.Point] = new Result() { Data = item.Data, Error = item.Error };
+                        Monitor.PulseAll(results);
                     }
                     signalAdded.Set();
                     CallObservers(o => {
@@ -240,23 +242,26 @@ namespace Welsarex.Core.Data
         /// </summary>
         public K Get(T dataPoint, CancellationToken cancelToken)
         {
-            do
+            using (cancelToken.Register(() => { lock (results) { Monitor.PulseAll(results); } }))
             {
                 lock (results)
                 {
-                    if (results.TryGetValue(dataPoint, out var value))
+                    do
                     {
-                        // The stored exception is wrapped, so callers see InvalidDataException
-                        // with the original as inner exception.
-                        if (value.Error != null)
+                        if (results.TryGetValue(dataPoint, out var value))
                         {
-                            throw new InvalidDataException("Recording failed", value.Error);
+                            // The stored exception is wrapped, so callers see InvalidDataException
+                            // with the original as inner exception.
+                            if (value.Error != null)
+                            {
+                                throw new InvalidDataException("Recording failed", value.Error);
+                            }
+                            return value.Data;
                         }
-                        return value.Data;
                     }
+                    while (!cancelToken.IsCancellationRequested && Monitor.Wait(results));
                 }
             }
-            while (WaitHandle.WaitAny(new WaitHandle[] { signalAdded, cancelToken.WaitHandle }) == 0);
             throw new OperationCanceledException();
         }
 
