@@ -109,10 +109,9 @@ namespace Welsarex.Core.Data
                     return true;
             }
 
-            // Falls through to the gatherer's Record, so this call may start gathering rather than
-            // only checking.
+            // Falls through to the gatherer's own availability check.
             if (DataGatherer != null)
-                return DataGatherer.Record(dataPoint);
+                return DataGatherer.IsAvailable(dataPoint);
 
             return false;
         }
