@@ -25,7 +25,12 @@ namespace Welsarex.Core.Diagnostics.Loggers
 
             if (processedEvent != null)
             {
-                foreach (var observer in observers)
+                LoggerBlock[] snapshot;
+                lock (observers)
+                {
+                    snapshot = observers.ToArray();
+                }
+                foreach (var observer in snapshot)
                 {
                     observer.HandleEvent(processedEvent);
                 }
@@ -37,15 +42,21 @@ namespace Welsarex.Core.Diagnostics.Loggers
         {
             // Duplicate subscriptions are ignored, so an event is never delivered twice to the
             // same observer.
-            if (observer == null || observers.Contains(observer)) return false;
-            observers.Add(observer);
+            lock (observers)
+            {
+                if (observer == null || observers.Contains(observer)) return false;
+                observers.Add(observer);
+            }
 
             return true;
         }
 
         private bool UnsubscribeObserver(LoggerBlock observer)
         {
-            return observers.Remove(observer);
+            lock (observers)
+            {
+                return observers.Remove(observer);
+            }
         }
 
         /// <summary>
