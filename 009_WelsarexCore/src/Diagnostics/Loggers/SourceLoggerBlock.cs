@@ -24,7 +24,14 @@ namespace Welsarex.Core.Diagnostics.Loggers
 
                     // Base HandleEvent is called directly, because the overridden method would
                     // only re-queue the event.
-                    base.HandleEvent(logEvent);
+                    // A failing observer must not end the loop, or later events would never be forwarded.
+                    try
+                    {
+                        base.HandleEvent(logEvent);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
                 }
             });
         }
