@@ -58,8 +58,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Common
         {
             if(string.IsNullOrEmpty(dateFormat))
             {
-                // Note that the pattern ends in seconds again (ss), not a fraction.
-                dateFormat = @"yyyy-MM-dd HH\:mm\:ss\.ss";
+                // Note that the pattern ends in a two-digit fraction of a second (ff).
+                dateFormat = @"yyyy-MM-dd HH\:mm\:ss\.ff";
             }
             // Invariant culture keeps the line format the same across machine locales; the date
             // uses the caller's pattern or the default above.
