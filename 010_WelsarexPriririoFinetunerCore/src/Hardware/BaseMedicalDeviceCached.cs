@@ -46,24 +46,24 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware
         {
             // Copies cached values into the model for its own type and then for each IData service
             // it exposes.
+            var copied = false;
             if (_data.TryGetValue(model.GetType(), out var data))
             {
                 Assign(data, model);
+                copied = true;
             }
 
             foreach (var service in model.FindServices<IData>())
             {
-                // This reuses data, so a miss here clears a hit found earlier for the model
-                // itself.
                 if (_data.TryGetValue(service.GetType(), out data))
                 {
                     Assign(data, service);
+                    copied = true;
                 }
             }
 
-            // The result reflects only the last lookup made, not whether any value was copied at
-            // all.
-            if (data != null)
+            // The result reports whether any value was copied at all.
+            if (copied)
             {
                 return Task.FromResult(true);
             }
