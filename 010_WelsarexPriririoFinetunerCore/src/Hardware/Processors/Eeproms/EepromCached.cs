@@ -62,7 +62,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Eeproms
         }
 
         /// <summary>
-        /// Writes <see cref="byteCount" /> starting from the first element in <see cref="buffer" /> to address <see cref="startAddress" />.
+        /// Writes <see cref="byteCount" /> starting from element <see cref="bufferOffset" /> in <see cref="buffer" /> to address <see cref="startAddress" />.
         /// </summary>
         /// <exception cref="ArgumentNullException"><see cref="buffer" /> is <see langword="null" />.</exception>
         /// <exception cref="ArgumentException"><see cref="startAddress" /> + <see cref="byteCount"/> exceeds <see cref="memorySize" />.</exception>
@@ -81,8 +81,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Eeproms
                 throw new ArgumentException();
             }
 
-            // Copies from the start of the buffer regardless of bufferOffset.
-            Buffer.BlockCopy(buffer, 0, _memory, startAddress, byteCount);
+            // Copies from bufferOffset in the buffer.
+            Buffer.BlockCopy(buffer, bufferOffset, _memory, startAddress, byteCount);
         }
 
         /// <summary>
