@@ -701,10 +701,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
             // Bits 0 to 2 hold the program, so the program read back is in 0 to 7. Bits 3 to 7 of
             // this byte are the flags read just above.
             Prog = image[4] & Convert.ToByte(7);
-            StepVol = (image[5] & Convert.ToByte(128)) >> 6;
+            StepVol = (image[5] & Convert.ToByte(192)) >> 6;
             // The default volume takes the low six bits of byte 5, so it is always in 0 to 63.
             DefVol = image[5] & Convert.ToByte(63);
-            StepThr = (image[6] & Convert.ToByte(128)) >> 6;
+            StepThr = (image[6] & Convert.ToByte(192)) >> 6;
             // The default threshold takes the low six bits of byte 6, the same as the default
             // volume.
             DefThr = image[6] & Convert.ToByte(63);
