@@ -149,9 +149,9 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus3.ParameterSe
             // The serial bytes are printed as hex digits and parsed as decimal, undoing the BCD
             // step in Assemble; a nibble above 9 makes the parse throw a FormatException.
             SerialNumber = Convert.ToInt32(GetSerialNumberAsString(serialNumber));
-            // Assemble writes 100 for a non-X implant but only 101 or 0x6C pass here.
-            if (image[6] != 101 & image[6] != 0x6C)
-                throw new ArgumentOutOfRangeException("X Implant indicator byte must contain 0x65 or 0x6C");
+            // Assemble writes 100 for a non-X implant and 101 for an X implant; 0x6C is also accepted.
+            if (image[6] != 101 & image[6] != 100 & image[6] != 0x6C)
+                throw new ArgumentOutOfRangeException("X Implant indicator byte must contain 0x64, 0x65 or 0x6C");
             IsForXImplant = image[6] == 101;
 
             // An identifier missing from the table gives the default key of FirstOrDefault, not an
