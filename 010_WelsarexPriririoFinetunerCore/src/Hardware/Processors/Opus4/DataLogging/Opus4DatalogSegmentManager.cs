@@ -149,31 +149,37 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Opus4.DataLogging
             // record reads below to the prefilled cache.
             this.levelingEeprom = this.SetEepromCached(cancellationToken);
 
-            stopwatch.Stop();
-            PortableLogger.Instance.Info(
-                "Opus4DatalogSegmentManager",
-                string.Format(
-                    "{0}: Cache vollständig optimized in: {1} s",
-                    nameof(ReadAllSegmentsOptimized),
-                    stopwatch.Elapsed.TotalSeconds)
-            );
+            byte[] returnData;
+            try
+            {
+                stopwatch.Stop();
+                PortableLogger.Instance.Info(
+                    "Opus4DatalogSegmentManager",
+                    string.Format(
+                        "{0}: Cache vollständig optimized in: {1} s",
+                        nameof(ReadAllSegmentsOptimized),
+                        stopwatch.Elapsed.TotalSeconds)
+                );
 
-            // Schritt 2: Lese den gesamten Datalog-Speicherbereich als Byte-Array für die Rückgabe
+                // Schritt 2: Lese den gesamten Datalog-Speicherbereich als Byte-Array für die Rückgabe
 
-            var returnData = this.levelingEeprom.Read(
-                EepromConstants.MemoryRangeAddress_DataLogging,
-                EepromConstants.MemoryRangeSize_DataLogging
-            );
+                returnData = this.levelingEeprom.Read(
+                    EepromConstants.MemoryRangeAddress_DataLogging,
+                    EepromConstants.MemoryRangeSize_DataLogging
+                );
 
-            // Schritt 3: Führe normales ReadAllSegments durch (liest die gerade gecachten Daten)
-            // Dies konvertiert Byte-Arrays in strukturierte Parameter-Sets
-            this.ReadSystemEeprom(cancellationToken);
-            this.ReadAlways(cancellationToken);
-            this.ReadSwitchable(cancellationToken);
-            this.ReadSwitchableSetting(cancellationToken);
-
-            // Schritt 4: Deaktiviere den optimierten Cache (reset auf Basis-EEPROM)
-            this.levelingEeprom = this.datalogEeprom;
+                // Schritt 3: Führe normales ReadAllSegments durch (liest die gerade gecachten Daten)
+                // Dies konvertiert Byte-Arrays in strukturierte Parameter-Sets
+                this.ReadSystemEeprom(cancellationToken);
+                this.ReadAlways(cancellationToken);
+                this.ReadSwitchable(cancellationToken);
+                this.ReadSwitchableSetting(cancellationToken);
+            }
+            finally
+            {
+                // Schritt 4: Deaktiviere den optimierten Cache (reset auf Basis-EEPROM)
+                this.levelingEeprom = this.datalogEeprom;
+            }
 
             // Schritt 5: Gib die gelesenen Byte-Daten zurück
             return returnData;
