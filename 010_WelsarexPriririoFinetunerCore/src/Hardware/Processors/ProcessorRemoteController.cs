@@ -244,6 +244,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
 
                         if (_cancellationTokenSource.Token.IsCancellationRequested)
                         {
+                            item.CompletionSource.TrySetCanceled();
                             break;
                         }
 
@@ -305,6 +306,12 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
                 PortableLogger.Instance.Debug("Working on commands: Received an exception in the RemoteController while communicating with the processor: " + AsicStatus.GetType().Name, ex1.Message + "\n" + ex1.StackTrace);
             }
 
+            QueuedCommand pending;
+            while (_commandQueue.TryTake(out pending))
+            {
+                pending.CompletionSource.TrySetCanceled();
+            }
+
         }
 
         public IDeviceCommand CreateCommand(Type commandType)
@@ -335,9 +342,14 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.Processors
                                     CompletionSource = new TaskCompletionSource<bool>()
                                 };
 
-            // The returned task completes only when the command task sets a result or an exception
-            // on this item.
+            // The returned task completes when the command task sets a result or an exception
+            // on this item, or when the item is cancelled.
             _commandQueue.Add(item);
+
+            if (_cancellationTokenSource.IsCancellationRequested)
+            {
+                item.CompletionSource.TrySetCanceled();
+            }
 
             await item.CompletionSource.Task;
         }
