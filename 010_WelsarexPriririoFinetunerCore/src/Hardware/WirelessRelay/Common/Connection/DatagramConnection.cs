@@ -110,6 +110,12 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common.Connect
                         // Returns at most 1024 bytes, so a larger message arrives over several
                         // events.
                         var bytesRead = _connection.Stream.Read(buffer, 0, buffer.Length);
+                        if (bytesRead == 0)
+                        {
+                            // End of stream: the gate stays closed until the next CONNECTED.
+                            _connectedEvent.Reset();
+                            continue;
+                        }
                         wasConnected = true;
                         // Copied so each handler gets its own array, since the buffer is reused by
                         // the next read.
