@@ -135,7 +135,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
                 }
 
                 // Success flags and read data are set only when the executor reports success; a
-                // false return leaves the commands unmarked without throwing.
+                // false return leaves the commands unmarked and fails the batch.
                 if (this.wi2CCommandExecutor.Execute(commandsToExec, cancellationToken))
                 {
                     foreach (var enumerable4 in commandsForExecution)
@@ -163,6 +163,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
                             read.SuccessfullyExecuted = true;
                         }
                     }
+                }
+                else
+                {
+                    throw new InvalidOperationException("Wi2c command batch was not executed.");
                 }
             }
             catch (Exception inner)
