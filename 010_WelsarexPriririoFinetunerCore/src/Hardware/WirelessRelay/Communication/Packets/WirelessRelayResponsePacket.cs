@@ -174,7 +174,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
             data[5] |= (byte)((byte)StateNrfB << 3);
 
             if (AudioStreaming)
-                ByteManipulationExtensions.SetBit(data[5], 6);
+                data[5] |= (byte)(1 << 6);
 
             if (Payload != null)
                 Buffer.BlockCopy(Payload.AsByteArray, 0, data, HeaderSize, payloadSize);
