@@ -133,7 +133,11 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication
                                                cancellationToken.WaitHandle
                                            }, responseTimeout);
 
-            ReleaseWaitHandle(toSend.WaitHandle, toSend.Request.PacketId);
+            lock (_syncObject)
+            {
+                toSend.Released = true;
+                ReleaseWaitHandle(toSend.WaitHandle, toSend.Request.PacketId);
+            }
 
             switch (index)
             {
@@ -198,7 +202,13 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication
                             var packetBytes = transaction.Request.AsByteArray;
                             // Registered before the bytes go out, so even a very fast reply finds
                             // its transaction.
-                            _sentCommands[transaction.Request.PacketId] = transaction;
+                            lock (_syncObject)
+                            {
+                                if (!transaction.Released)
+                                {
+                                    _sentCommands[transaction.Request.PacketId] = transaction;
+                                }
+                            }
                             block.AddRange(packetBytes);
                         }
 
@@ -238,6 +248,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication
             public WirelessRelayCommandPacket Request { get; set; }
             public WirelessRelayResponsePacket Response { get; set; }
             public ManualResetEvent WaitHandle { get; set; }
+            public bool Released { get; set; }
         }
 
         #region Dispose Handling
