@@ -170,9 +170,10 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication
                     }
                     catch (Exception e)
                     {
-                        // A failed send is only logged. The caller's task stays pending until its
-                        // timeout or cancellation fires.
+                        // A failed send is logged and the caller's task is failed with the send
+                        // exception.
                         PortableLogger.Instance.Debug(GetType().Name, e.Message + " - " + e.StackTrace);
+                        packet.TaskCompletionSource?.TrySetException(e);
                     }
                 }
 
