@@ -112,8 +112,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
 			CheckForBounds(fileData, prevOffset + length, 0, "digital-signature");
 			ImageData = new byte[length];
 			Array.Copy(fileData, (int)prevOffset, ImageData, 0, (int)length);
-			// offset becomes the length, not prevOffset + length.
-			offset = length;
+			// offset becomes the end of the image, prevOffset + length.
+			offset = prevOffset + length;
 
 			// An exact multiple still moves forward a full block: 728 becomes 1092.
 			offset += 364 - offset % 364;
