@@ -181,10 +181,14 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
                     fotaOptions = new FotaOptions();
                 }
 
-                // A service UUID in the image replaces the standard one for this and later calls.
+                // A service UUID in the image replaces the standard one for this call.
                 if (fotaFile.FotaImage.FotaServiceUuid != null)
                 {
                     serviceUuid = fotaFile.FotaImage.FotaServiceUuid.ToString();
+                }
+                else
+                {
+                    serviceUuid = FirmwareUpdateServiceHelper.StandardServiceUuid;
                 }
 
                 // Security settings are applied to the central before connecting so pairing during
@@ -908,7 +912,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.MfiCover.Firmware.Impleme
                     {
                         throw new TimeoutException();
                     }
-                } while (!signalTransmissionFinished.Wait(30000, cancellationToken));
+                } while (!signalTransmissionFinished.Wait(numberOfBytesTransfered < data.Length ? 1 : 30000, cancellationToken));
 
             }
             catch (OperationCanceledException)
