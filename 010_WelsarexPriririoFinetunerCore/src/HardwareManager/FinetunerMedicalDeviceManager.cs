@@ -79,6 +79,8 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
         /// <inheritdoc />
         public void SetActiveMedicalDevices(IEnumerable<string> medicalDeviceDescriptors)
         {
+            ThrowIfDisposed();
+
             // Every call starts by tearing down the current devices, so a failing setup leaves the
             // manager with no active devices rather than the old ones.
             ResetActiveMedicalDevices();
@@ -340,30 +342,29 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
 
             try
             {
-                // Only the first discovered processor on the requested side is tried; if its id
-                // does not match, no other candidate on that side is checked and the method
-                // reports false.
-                var processor = discoveredProcessors.FirstOrDefault(p => p.ProcessorSide == side);
-                if (processor == null)
+                // Every discovered processor on the requested side is tried in turn until one
+                // with a matching id is found.
+                foreach (var processor in discoveredProcessors.Where(p => p.ProcessorSide == side))
                 {
-                    return false;
-                }
+                    peripheral = processor.Uuid.CreateConnection(bluetoothLe, ConnectionPriority.High, cts.Token);
+                    // isSearching is raised only after a matching side was found and a connection was
+                    // made, and is always cleared in the finally block; while it is set,
+                    // ResetActiveMedicalDevicesAsync skips the reset instead of queueing it.
+                    isSearching = true;
 
-                peripheral = processor.Uuid.CreateConnection(bluetoothLe, ConnectionPriority.High, cts.Token);
-                // isSearching is raised only after a matching side was found and a connection was
-                // made, and is always cleared in the finally block; while it is set,
-                // ResetActiveMedicalDevicesAsync skips the reset instead of queueing it.
-                isSearching = true;
+                    var data = peripheral.GetCharacteristic(DradedorGattConstants.ProcessorIdCharacteristic).ReadData(8, cts.Token);
+                    // The 8 bytes are reversed before a big-endian read, so the stored byte order is
+                    // treated as little-endian; only the low 32 bits survive the cast to int.
+                    var deviceId = (int)ByteDataConverter.GetInt64FromBytes(data.Reverse().ToArray(), Endianness.Big, 3);
+                    if (deviceId == id)
+                    {
+                        uuid = peripheral.Uuid;
 
-                var data = peripheral.GetCharacteristic(DradedorGattConstants.ProcessorIdCharacteristic).ReadData(8, cts.Token);
-                // The 8 bytes are reversed before a big-endian read, so the stored byte order is
-                // treated as little-endian; only the low 32 bits survive the cast to int.
-                var deviceId = (int)ByteDataConverter.GetInt64FromBytes(data.Reverse().ToArray(), Endianness.Big, 3);
-                if (deviceId == id)
-                {
-                    uuid = peripheral.Uuid;
+                        return true;
+                    }
 
-                    return true;
+                    peripheral.DisconnectAndDispose();
+                    peripheral = null;
                 }
             }
             catch (Exception)
@@ -691,6 +692,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager
                 return;
 
             // Free any other managed objects here.
+            cts.Cancel();
             ResetActiveMedicalDevices();
         }
 
