@@ -433,8 +433,16 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
                         dataContainer.Add(new ProcessorDeviceInformation());
                         dataContainer.Add(new ProcessorEnabledRemoteControlCommands());
 
-                        ((IDataExchange)processor).ReadData(dataContainer, cancellationToken)
-                          .Wait(cancellationToken);
+                        try
+                        {
+                            ((IDataExchange)processor).ReadData(dataContainer, cancellationToken)
+                              .Wait(cancellationToken);
+                        }
+                        catch (Exception)
+                        {
+                            await connectedPeripheral.DisconnectAndDisposeAsync();
+                            throw;
+                        }
 
                         IProcessorDeviceInformation pdi = dataContainer.FindService<IProcessorDeviceInformation>();
                         IProcessorEnabledRemoteControlCommands probonoPecs =
@@ -445,7 +453,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
                         // The handle is stored under the processor id before the remote-control
                         // check. A later scan with this device's descriptor can then find it
                         // without advertising.
-                        handleStorage.Save(pdi.Id, bleProcessor.Uuid);
+                        handleStorage?.Save(pdi.Id, bleProcessor.Uuid);
 
                         var descriptor = new BluetoothProcessorDescriptor(
                             pdi.Id,
@@ -938,7 +946,28 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner
 
                 // The side, patient, device and remote-control data are read so that the reported
                 // device already holds them. Only the type is used for the descriptor.
-                await ((IDataExchange)device).ReadData(dataContainer, cancellationToken);
+                try
+                {
+                    await ((IDataExchange)device).ReadData(dataContainer, cancellationToken);
+                }
+                catch (Exception ex)
+                {
+                    PortableLogger.Instance.Error("Ex.ReadData", ex.Message + @"
+" + ex.StackTrace);
+
+                    ReportProgress(
+                        progress,
+                        FinetunerMedicalDeviceScannerStatus.ReadError,
+                        medicalDevicescoveryInformation,
+                        MedicalDeviceFailedToReadError.NoData);
+
+                    ReportProgress(
+                        progress,
+                        FinetunerMedicalDeviceScannerStatus.DeviceInitialized,
+                        medicalDevicescoveryInformation);
+
+                    return null;
+                }
 
                 ProcessorType processorType = dataContainer.FindService<IProcessorDeviceInformation>().Type;
 
