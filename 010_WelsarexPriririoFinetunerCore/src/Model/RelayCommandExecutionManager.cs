@@ -58,7 +58,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Model
         {
             if (_commandsTable.TryGetValue(cmd, out var enabled))
             {
-                return enabled;
+                return enabled && (_globalCanExecute == null || _globalCanExecute());
             }
 
             throw new ArgumentOutOfRangeException(nameof(cmd), $"Parameter {nameof(cmd)} was not expected to be null");
