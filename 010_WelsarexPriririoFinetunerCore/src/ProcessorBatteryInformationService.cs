@@ -84,7 +84,7 @@ namespace Welsarex.Priririo.Finetuner.Core
                     averageCurrent += batteryInformation.AverageCurrent;
                 }
 
-                averageCurrent /= NumberOfReads;
+                averageCurrent /= NumberOfReads + 1;
 
                 // A negative current means discharging, so this is the run time; e.g. health 100,
                 // 100 percent charge and -60 give 60 * 1 * 1 / 60 = 1 hour.
@@ -94,7 +94,7 @@ namespace Welsarex.Priririo.Finetuner.Core
                 }
                 else if (averageCurrent > NumberOfReads)
                 {
-                    remainingTime = TimeSpan.FromHours(60.0 * (batteryInformation.HealthState / 100.0) * (NumberOfMaximumPieces - usableAverageCured / 100.0) / Math.Abs(averageCurrent));
+                    remainingTime = TimeSpan.FromHours(60.0 * (batteryInformation.HealthState / 100.0) * (1.0 - usableAverageCured / 100.0) / Math.Abs(averageCurrent));
                 }
 
                 // The charging flag comes from the last single reading, not from the average, and
