@@ -292,9 +292,11 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
             viewModel.IsRestoreDefaultsSyncControlEnabled = left != null && left.IsResetDefaultsEnabled && right != null && right.IsResetDefaultsEnabled;
             
             
+            viewModel.Programs.Clear();
+            viewModel.Inputs.Clear();
+
             // Programs are offered for syncing only when both sides list the same programs.
-            // Otherwise nothing is added. Entries already in the combined list are not removed
-            // here.
+            // Otherwise nothing is added. Entries from a previous call are cleared above.
             var programsToSync = left != null && right != null
                                               && IsEquatable(left.AvailablePrograms, right.AvailablePrograms)
                 ? left.AvailablePrograms
@@ -480,6 +482,9 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
             candidate.PropertyChanged -= LeftProcessorOnPropertyChanged;
             candidate.PropertyChanged += LeftProcessorOnPropertyChanged;
 
+            m_ProcessorLeftViewModel.ConnectionState = candidate.ConnectionState;
+            ChangeAreBothConnected();
+
             IsLeftProcessorActive = true;
         }
 
@@ -489,6 +494,9 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
             
             candidate.PropertyChanged -= RightProcessorOnPropertyChanged;
             candidate.PropertyChanged += RightProcessorOnPropertyChanged;
+
+            m_ProcessorRightViewModel.ConnectionState = candidate.ConnectionState;
+            ChangeAreBothConnected();
 
             IsRightProcessorActive = true;
         }
