@@ -213,7 +213,6 @@ namespace Welsarex.Priririo.Finetuner.Core.Demo
                 case RemoteControlCommand.SwitchToProgramNo4:
                     SelectProgram(4);
                     break;
-                case RemoteControlCommand.OtaModeOn:
                 case RemoteControlCommand.EnableDisableMonitorOutput:
                     _asicStatus.MonitorStatus = _asicStatus.MonitorStatus ? false : true;
                     break;

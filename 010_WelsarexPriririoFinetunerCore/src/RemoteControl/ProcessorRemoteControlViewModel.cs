@@ -1122,7 +1122,7 @@ namespace Welsarex.Priririo.Finetuner.Core.RemoteControl
             {
                 // This first send uses updateState false, so it is not tracked in analytics.
                 await SendRemoteControlTask(RemoteControlCommand.RemoteNone, false);
-                await SendRemoteControlTask(RemoteControlCommand.OtaModeOn);
+                await SendRemoteControlTask(RemoteControlCommand.SetMonitorOutput);
             }
 
             _externalCommandManager.EnableCommands();
