@@ -89,6 +89,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Platforms.Android.Communication.Bluet
                 clientAddress = bluetoothAddress;
                 if (bluetoothAdapterController != null)
                     bluetoothAdapterController.AdapterStateChanged += HandleAdapterStateChanged;               
+                if (bluetoothDeviceManager != null)
+                    bluetoothDeviceManager.DeviceEventOccured += HandleDeviceEventOccured;
 
                 // Fetch device.
                 clientDevice = BluetoothAdapter.DefaultAdapter.GetRemoteDevice(bluetoothAddress);
@@ -163,6 +165,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Platforms.Android.Communication.Bluet
                 // controller.
                 if (bluetoothAdapterController != null)
                     bluetoothAdapterController.AdapterStateChanged -= HandleAdapterStateChanged;                
+                if (bluetoothDeviceManager != null)
+                    bluetoothDeviceManager.DeviceEventOccured -= HandleDeviceEventOccured;
             }
             catch (Exception)
             { }
