@@ -200,7 +200,7 @@ namespace Welsarex.Priririo.Finetuner.Core.Platforms.Android.Communication.Bluet
                 // completes the wait.
                 if (e.AdapterState == (turnOn ? AdapterState.On : AdapterState.Off))
                 {
-                    taskCompletionSource.SetResult(true);
+                    taskCompletionSource.TrySetResult(true);
                 }
             };
 
@@ -212,9 +212,8 @@ namespace Welsarex.Priririo.Finetuner.Core.Platforms.Android.Communication.Bluet
             try
             {
                 // On timeout the wait completes with false. If both a broadcast and the timeout
-                // try to set a result, SetResult throws InvalidOperationException; the catch below
-                // turns that into false.
-                using (cancellationTokenSource.Token.Register(() => taskCompletionSource.SetResult(false)))
+                // try to set a result, only the first one takes effect.
+                using (cancellationTokenSource.Token.Register(() => taskCompletionSource.TrySetResult(false)))
                 {
                     if (!adapterStateChangingTask())
                     {
