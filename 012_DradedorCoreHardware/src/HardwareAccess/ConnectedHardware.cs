@@ -159,6 +159,9 @@ namespace Dradedor.Core.Hardware.HardwareAccess
                     throw new InvalidOperationException("The processor disconnected event was provided for a processor which is not currently connected.");
                 }
 
+                // A button processor still waiting for its coil is dropped as well.
+                buttonProcessorConnectedEventArgs = null;
+
                 // A coil is removed only when a built processor goes with it. A module is removed
                 // only when no processor is present.
                 if (processor != null)
