@@ -412,7 +412,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
 
                 masterTrimPattern.DeviceRevision.Set(deviceRevision);
                 // The whole master trim pattern image is rewritten from the cached copy, including
-                // the factory indicator as it was when this instance was created.
+                // the factory indicator as last set on this instance.
                 eeprom.WriteSafe(EepromConstants.MasterTrimPatternAddress, masterTrimPattern.CreateImage(true), CancellationToken.None);
 
                 Information.UpdateDeviceRevision(deviceRevision);
@@ -648,6 +648,10 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
                 // 0x4000. That pattern is inside a protected region, so this write only passes
                 // while protection is off.
                 eeprom.Write(EepromConstants.FactoryIndicatorAddress, new byte[] {0x5, 0x32}, CancellationToken.None);
+                byte[] factoryIndicator = masterTrimPattern.FactoryIndicator.Get();
+                factoryIndicator[0] = 0x5;
+                factoryIndicator[1] = 0x32;
+                masterTrimPattern.FactoryIndicator.Set(factoryIndicator);
                 isFactorySetting = false;
             }
             finally
