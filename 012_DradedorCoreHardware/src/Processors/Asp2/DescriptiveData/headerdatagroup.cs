@@ -55,6 +55,8 @@ namespace Dradedor.Core.Hardware.Processors.Asp2.DescriptiveData
                 this.dataBlockTypesDataItem = (Asp2DescriptiveData.Blocks.Select(b => Convert.ToInt16(b.Key.Type)).ToArray(), DescriptiveDataVersion.V1);
                 this.dataBlockOffsetsDataItem = (Asp2DescriptiveData.Blocks.Select(b => b.Value.Offset).ToArray(), DescriptiveDataVersion.V1);
                 this.dataBlockSizesDataItem = (new int[Asp2DescriptiveData.Blocks.Count], DescriptiveDataVersion.V1);
+
+                this.PrepareDataBlockInfos(DescriptiveDataVersion.V2);
             }
         }
 
