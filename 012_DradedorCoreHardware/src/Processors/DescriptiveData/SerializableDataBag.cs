@@ -259,7 +259,7 @@ namespace Dradedor.Core.Hardware.Processors.DescriptiveData
                 var target = Array.CreateInstance(elementType, source.Length);
                 for (var i = 0; i < source.Length; i++)
                 {
-                    target.SetValue(Truncate((string)source.GetValue(i), maxLengthForStrings), i);
+                    target.SetValue(Truncate((string)source.GetValue(i) ?? "", maxLengthForStrings), i);
                 }
                 primitives.Add(key, target);
             }
