@@ -42,7 +42,7 @@ namespace Dradedor.Core.Hardware.Processors.FrontEnd
         {
             // Differences are word-aligned in 3-byte words; gaps of up to 4 unchanged words are
             // merged into one block.
-            var differences = ByteUtility.ComputeDifferences(referenceImage, newImage, ezairoWordSize, maximumContiguousUnchangedWords);
+            var differences = ByteUtility.ComputeDifferences(referenceImage, CopyAndRemoveCrc(newImage), ezairoWordSize, maximumContiguousUnchangedWords);
             if (differences.Count > 0)
             {
                 WaitForInitialisation();
