@@ -149,6 +149,10 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
                         internals.FDown_Hz[i + 1] = internals.FDown_Hz[i];
                         internals.FDown_Hz[i] = temp;
 
+                        var rateTemp = internals.DesiredEnvelopeRate_Hz[i + 1];
+                        internals.DesiredEnvelopeRate_Hz[i + 1] = internals.DesiredEnvelopeRate_Hz[i];
+                        internals.DesiredEnvelopeRate_Hz[i] = rateTemp;
+
                         var doubleTemp = centerFrequencies[i + 1];
                         centerFrequencies[i + 1] = centerFrequencies[i];
                         centerFrequencies[i] = doubleTemp;
