@@ -1782,7 +1782,7 @@ namespace Dradedor.SignalProcessing.Asp2.Modules
                     ind_ub_first = freq_upp_Ind;
                 }
                 indub_second = ind_ub_first;
-                f_ub[1] = 10000.0 * (freq_upp_Ind) / (nfft_ * ds_);
+                f_ub[1] = 10000.0 * (indub_second) / (nfft_ * ds_);
                 maximum_value = 0;
                 var index_second = 0;
                 for (int k = indub_second; k < H.Length; k++)
