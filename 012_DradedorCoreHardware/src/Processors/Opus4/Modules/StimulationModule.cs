@@ -836,10 +836,9 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
                     case StmDatawordProtocol.Dp40X:
                     case StmDatawordProtocol.Dp40C:
                     case StmDatawordProtocol.Dp40Plus:
-                        if (PulseShape != StmPulseShape.Monophasic)
+                        if (PulseShape != StmPulseShape.Biphasic)
                         {
-                            // The message text says biphasic, but the check requires a monophasic
-                            // pulse shape.
+                            // These protocols require a biphasic pulse shape.
                             throw new InvalidOperationException("Pulse shape can only be biphasic for Dp40X/C/+.");
                         }
                         if (SignumFirstPhase != StmSignumFirstPhase.Cathodic)
