@@ -43,13 +43,15 @@ namespace Dradedor.Core.Hardware.Processors.SystemChecks
             // Only one measurement may run at a time, so any earlier task is cancelled and awaited
             // before a new one starts.
             Stop();
+            var source = new CancellationTokenSource();
+            tokenSource = source;
             measurementTask = Task.Run(() =>
             {
-                // The source is created inside the task, so a Stop that arrives before this line
-                // has no token to cancel.
-                using (tokenSource = new CancellationTokenSource())
+                // The source is created before the task starts, so a Stop that arrives at any time
+                // has a token to cancel.
+                using (source)
                 using (var linkedTokenSource =
-                    CancellationTokenSource.CreateLinkedTokenSource(tokenSource.Token, processorCancellationToken))
+                    CancellationTokenSource.CreateLinkedTokenSource(source.Token, processorCancellationToken))
                 {
                     Run(observer, linkedTokenSource.Token);
                 }
