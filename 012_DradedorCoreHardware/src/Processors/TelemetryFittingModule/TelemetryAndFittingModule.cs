@@ -221,10 +221,10 @@ namespace Dradedor.Core.Hardware.Processors.TelemetryFittingModule
                 CancellationTokenSource.CreateLinkedTokenSource(this.cancellationTokenSource.Token, cancellationToken);
             
             // Just a buffered value to decide if a new setting should be written to the register
-            int bufferedTPhaseLengt = 14;
-            // Initial cache values; if the first setup already uses range 3 and duration 14, no
-            // static data word is written for it and whatever is in the module is reused.
-            int bufferedTCurrentRange = 3;
+            int bufferedTPhaseLengt = -1;
+            // Initial cache values match no setup, so the static data word is always written for
+            // the first setup.
+            int bufferedTCurrentRange = -1;
 
             IList<IList<PiftValue>> returnValue = new List<IList<PiftValue>>();
             // Groups are measured one at a time, each with a single-sequence command, and results
