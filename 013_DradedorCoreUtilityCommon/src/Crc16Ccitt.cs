@@ -8,6 +8,7 @@ namespace Dradedor.Core.Utility.Common
     public class Crc16Ccitt : HashAlgorithm
     {
         private int currentCrc;
+        private int presetBytesXored;
         private readonly bool xorMessageIntoCrcOffset, autoAugmentMessage;
         private readonly int initialCrc;
         private readonly int polynomial;
@@ -67,8 +68,8 @@ namespace Dradedor.Core.Utility.Common
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            // With autoAugmentMessage, two zero bytes are appended, which pushes the last message
-            // bits all the way through the 16-bit register.
+            // With autoAugmentMessage, the copy gets two zero bytes of room; HashFinal pushes two
+            // zero bytes once, which moves the last message bits all the way through the 16-bit register.
             byte[] message = new byte[count + (autoAugmentMessage ? 2 : 0)];
 
             for (int i = 0; i < count; i++)
@@ -83,14 +84,17 @@ namespace Dradedor.Core.Utility.Common
             int i1 = 0;
             if (xorMessageIntoCrcOffset)
             {
-                // Requires at least two message bytes. Shift binds tighter than ^, so the first
-                // byte goes into bits 16..23 and the second into bits 8..15; the loop then skips
-                // both.
-                currentCrc ^= message[0] << (0x10) ^ message[1] << (0x8);
-                i1 = 2;
+                // The first byte goes into bits 16..23 and the second into bits 8..15, even when
+                // they arrive in different blocks; the loop then skips them.
+                while (presetBytesXored < 2 && i1 < count)
+                {
+                    currentCrc ^= message[i1] << (0x10 - 8 * presetBytesXored);
+                    presetBytesXored++;
+                    i1++;
+                }
             }
 
-            for (int i = i1; i < message.Length; i++)
+            for (int i = i1; i < count; i++)
             {
                 // Each byte enters at bits 0..7 and reaches bits 8..15 after the eight shifts.
                 currentCrc ^= message[i];
@@ -114,6 +118,20 @@ namespace Dradedor.Core.Utility.Common
 
         protected override byte[] HashFinal()
         {
+            if (autoAugmentMessage)
+            {
+                currentCrc <<= 8;
+                for (int j = 0; j < 16; j++)
+                {
+                    currentCrc = currentCrc << 1;
+                    if ((currentCrc & 0x1000000) != 0)
+                    {
+                        currentCrc ^= (polynomial << 8);
+                    }
+                }
+                currentCrc >>= 8;
+            }
+
             HashValue = new byte[2];
             // The cast keeps only bits 8..15.
             HashValue[0] = (byte)(currentCrc >> 8);
@@ -131,6 +149,7 @@ namespace Dradedor.Core.Utility.Common
         public override void Initialize()
         {
             currentCrc = initialCrc;
+            presetBytesXored = 0;
         }
 
         #endregion
