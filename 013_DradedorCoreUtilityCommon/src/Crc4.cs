@@ -8,6 +8,7 @@ namespace Dradedor.Core.Utility.Common
     public class Crc4 : HashAlgorithm
     {
         private int currentCrc;
+        private bool firstNibbleTaken;
         private readonly bool autoReverseBits;
         private readonly int initialCrc;
         private readonly int polynomial;
@@ -72,16 +73,19 @@ namespace Dradedor.Core.Utility.Common
             currentCrc <<= 4;
 
             // Check to avoid index out of bounds
-            if (count > 0)
+            var firstNibble = 0;
+            if (count > 0 && !firstNibbleTaken)
             {
-                // The upper nibble of the first byte goes straight into the CRC without division,
-                // so the loop starts at nibble index 1. With empty input only the initial CRC is
-                // transformed.
+                // The upper nibble of the message's first byte goes straight into the CRC without
+                // division, so the loop starts at nibble index 1; later blocks divide every
+                // nibble. With empty input only the initial CRC is transformed.
                 currentCrc ^= bytes[0] & 0xF0;
+                firstNibbleTaken = true;
+                firstNibble = 1;
             }
 
             // Only if array contains more than 1 element is the upper nibble of the second byte of any relevance
-            for (var i = 1; i < bytes.Length * 2; ++i)
+            for (var i = firstNibble; i < bytes.Length * 2; ++i)
             {
                 // Nibble index i takes the upper nibble of byte i/2 when i is even and the lower
                 // nibble when it is odd; i=1 is the low nibble of byte 0, and i=2 is the high
@@ -100,16 +104,16 @@ namespace Dradedor.Core.Utility.Common
                     }
                 }
             }
-            // Flip message if required
-            currentCrc = autoReverseBits
-                ? ((int)ByteUtility.ReverseBitOrder((byte)((currentCrc >> 4) & 0xF))) >> 4
-                : (currentCrc >> 4) & 0xF;
+            currentCrc = (currentCrc >> 4) & 0xF;
         }
 
         protected override byte[] HashFinal()
         {
             HashValue = new byte[1];
-            HashValue[0] = (byte)currentCrc;
+            // Flip message if required
+            HashValue[0] = (byte)(autoReverseBits
+                ? ((int)ByteUtility.ReverseBitOrder((byte)currentCrc)) >> 4
+                : currentCrc);
             return HashValue;
         }
 
@@ -117,7 +121,11 @@ namespace Dradedor.Core.Utility.Common
 
         #region Public Methods
 
-        public override void Initialize() => currentCrc = initialCrc;
+        public override void Initialize()
+        {
+            currentCrc = initialCrc;
+            firstNibbleTaken = false;
+        }
 
         public int ToNumber() => Hash[0];
 
