@@ -68,18 +68,18 @@ namespace Dradedor.Core.Utility.Common
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            // With augmentation, one zero byte is appended to flush the last message byte through
-            // the register.
-            byte[] message = new byte[count + (autoAugmentation ? 1 : 0)];
+            // With augmentation, HashFinal feeds one zero byte to flush the last message byte
+            // through the register.
+            byte[] message = new byte[count];
 
             for (int i = 0; i < count; i++)
             {
                 message[i] = buffer[offset + i];
             }
 
-            // Each call starts from initialCrc, not currentCrc, so the result depends only on the
-            // block passed in this call.
-            int register = (int)(this.initialCrc);
+            // Each call continues from currentCrc, so the result covers every block passed since
+            // the last reset.
+            int register = (int)(this.currentCrc);
 
             for (int i = 0; i < message.Length; i++)
             {
@@ -107,6 +107,10 @@ namespace Dradedor.Core.Utility.Common
 
         protected override byte[] HashFinal()
         {
+            if (autoAugmentation)
+            {
+                HashCore(new byte[1], 0, 1);
+            }
             var hash = new byte[1];
             hash[0] = (byte)(currentCrc >> 8);
             return hash;
