@@ -133,7 +133,7 @@ namespace Dradedor.Core.Utility.Common.FixedPointArithmetic
                 case OverflowMode.WrapAround:
                     // Signed wraps modulo the span 2^IntegerWordLength from MinimumValue, e.g. for
                     // (8, 8) the value 130 becomes -126.
-                    representation = this.MinimumValue < 0 ? ((representation - this.MinimumValue) % (-2 * this.MinimumValue)) + this.MinimumValue : representation % Math.Pow(2, this.IntegerWordLength);
+                    representation = this.MinimumValue < 0 ? ((((representation - this.MinimumValue) % (-2 * this.MinimumValue)) + (-2 * this.MinimumValue)) % (-2 * this.MinimumValue)) + this.MinimumValue : ((representation % Math.Pow(2, this.IntegerWordLength)) + Math.Pow(2, this.IntegerWordLength)) % Math.Pow(2, this.IntegerWordLength);
                     break;
                 default:
                     throw new NotSupportedException("Overflow mode not supported.");
