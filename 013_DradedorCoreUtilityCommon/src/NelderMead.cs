@@ -58,12 +58,16 @@ namespace Dradedor.Core.Utility.Common
             if (x.Count == 0)
             {
                 // Builds dim vertices, each moving one coordinate of init by 5%, plus init as the
-                // last vertex. A zero coordinate gets delta 0, so that vertex coincides with init.
+                // last vertex. A zero coordinate is moved by 0.05 instead.
                 for (int i = 0; i < dim; i++)
                 {
                     var x1 = new List<double>(init);
 
                     double delta = init[i] * 0.05;
+                    if (delta == 0.0)
+                    {
+                        delta = 0.05;
+                    }
 
                     x1[i] = x1[i] + delta;
 
