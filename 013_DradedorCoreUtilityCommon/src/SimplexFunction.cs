@@ -44,9 +44,9 @@ namespace Dradedor.Core.Utility.Common
 				return f(new Point() { Coords = coordsList });
 			});
 
-			// The constants are passed here in place of tolerance and iterations, and null in
-			// place of simplex; the dimensions and simplexEdgeLength arguments are not used.
-			return NelderMead.FindMinimum(functional, initialVertex, defaultTolerance, null, defaultMaximumNumberOfIterations);
+			// The caller's tolerance and iterations are passed on, and null in place of simplex;
+			// the dimensions and simplexEdgeLength arguments are not used.
+			return NelderMead.FindMinimum(functional, initialVertex, tolerance, null, iterations);
 		}
 		
 		/// <summary>
@@ -231,10 +231,10 @@ namespace Dradedor.Core.Utility.Common
 				for (int j = 0; j < dimensions; j++)
 				{
 					// Each extra vertex scales one coordinate of the start by 1 + 1/stepSize; a
-					// start of 4 with the default 20 gives 4.2. A zero coordinate therefore stays
-					// zero, and for an all-zero start every vertex is the same point.
+					// start of 4 with the default 20 gives 4.2. A zero coordinate is moved by
+					// stepSize instead, so an all-zero start still gives distinct vertices.
 					if (j == (i - 1))
-						s.Coords.Add(simplexArray.First().Coords.ElementAt(j) * (1.0 + 1 / stepSize));
+						s.Coords.Add(simplexArray.First().Coords.ElementAt(j) != 0 ? simplexArray.First().Coords.ElementAt(j) * (1.0 + 1 / stepSize) : stepSize);
 					else
 						s.Coords.Add(simplexArray.First().Coords.ElementAt(j));
 				}
