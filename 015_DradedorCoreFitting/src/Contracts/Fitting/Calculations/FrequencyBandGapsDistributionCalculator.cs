@@ -107,7 +107,7 @@ namespace Dradedor.Core.Fitting.Contracts.Fitting.Calculations
         = verkettung_V4(
           bandLowerFrequency,
           bandUpperFrequency,
-          bandIndex + 1,
+          bandIndex,
           lowerFrequencies.Length,
           minimumLower,
           maximumUpper,
@@ -258,7 +258,7 @@ namespace Dradedor.Core.Fitting.Contracts.Fitting.Calculations
       else
       {
         // This converts the channel number into its position within the sorted arrays.
-        chn = pos[chn - 1];
+        chn = Array.IndexOf(pos, chn) + 1;
 
         if (fu_actual[chn - 1] < startBand)
         {
