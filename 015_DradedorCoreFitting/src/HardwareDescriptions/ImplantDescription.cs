@@ -109,8 +109,8 @@ namespace Dradedor.Core.Fitting.HardwareDescriptions
                         2.4e6,
                         0.02,
                         1,
-                        c40PlusNominalCurrentSteps,
-                        c40PlusNominalCurrentLimits,
+                        c40NominalCurrentSteps,
+                        c40NominalCurrentLimits,
                         6.8)
                 },
                 {
