@@ -79,11 +79,11 @@ namespace Dradedor.Core.Hardware.Simulation.Contracts.Processors.Button3
         /// Builds a 4-byte answer: command id, a value from 0 to 99, then a checksum over the first
         /// two bytes.
         /// </summary>
-        private static byte[] GenerateRandomPercentageResult()
+        private byte[] GenerateRandomPercentageResult()
         {
             var result = new byte[]
             {
-                batteryChargeStateCommandId,      // Command id
+                lastCommandId,                    // Command id
                 (byte) random.Next(0, 100),       // Value
                 0, 0                              // CRC placeholder
             };
