@@ -143,13 +143,12 @@ namespace Dradedor.Core.Pift.Contracts.Impedances
 
             double? calculatedGroundPathImpedance = this.CalculateAverageGroundPathImpedance(uLinLimit, shortCircuits, integrityStates, voltageMatrix);
 
-            // Internal channels map to null, so they count as double.MaxValue for the minimum and
-            // make All return false.
-            IEnumerable<Optional<ChannelImpedance>> dataGroundPathImpedances = this.Impedances.Select((x, index) => this.IsInternal(index) ? null : x);
+            // Internal channels are left out, so only external channels count for the minimum and
+            // for All.
+            IEnumerable<Optional<ChannelImpedance>> dataGroundPathImpedances = this.Impedances.Where((x, index) => !this.IsInternal(index)).ToList();
             double minGroundPathImpedance = dataGroundPathImpedances.Min(x => x.HasValue ? x.Value.Impedance : double.MaxValue);
 
-            // This is true only when every channel is present and nonlinear, so any internal index
-            // keeps it false.
+            // This is true only when every external channel is present and nonlinear.
             bool isNonLinear = dataGroundPathImpedances.All(x => x.HasValue && x.Value.NonLinear);
 
             if (!calculatedGroundPathImpedance.HasValue)
