@@ -75,22 +75,30 @@ namespace Dradedor.Core.Pift.Services
 
         private void Execute(IPiftCallback callback, IPiftContinuousCallback piftContinuousCallback, IImplant implant, IReadImplantInfoCallback readImplantInfoCallback)
         {
+            try
+            {
+                // The coil check comes first. A failure here aborts before any implant data is
+                // read.
+                Type coilType = callback.CheckCoilType();
+                Trace.WriteLine("Coil type checked successfully, type: " + coilType.FullName);
+
+                if (calibrationData == null)
+                {
+                    calibrationData = readImplantInfoCallback.GetImplantTypeInfo().CalibrationData;
+                }
+            }
+            catch (Exception e)
+            {
+                OnFinished(e);
+                return;
+            }
+
             using (var piftMeasurementService = new ContinuousMeasurement(piftContinuousCallback, implant.GetExternalChannelAssignment(), calibrationData))
             {
                 piftMeasurementService.ContinuousResultsReady += PiftMeasurementService_ContinuousResultsReady;
 
                 try
                 {
-                    // The coil check comes first. A failure here aborts before any implant data is
-                    // read.
-                    Type coilType = callback.CheckCoilType();
-                    Trace.WriteLine("Coil type checked successfully, type: " + coilType.FullName);
-
-                    if (calibrationData == null)
-                    {
-                        calibrationData = readImplantInfoCallback.GetImplantTypeInfo().CalibrationData;
-                    }
-
                     // Reads the type info again even if calibration was just taken from it.
                     PiftImplantTypeInfo detectedTypeInfo = readImplantInfoCallback.GetImplantTypeInfo();
                     DetectedSerialNumber = detectedTypeInfo.PhysicalSerialNumber;
