@@ -111,6 +111,10 @@ namespace Dradedor.Legacy.Core.Hardware.HardwareAccess
         {
             lock (lockInstance)
             {
+                if (this.buttonProcessorConnectedEventArgs != null && this.buttonProcessorConnectedEventArgs.Type == e.Type)
+                {
+                    this.buttonProcessorConnectedEventArgs = null;
+                }
                 // Only the processor that is currently held is disconnected; a mismatched type or
                 // serial number is ignored.
                 if (this.processor != null && this.processor.Information.Type == e.Type && this.processor.Information.SerialNumber == e.SerialNumber)
@@ -207,6 +211,7 @@ namespace Dradedor.Legacy.Core.Hardware.HardwareAccess
             lock (lockInstance)
             {
                 this.processorCoil = null;
+                this.processorCoilConnectedEventArgs = null;
                 // A button processor cannot exist without its integrated coil, so losing the coil
                 // also drops the processor.
                 if (this.processor != null && this.processor.Information.Type == Core.CommonTypes.ProcessorType.ButtonProcessor)
