@@ -495,6 +495,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
                 // master trim pattern read from 0x4000. The flag is then cleared only in memory,
                 // so a device built from the same EEPROM later would no longer see factory state.
                 eeprom.Write(0x402B, resetFactorySetting, CancellationToken.None);
+                masterTrimPattern.FactoryIndicator.Set(resetFactorySetting);
                 isFactorySetting = false;
             }
             finally
