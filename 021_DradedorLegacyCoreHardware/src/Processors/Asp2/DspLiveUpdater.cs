@@ -74,7 +74,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
         public void ProcessUpdate(byte[] newImage, II2cSocket socket)
         {
             var differenceTool = new DifferenceTool(ezairoWordSize, maximumContiguousUnchangedWords, referenceImage);
-            var differences = differenceTool.ComputeDifferences(newImage);
+            var differences = differenceTool.ComputeDifferences(BufferUtils.CopyAndRemoveCrc(newImage));
 
             // When nothing changed, nothing is sent and neither the timestamp nor the reference
             // moves.
@@ -100,7 +100,7 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
             // TickCount wraps, but the subtraction still gives the right gap as long as the real
             // gap stays below about 24.8 days.
             var timeSinceLastUpdate = Environment.TickCount - lastUpdateTimeMilliseconds;
-            if (timeSinceLastUpdate < minimumTimeBetweenUpdatesMilliseconds)
+            if (timeSinceLastUpdate >= 0 && timeSinceLastUpdate < minimumTimeBetweenUpdatesMilliseconds)
             {
                 Thread.Sleep(minimumTimeBetweenUpdatesMilliseconds - timeSinceLastUpdate);
             }
