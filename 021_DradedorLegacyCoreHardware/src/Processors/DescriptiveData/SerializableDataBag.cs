@@ -164,9 +164,13 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.DescriptiveData
             {
                 value = typedValue;
             }
+            else if (primitive.Value == null && !typeof(T).IsValueType)
+            {
+                value = default;
+            }
             else
             {
-                throw new ArgumentException(PrependId($"Type mismatch in GetPrimitive. Expected:{typeof(T)} Actual:{primitive.Value.GetType()} (Version:{primitive.Version})"));
+                throw new ArgumentException(PrependId($"Type mismatch in GetPrimitive. Expected:{typeof(T)} Actual:{primitive.Value?.GetType()} (Version:{primitive.Version})"));
             }
 
             return (value, primitive.Version);
