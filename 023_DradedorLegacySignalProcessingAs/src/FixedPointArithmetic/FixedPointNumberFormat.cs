@@ -146,9 +146,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.FixedPointArithmetic
                     break;
                 case OverflowMode.WrapAround:
                     if (MinimumValue < 0)
-                        intRep = (intRep - MinimumValue) % (-2 * MinimumValue) + MinimumValue;
+                        intRep = ((intRep - MinimumValue) % (-2 * MinimumValue) - 2 * MinimumValue) % (-2 * MinimumValue) + MinimumValue;
                     else
-                        intRep = intRep % Math.Pow(2, IntegerWordLength);
+                        intRep = (intRep % Math.Pow(2, IntegerWordLength) + Math.Pow(2, IntegerWordLength)) % Math.Pow(2, IntegerWordLength);
                     break;
                 default:
                     throw new NotSupportedException("Overflow mode not supported.");
