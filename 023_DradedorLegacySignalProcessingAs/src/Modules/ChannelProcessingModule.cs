@@ -145,6 +145,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                         centerFreq[j + 1] = centerFreq[j];
                         centerFreq[j] = temp2;
 
+                        var rtemp = internals.DesiredEnvelopeRate_Hz[j + 1];
+                        internals.DesiredEnvelopeRate_Hz[j + 1] = internals.DesiredEnvelopeRate_Hz[j];
+                        internals.DesiredEnvelopeRate_Hz[j] = rtemp;
+
                         // FbAdd is reached through shufa, so it stays consistent with the moved
                         // slots. This swap must happen before shufa itself is swapped.
                         int itemp = controlPs.FbAdd[shufa[j + 1]].Get();
