@@ -326,6 +326,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules {
                     bank.AlphaBeta_Alpha[b].Set(att);
                     bank.AlphaBeta_Beta[b].Set(rel);
                     bank.CompressorSet_ExpansionThreshold[b].Set(expasionThreshold);
+                    bank.CompressorSet_ExpansionRatio[b].Set(expansionRatio);
                     bank.CompressorSet_CompressionThreshold[b].Set(compressionThreshold);
                     bank.CompressorSet_CompressionRatio[b].Set(compressionRatio);
                     // Each extra band gets 10 dB less maximum gain than the one before, floored at
