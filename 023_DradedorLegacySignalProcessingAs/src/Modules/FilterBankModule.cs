@@ -2289,7 +2289,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
                     num_ub2 = num_ub1;
                 }
 
-                f_ub[1] = 10000.0 * num_ub1 / (nfft_ * ds_);
+                f_ub[1] = 10000.0 * num_ub2 / (nfft_ * ds_);
                 Int32 numSl2 = 0;
                 max = 0.0;
                 for (var i = num_ub2; i < tmp.Length; i++)
