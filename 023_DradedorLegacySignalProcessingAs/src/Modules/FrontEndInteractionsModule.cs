@@ -131,7 +131,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Modules
             }
 
             // Linear extrapolation so the lower end of the curve has no artificial bend.
-            delay[0] = 2 * delay[1] - delay[2];
+            if (L > 0) delay[0] = 2 * delay[1] - delay[2];
             delayLast[0] = delay[0];
             var stepSize = 0.05;
             var a = 0.2;
