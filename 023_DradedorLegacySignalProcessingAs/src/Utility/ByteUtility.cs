@@ -189,9 +189,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
                 return false;
 
             var ret = true;
-            // The same array compared with itself gives true without comparing elements, even when
-            // start1 and start2 differ.
-            if (!ReferenceEquals(b1, b2))
+            // The same array compared with itself gives true without comparing elements, when
+            // start1 and start2 are equal.
+            if (!ReferenceEquals(b1, b2) || start1 != start2)
             {
                 for (var i = 0; i < count && ret; i++)
                 {
