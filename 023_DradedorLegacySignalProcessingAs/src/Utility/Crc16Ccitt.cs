@@ -18,6 +18,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         public const int DefaultInitialCrc = 0xE0E4;
 
         private int currentCrc;
+        private int presetBytesXored;
         private readonly bool xorMessageIntoCrcOffset;
         private readonly bool autoAugmentMessage;
         private readonly int initialCrc;
@@ -68,10 +69,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            // With augmentation, two zero bytes are appended after the copied message. This is
-            // done on every HashCore call, so a message fed in several blocks is augmented after
-            // each block.
-            var tempBuffer = new byte[count+(autoAugmentMessage ? 2 : 0)];
+            // With augmentation, two zero bytes are appended once after the whole message, in
+            // HashFinal.
+            var tempBuffer = new byte[count];
 
             for (var i = 0; i < count; i++)
             {
@@ -85,9 +85,14 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
             if (xorMessageIntoCrcOffset)
             {
                 // In this mode the first two message bytes are XORed into the preset instead of
-                // being shifted in. The loop then starts after them.
-                currentCrc ^= (tempBuffer[0] << 16) ^ (tempBuffer[1] << 8);
-                iOffset = 2;
+                // being shifted in, even when they arrive in different blocks. The loop then
+                // starts after them.
+                while (presetBytesXored < 2 && iOffset < tempBuffer.Length)
+                {
+                    currentCrc ^= tempBuffer[iOffset] << (16 - 8 * presetBytesXored);
+                    presetBytesXored++;
+                    iOffset++;
+                }
             }
 
             for (var i = iOffset; i < tempBuffer.Length; i++)
@@ -115,6 +120,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         /// <returns></returns>
         protected override byte[] HashFinal()
         {
+            if (autoAugmentMessage)
+            {
+                HashCore(new byte[2], 0, 2);
+            }
             HashValue = new byte[2];
             // The high byte comes first, which ToNumber relies on when it rebuilds the value.
             HashValue[0] = (byte)(currentCrc >> 8);
@@ -148,6 +157,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         public override void Initialize()
         {
             currentCrc = initialCrc;
+            presetBytesXored = 0;
         }
     }
 }
