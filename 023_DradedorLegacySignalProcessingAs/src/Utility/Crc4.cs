@@ -18,6 +18,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         public const int DefaultInitialCrc = 0x5;
 
         private int currentCrc;
+        private bool firstNibbleTaken;
         private readonly bool autoReverseBits;
         private readonly int initialCrc;
         private readonly int polynomial;
@@ -68,11 +69,17 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
             // The 4-bit CRC is kept in bits 4..7 of the register.
             currentCrc <<= 4;
 
-            // The first high nibble is XORed straight into the CRC slot without being shifted, so
-            // the loop starts at nibble 1.
-            if (count > 0) currentCrc ^=(tempBuffer[0]&0xf0);
+            // The message's first high nibble is XORed straight into the CRC slot without being
+            // shifted, so the loop starts at nibble 1; later blocks shift in every nibble.
+            var firstNibble = 0;
+            if (count > 0 && !firstNibbleTaken)
+            {
+                currentCrc ^= (tempBuffer[0] & 0xf0);
+                firstNibbleTaken = true;
+                firstNibble = 1;
+            }
 
-            for (var i = 1; i < 2 * tempBuffer.Length; i++)
+            for (var i = firstNibble; i < 2 * tempBuffer.Length; i++)
             {
                 // Even i takes the high nibble of byte i/2, and odd i takes the low nibble.
                 currentCrc ^= (tempBuffer[i/2] >> ((i%2)==0 ? 4 : 0)) & 0x0f;
@@ -88,10 +95,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
             }
 
             // The result is brought back to 4 bits. With reversal, its bit order is mirrored
-            // within the nibble to match the reversed input.
-            currentCrc = autoReverseBits 
-                ? ByteUtility.ReverseBitOrder((byte)((currentCrc >> 4) & 0x0f)) >> 4
-                : (currentCrc >> 4) & 0x0f;
+            // within the nibble in HashFinal to match the reversed input.
+            currentCrc = (currentCrc >> 4) & 0x0f;
         }
 
         /// <summary>
@@ -101,7 +106,9 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         protected override byte[] HashFinal()
         {
             HashValue = new byte[1];
-            HashValue[0] = (byte)currentCrc;
+            HashValue[0] = autoReverseBits
+                ? (byte)(ByteUtility.ReverseBitOrder((byte)currentCrc) >> 4)
+                : (byte)currentCrc;
 
             return HashValue;
         }
@@ -112,6 +119,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         public override void Initialize()
         {
             currentCrc = initialCrc;
+            firstNibbleTaken = false;
         }
 
 
