@@ -70,16 +70,15 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            var tempBuffer = new byte[count+(autoAugmentation ? 1 : 0)];
+            var tempBuffer = new byte[count];
 
             for (var i = 0; i < count; i++)
             {
                 tempBuffer[i] = buffer[offset + i];
             }
 
-            // Each call starts from initialCrc, not currentCrc, so separate blocks do not chain.
-            // Only the last block fed in affects the result.
-            var crc = (int)initialCrc;
+            // Each call continues from currentCrc, so separate blocks chain.
+            var crc = (int)currentCrc;
 
             for (var k = 0; k < tempBuffer.Length; k++)
             {
@@ -110,6 +109,12 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         /// <returns></returns>
         protected override byte[] HashFinal()
         {
+            if (autoAugmentation)
+            {
+                // The message is augmented once, after its last block.
+                HashCore(new byte[1], 0, 1);
+            }
+
             var temp = new byte[1];
             // The CRC is in bits 8..15, so its high byte is the result.
             temp[0] = (byte)(currentCrc >> 8);
