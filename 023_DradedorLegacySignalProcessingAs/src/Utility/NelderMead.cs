@@ -77,10 +77,10 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
                 }
                 // init itself is stored as a vertex, so later steps can change the caller's list.
                 x.Add(init);
-                // fx holds the vertex-coordinate sums from the previous pass. Seeding it with the
-                // sum of an all-init simplex keeps the first pass from stopping at once.
+                // fx holds the vertex-coordinate sums from the previous pass. Seeding it with
+                // infinity keeps the first pass from stopping at once.
                 for (i = 0; i < fx.Count; ++i)
-                    fx[i] = init[i] * (dimensions + 1);
+                    fx[i] = double.PositiveInfinity;
             }
 
             for (int itr = 0; itr < iterations; ++itr)
