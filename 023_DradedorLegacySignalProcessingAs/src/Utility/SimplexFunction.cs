@@ -30,7 +30,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         public static Point FindMinimumNelderMead(Function f, int dimensions, int iterations = 50, Point initialVertex = null, double tolerance = 0.2, Simplex simplex = null, double simplexEdgeLength = 20)
         {
             var function = new Functional(coordsList => f(new SimplexFunction.Point(coordsList)));
-            return NelderMead.FindMinimum(function, initialVertex, defaultTolerance, (List<List<double>>)null, defaultMaximumNumberOfIterations);
+            return NelderMead.FindMinimum(function, initialVertex, tolerance, (List<List<double>>)null, iterations);
         }
         /// <summary>
         /// Defaults: the search starts at the origin, the simplex gets dimensions + 1 vertices, and
@@ -144,8 +144,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
         /// <summary>
         /// Each extra vertex copies the initial vertex and scales one coordinate by (1 +
         /// 1/stepSize). With stepSize 20 and coordinate 5, that coordinate becomes 5.25. A
-        /// coordinate of zero stays zero, so a start at the origin gives vertices that all
-        /// coincide.
+        /// coordinate of zero becomes 1/stepSize, so a start at the origin still gives distinct
+        /// vertices.
         /// </summary>
         private static List<Point> CreateSimplex(int dimensions, Point initialVertex, double stepSize)
         {
@@ -167,7 +167,7 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
                 for (int j = 0; j < dimensions; j++)
                 {
                     if (j == i - 1)
-                        point.Coords.Add((simplex.First().Coords.ElementAt(j)) * (1 + (1 / stepSize)));
+                        point.Coords.Add(simplex.First().Coords.ElementAt(j) == 0 ? 1 / stepSize : (simplex.First().Coords.ElementAt(j)) * (1 + (1 / stepSize)));
                     else
                         point.Coords.Add(simplex.First().Coords.ElementAt(j));
                 }
