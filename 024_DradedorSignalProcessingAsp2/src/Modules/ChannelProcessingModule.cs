@@ -134,6 +134,9 @@ namespace Dradedor.SignalProcessing.Asp2.Modules
                         var tempd = cutoffFrequency[j + 1];
                         cutoffFrequency[j + 1] = cutoffFrequency[j];
                         cutoffFrequency[j] = tempd;
+                        var tempr = internals.DesiredEnvelopeRate_Hz[j + 1];
+                        internals.DesiredEnvelopeRate_Hz[j + 1] = internals.DesiredEnvelopeRate_Hz[j];
+                        internals.DesiredEnvelopeRate_Hz[j] = tempr;
 
                         // Swap the control parameters.
                         var tempi = controlPs.FbAdd[index[j + 1]].Get();
