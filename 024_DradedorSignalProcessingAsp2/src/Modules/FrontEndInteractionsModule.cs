@@ -170,7 +170,7 @@ namespace Dradedor.SignalProcessing.Asp2.Modules
             }
             // The low end is extrapolated linearly from the first two shaped channels, so the
             // second difference at channel 1 is zero initially.
-            gd[0] = 2 * gd[1] - gd[2];
+            if (L > 0) gd[0] = 2 * gd[1] - gd[2];
             gdo[0] = gd[0];
 
             // Derive the constrained geometric slope optimization formula
