@@ -71,6 +71,7 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.Processor
                         if (errorCode == ProcessorConstants.AckSuccessResponse)
                         {
                             // AcK success
+                            continue;
                         }
                         else if (errorCode == ProcessorConstants.NakEcho)
                         {
