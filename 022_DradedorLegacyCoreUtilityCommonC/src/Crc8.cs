@@ -3,8 +3,8 @@ using System.Security.Cryptography;
 namespace Dradedor.Legacy.Core.Utility.Common
 {
     /// <summary>
-    /// CRC-8, polynomial 0x07 by default. With autoAugmentation a zero byte is appended, so running it over data
-    /// followed by its CRC gives zero. Each call starts from the initial CRC. tableDriven gives the same result
+    /// CRC-8, polynomial 0x07 by default. With autoAugmentation a zero byte is appended once, after the last block,
+    /// so running it over data followed by its CRC gives zero. Blocks chain from the CRC so far. tableDriven gives the same result
     /// as the bitwise path; it only changes how it is computed, so the bitwise path serves both.
     /// </summary>
     public class Crc8 : HashAlgorithm
@@ -29,11 +29,11 @@ namespace Dradedor.Legacy.Core.Utility.Common
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            var message = new byte[count + (autoAugmentation ? 1 : 0)];
+            var message = new byte[count];
             System.Array.Copy(buffer, offset, message, 0, count);
 
             // The CRC sits in bits 8..15, each message byte enters at bits 0..7.
-            var register = initialCrc;
+            var register = currentCrc;
             foreach (var b in message)
             {
                 register ^= b;
@@ -48,7 +48,12 @@ namespace Dradedor.Legacy.Core.Utility.Common
             currentCrc = register;
         }
 
-        protected override byte[] HashFinal() => new[] { (byte)(currentCrc >> 8) };
+        protected override byte[] HashFinal()
+        {
+            if (autoAugmentation)
+                HashCore(new byte[1], 0, 1);
+            return new[] { (byte)(currentCrc >> 8) };
+        }
 
         public uint ToNumber() => Hash[0];
 
