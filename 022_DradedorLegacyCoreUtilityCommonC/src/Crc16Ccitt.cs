@@ -4,7 +4,7 @@ namespace Dradedor.Legacy.Core.Utility.Common
 {
     /// <summary>
     /// CRC-16-CCITT. Running it over data followed by its CRC gives zero. With xorMessageIntoCrcOffset the first
-    /// two (augmented) message bytes seed the register; autoAugmentMessage appends two zero bytes.
+    /// two message bytes seed the register; autoAugmentMessage appends two zero bytes once, after the last block.
     /// </summary>
     public class Crc16Ccitt : HashAlgorithm
     {
@@ -14,6 +14,7 @@ namespace Dradedor.Legacy.Core.Utility.Common
         private readonly uint polynomial, initialCrc;
         private readonly bool xorMessageIntoCrcOffset, autoAugmentMessage;
         private uint currentCrc;
+        private int presetBytesXored;
 
         public Crc16Ccitt() : this(DefaultPolynomial, DefaultInitialCrc, false, true) { }
 
@@ -28,7 +29,7 @@ namespace Dradedor.Legacy.Core.Utility.Common
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            var message = new byte[count + (autoAugmentMessage ? 2 : 0)];
+            var message = new byte[count];
             System.Array.Copy(buffer, offset, message, 0, count);
 
             // The register holds the CRC in bits 8..23, each message byte enters at bits 0..7.
@@ -36,8 +37,8 @@ namespace Dradedor.Legacy.Core.Utility.Common
             var start = 0;
             if (xorMessageIntoCrcOffset)
             {
-                crc ^= ((uint)message[0] << 16) ^ ((uint)message[1] << 8);
-                start = 2;
+                for (; presetBytesXored < 2 && start < count; presetBytesXored++, start++)
+                    crc ^= (uint)message[start] << (16 - 8 * presetBytesXored);
             }
 
             for (var i = start; i < message.Length; i++)
@@ -54,10 +55,19 @@ namespace Dradedor.Legacy.Core.Utility.Common
             currentCrc = (crc >> 8) & 0xFFFF;
         }
 
-        protected override byte[] HashFinal() => new[] { (byte)(currentCrc >> 8), (byte)currentCrc };
+        protected override byte[] HashFinal()
+        {
+            if (autoAugmentMessage)
+                HashCore(new byte[2], 0, 2);
+            return new[] { (byte)(currentCrc >> 8), (byte)currentCrc };
+        }
 
         public uint ToNumber() => ((uint)Hash[0] << 8) + Hash[1];
 
-        public override void Initialize() => currentCrc = initialCrc;
+        public override void Initialize()
+        {
+            currentCrc = initialCrc;
+            presetBytesXored = 0;
+        }
     }
 }
