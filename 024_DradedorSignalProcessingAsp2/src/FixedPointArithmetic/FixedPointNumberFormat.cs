@@ -69,8 +69,8 @@ namespace Dradedor.SignalProcessing.Asp2.FixedPointArithmetic
                     return Math.Max(MinimumValue, Math.Min(intRep, MaximumValue));
                 case OverflowMode.WrapAround:
                     return MinimumValue < 0
-                        ? (intRep - MinimumValue) % (-2 * MinimumValue) + MinimumValue
-                        : intRep % Math.Pow(2, IntegerWordLength);
+                        ? ((intRep - MinimumValue) % (-2 * MinimumValue) - 2 * MinimumValue) % (-2 * MinimumValue) + MinimumValue
+                        : (intRep % Math.Pow(2, IntegerWordLength) + Math.Pow(2, IntegerWordLength)) % Math.Pow(2, IntegerWordLength);
                 default:
                     throw new NotSupportedException("Overflow mode not supported.");
             }
