@@ -127,12 +127,12 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
                     bank.MaximumAllowedOutpow_Bin[f].Set(maxTempOutpow);
                 }
 
-                // The expansion ratio is not set for bands 7 and 8 in this branch.
                 for (var f = 7; f < 9; f++)
                 {
                     bank.AlphaBeta_Alpha[f].Set(alpha);
                     bank.AlphaBeta_Beta[f].Set(beta);
                     bank.CompressorSet_ExpansionThreshold[f].Set(nev_th);
+                    bank.CompressorSet_ExpansionRatio[f].Set(decomp_Exp);
                     bank.CompressorSet_CompressionThreshold[f].Set(vcpth);
                     bank.CompressorSet_CompressionRatio[f].Set(decomp_Comp);
                     // For example, a band 6 gain of 20 dB gives 10 dB for band 7 and 0 dB for band
