@@ -36,6 +36,7 @@ using Finetuner.Views.Statistics;
 using Finetuner.Views.Wizard;
 using Finetuner.Views;
 using Finetuner;
+using Newtonsoft.Json;
 using Plugin.Connectivity;
 using SkiaSharp.Views.Forms;
 using Welsarex.Asgard.Backend.ApiClient.HttpApiClient;
@@ -126,6 +127,11 @@ public class GoalsTests
         run.Until(() => statistics.ActiveGoalsProgress.FirstOrDefault()?.AchievementLevel == LevelOfAchivement.LevelThree, "the goal at level three");
         Assert.True(Paint(run.Top) > 4);
 
+        // Another user's goal in the same store outlives this user's deactivation.
+        var othersGoal = JsonConvert.DeserializeObject<DataLoggingGoalStored>(JsonConvert.SerializeObject(stored[0]));
+        (othersGoal.Id, othersGoal.UserId) = (-1, 7);
+        repository.UpdateGoals(new[] { othersGoal });
+
         Choose(run, statistics, "OpenDeleteGoalPageButton");
         var deactivate = (DeactivateGoalViewModel)run.WaitFor<DeactivateGoalPage>().BindingContext;
         run.Until(() => deactivate.ActiveGoals.Count == 1, "the active goal listed");
@@ -138,6 +144,7 @@ public class GoalsTests
         statistics = Read(run);
         run.Until(() => !statistics.IsBusy, "the statistics reloaded");
         Assert.Empty(statistics.ActiveGoalsProgress);
+        Assert.Single(repository.GetGoals(7));
 
         Choose(run, statistics, "OpenHistory");
         var history = (GoalHistoryViewModel)run.WaitFor<GoalHistoryPage>().BindingContext;

@@ -160,12 +160,16 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
-    public void Demo_TheDrawerShowsTheDemoLogoutText()
+    public void Demo_TheDrawerShowsTheDemoLogoutText_AndLogoutEndsDemoMode()
     {
         var run = AppRun.Start();
         run.EnterDemoAndPairBoth();
         run.WaitFor<RemoteControlPage>();
         Assert.Equal(AppResource.DemoMode_Logout_btn, ((Label)((MasterDetailPage)Application.Current.MainPage).Master.FindByName("LogoutLbl")).Text);
+
+        run.Run(Drawer.LogoutCommand);
+        run.WaitFor<WelcomePage>();
+        run.Until(() => !Settings.IsDemoMode, "demo mode ended");
     }
 
     [Fact]

@@ -33,5 +33,7 @@ public class JwtTests
         Assert.False(Validate(Build(RSA.Create(2048)), Rsa));
         Assert.False(Validate(token, Rsa, issuer: "other"));
         Assert.False(Validate(token, Rsa, audience: "other"));
+        Assert.False(Validate("not-a-token", Rsa));
+        Assert.False(Validate(null, Rsa));
     }
 }

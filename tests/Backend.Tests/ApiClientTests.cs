@@ -102,6 +102,7 @@ public sealed class ApiClientTests : IDisposable
     [Theory]
     [InlineData("{\"BackEndErrorCode\":5,\"ErrorMessage\":\"bad key\"}", true)]
     [InlineData("{\"BackEndErrorCode\":[1]}", false)]
+    [InlineData("<html>Bad gateway</html>", false)]
     public async Task ErrorStatus_ThrowsHttpResponseExceptionWithBackEndError(string body, bool parsed)
     {
         status = 401;
