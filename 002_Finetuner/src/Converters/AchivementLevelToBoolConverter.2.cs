@@ -1,27 +1,28 @@
 using System;
-using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Finetuner.Models.Goal;
+using Finetuner.ViewModels.Statistics.BioChallenge;
 using Xamarin.Forms;
 
 namespace Finetuner.Converters
 {
+    /// <summary>
+    /// Drives visibility of the star view: every level except LOCKED shows it.
+    /// </summary>
     public class AchivementLevelToBoolConverter : IValueConverter
     {
-        /// <summary>
-        /// Returns true for any level above None; non-level input, including null, gives false.
-        /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!(value is LevelOfAchivement achivementLevel))
-                return false;
+            // Unboxing cast: a null or non-AchievementLevel value throws InvalidCastException or
+            // NullReferenceException.
+            var achivementLevel = (AchievementViewModel.AchievementLevel)value;
 
-            return achivementLevel != LevelOfAchivement.None;
+            return achivementLevel != AchievementViewModel.AchievementLevel.LOCKED;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotImplementedException();
+            // One-way only; a TwoWay binding would throw here.
+            throw new NotSupportedException();
         }
     }
 }

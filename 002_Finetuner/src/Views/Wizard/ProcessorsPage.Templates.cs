@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace Finetuner.Views.Wizard
 {
     /// <summary>
-    /// The item and separator loaders InitializeComponent (ProcessorsPage.2) hands to its lists;
+    /// The item and separator loaders InitializeComponent (ProcessorsPage.Layout.cs) hands to its lists;
     /// each builds its view with the page's own builder of that item.
     /// </summary>
     public partial class ProcessorsPage
