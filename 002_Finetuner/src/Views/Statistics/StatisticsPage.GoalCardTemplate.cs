@@ -8,7 +8,7 @@ namespace Finetuner.Views.Statistics
 {
 	public partial class StatisticsPage : Finetuner.Views.Base.BaseContentPage
 	{
-		private sealed partial class cc
+		private sealed partial class GoalCardTemplate
 		{
 			/// <summary>
 			/// Builds one goal card per bound item. Each call creates a fresh view tree with its

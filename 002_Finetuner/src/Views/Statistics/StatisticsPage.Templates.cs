@@ -8,13 +8,13 @@ namespace Finetuner.Views.Statistics
         private void SetItemTemplates()
         {
             troubleshootMessagesList.ItemTemplate = CreateDataLoggingCardTemplate();
-            activeGoalsView.ItemTemplate = new Xamarin.Forms.DataTemplate(new cc { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            activeGoalsView.ItemTemplate = new Xamarin.Forms.DataTemplate(new GoalCardTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
         }
 
         /// <summary>
         /// The parents the template searches for names and resources, nearest first.
         /// </summary>
-        private sealed partial class cc
+        private sealed partial class GoalCardTemplate
         {
             internal object[] parentValues;
             internal StatisticsPage root;
