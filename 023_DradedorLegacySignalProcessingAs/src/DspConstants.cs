@@ -34,8 +34,8 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2
 
         public const uint DatalogPowerEstimationInterval = 125;
         /// <summary>
-        /// Multiplying a dB value by this gives log2 of the amplitude ratio, since this equals
-        /// log2(10) / 20; for example 6.02 dB gives about 2.
+        /// Multiplying a dB value by this gives log2 of the power ratio, since this equals
+        /// log2(10) / 10; for example 6.02 dB gives about 2.
         /// </summary>
         public const double dBtoLog2Factor = 0.3321928094887363;
 

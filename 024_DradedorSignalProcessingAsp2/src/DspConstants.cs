@@ -33,8 +33,8 @@ namespace Dradedor.SignalProcessing.Asp2
         public const uint DatalogInterval = 1200000;
         public const uint DatalogPowerEstimationInterval = 125;
         /// <summary>
-        /// The value is 1/(20*log10(2)), so multiplying a dB value by it gives log2 of the
-        /// amplitude; 6.02 dB gives about 1.
+        /// The value is 1/(10*log10(2)) = log2(10)/10, so multiplying a dB value by it gives log2
+        /// of the power ratio; 6.02 dB gives about 2.
         /// </summary>
         public const double dBtoLog2Factor = 0.3321928094887363;
 

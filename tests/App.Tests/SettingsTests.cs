@@ -72,7 +72,7 @@ public class SettingsTests : IDisposable
 
     /// <summary>
     /// The remote control page asks FeedbackService on loading; it can't load for a signed-in user here (the replacement
-    /// gives no permission entry of the user for itself, see the report), so the test asks as the page does.
+    /// gives no permission entry of the user for itself), so the test asks as the page does.
     /// </summary>
     [Fact]
     public void FeedbackPopup_ShownAtTheTwentiethStartAfterSevenDays_NotBefore()

@@ -229,7 +229,7 @@ namespace Finetuner.Services.Statistics.GoalManagement
         /// <returns>An empty task.</returns>
         public Task UpdateAchievementsAsync(IEnumerable<DataLoggingGoal> goalsWithNewAchievements)
         {
-            // The achievement update replaces the stored goals with the given ones.
+            // The achievement update writes the given goals back; other stored goals are kept.
             this.goalManagementLocalStorageRepository.UpdateGoals(goalsWithNewAchievements.ToDataLoggingGoalStoredEnumerable());
 
             return Task.CompletedTask;
