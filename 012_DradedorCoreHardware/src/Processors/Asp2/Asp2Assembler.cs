@@ -112,7 +112,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
             // The header declares 25 payload tables.
             header.NumberOfPayloadTables.Set(25);
 
-            return new Image(108544, header.CreateImage());
+            return new Image(EepromConstants.DspSettingTablesAddress, header.CreateImage());
         }
 
         public static IReadOnlyList<Image> AssembleDefaultDspImages(
@@ -178,7 +178,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
             var dspSettingMetadata = new DspSettingParameterSet(i, dspSetting, dspSystemBank, programBank);
             // Metadata goes at 108550 + i × 671, so i = 2 starts at 109892.
             var metadataImage = new Image(
-                108550 + i * 671,
+                108550 + i * EepromConstants.DspSettingTableSize,
                 dspSettingMetadata.CreateImage());
 
             // This array sets the order of the scenes in the block. Reordering it moves each scene
@@ -196,7 +196,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
             // Each scene gets a 671-byte slot. If a scene image is shorter, the rest of its slot
             // stays zero. If the images total more than the block, BlockCopy throws
             // ArgumentException.
-            var scenesBlock = new byte[sceneTypes.Length * 671];
+            var scenesBlock = new byte[sceneTypes.Length * EepromConstants.DspSettingTableSize];
             var index = 0;
 
             foreach (var sceneType in sceneTypes)
@@ -215,7 +215,7 @@ namespace Dradedor.Core.Hardware.Processors.Asp2
 
             // Scenes go at 108550 + i × 5 × 671, so i = 2 starts at 115260. The block is 3355
             // bytes, one 671-byte slot per scene.
-            var startAddress = 108550 + i * 5 * 671;
+            var startAddress = 108550 + i * 5 * EepromConstants.DspSettingTableSize;
             var scenesImage = new Image(startAddress, scenesBlock);
 
             return (metadataImage, scenesImage);
