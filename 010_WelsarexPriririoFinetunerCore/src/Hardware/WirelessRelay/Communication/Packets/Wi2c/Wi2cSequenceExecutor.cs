@@ -103,21 +103,21 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
             try
             {
                 var commandsForExecution = new List<Wi2cSequenceExecutor.CommandSequence>();
-                foreach (var enumerable2 in commands)
+                foreach (var command in commands)
                 {
                     {
                          // Each high-level command keeps its own chunk list so read results can be
                          // reassembled per command.
-                         if (enumerable2 is I2cCommandWrite write)
+                         if (command is I2cCommandWrite write)
                         {
-                            commandsForExecution.Add(new CommandSequence(enumerable2));
+                            commandsForExecution.Add(new CommandSequence(command));
                             AddWriteCommands(commandsForExecution.Last().Wi2cCommands, write, cancellationToken);
                             continue;
                         }
 
-                        if (enumerable2 is I2cCommandRead read)
+                        if (command is I2cCommandRead read)
                         {
-                            commandsForExecution.Add(new CommandSequence(enumerable2));
+                            commandsForExecution.Add(new CommandSequence(command));
                             AddRead(commandsForExecution.Last().Wi2cCommands, read, cancellationToken);
                             continue;
                         }
@@ -129,29 +129,29 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
                 }
 
                 var commandsToExec = new List<Wi2cMasterCommand>();
-                foreach (var enumerable3 in commandsForExecution)
+                foreach (var sequence in commandsForExecution)
                 {
-                    commandsToExec.AddRange(enumerable3.Wi2cCommands);
+                    commandsToExec.AddRange(sequence.Wi2cCommands);
                 }
 
                 // Success flags and read data are set only when the executor reports success; a
                 // false return leaves the commands unmarked and fails the batch.
                 if (this.wi2CCommandExecutor.Execute(commandsToExec, cancellationToken))
                 {
-                    foreach (var enumerable4 in commandsForExecution)
+                    foreach (var sequence in commandsForExecution)
                     {
-                        var command2 = enumerable4.Command;
+                        var executedCommand = sequence.Command;
 
-                        if (command2 is I2cCommandWrite write)
+                        if (executedCommand is I2cCommandWrite write)
                         {
                             write.SuccessfullyExecuted = true;
                             continue;
                         }
 
-                        if (command2 is I2cCommandRead read)
+                        if (executedCommand is I2cCommandRead read)
                         {
                             var list = new List<byte>(read.Count);
-                            foreach (var wi2CCommand in enumerable4.Wi2cCommands)
+                            foreach (var wi2CCommand in sequence.Wi2cCommands)
                             {
                                 // Read data is rebuilt by concatenating each chunk's
                                 // acknowledgement bytes in order, so every chunk needs an
@@ -173,9 +173,9 @@ namespace Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.
             {
                 // On any failure, every command in the batch gets the same exception, not just the
                 // one that failed.
-                foreach (var command3 in commands)
+                foreach (var command in commands)
                 {
-                    command3.InnerException = inner;
+                    command.InnerException = inner;
                 }
 
                 throw;
