@@ -168,36 +168,36 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets
             SetSel = UnsignedIntField.CreateArray(this, 12, 2, 0u);
             UnsignedFixedPointNumberFormat format7 = new UnsignedFixedPointNumberFormat(14, 7);
             ScpwlPoints = new FixedPointNumberField[3][];
-            for (int num = 0; num < ScpwlPoints.Length; num++)
+            for (int i = 0; i < ScpwlPoints.Length; i++)
             {
-                ScpwlPoints[num] = new FixedPointNumberField[9];
-                for (int num2 = 0; num2 < ScpwlPoints[num].Length; num2++)
+                ScpwlPoints[i] = new FixedPointNumberField[9];
+                for (int j = 0; j < ScpwlPoints[i].Length; j++)
                 {
                     // Two padding bits go before each 14-bit point, so every point occupies a
                     // 16-bit slot in the image.
                     IncreaseSize(2);
-                    ScpwlPoints[num][num2] = new FixedPointNumberField(this, format7, 0.0);
+                    ScpwlPoints[i][j] = new FixedPointNumberField(this, format7, 0.0);
                 }
             }
             SignedFixedPointNumberFormat format8 = new SignedFixedPointNumberFormat(16, 8);
             ScpwlCoefficients = new FixedPointNumberField[3][];
-            for (int num3 = 0; num3 < ScpwlCoefficients.Length; num3++)
+            for (int i = 0; i < ScpwlCoefficients.Length; i++)
             {
-                ScpwlCoefficients[num3] = new FixedPointNumberField[10];
-                for (int num4 = 0; num4 < ScpwlCoefficients[num3].Length; num4++)
+                ScpwlCoefficients[i] = new FixedPointNumberField[10];
+                for (int j = 0; j < ScpwlCoefficients[i].Length; j++)
                 {
-                    ScpwlCoefficients[num3][num4] = new FixedPointNumberField(this, format8, 0.0);
+                    ScpwlCoefficients[i][j] = new FixedPointNumberField(this, format8, 0.0);
                 }
             }
             // Every update rate defaults to 5 and not 0.
             UpdateRates = UnsignedIntField.CreateArray(this, 12, 4, 5u);
             Crc4 = new Crc4Checksum[6];
-            for (int num5 = 0; num5 < Crc4.Length; num5++)
+            for (int i = 0; i < Crc4.Length; i++)
             {
                 // Six checksums over consecutive 11-byte blocks starting at this set's offset.
                 // Block i begins at size + 11*i, for example block 2 at size + 22. The length is
                 // later overwritten through L.
-                Crc4[num5] = new Crc4Checksum(this, size + num5 * 11, 11, 3, 0);
+                Crc4[i] = new Crc4Checksum(this, size + i * 11, 11, 3, 0);
             }
         }
 

@@ -106,29 +106,29 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2.DescriptiveData
             // The stored version byte is cast through the implicit conversion. A byte other than 1
             // or 2 throws KeyNotFoundException.
             this.nameDataItem = (text.Item1, (DescriptiveDataVersion)text.Item2);
-            var num1 = source.GetPrimitive<bool>(Keys.DataloggingForProcessor);
-            this.dataloggingForProcessorDataItem = (num1.Item1, (DescriptiveDataVersion)num1.Item2);
+            var datalogging = source.GetPrimitive<bool>(Keys.DataloggingForProcessor);
+            this.dataloggingForProcessorDataItem = (datalogging.Item1, (DescriptiveDataVersion)datalogging.Item2);
             this.remoteControlTypeDataItem = source.GetEnumItem<RemoteControlType>(Keys.RemoteControlType);
-            var num2 = source.GetPrimitive<bool>(Keys.RemoteControlVolume);
-            this.remoteControlVolumeDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
-            num2 = source.GetPrimitive<bool>(Keys.RemoteControlDefault);
-            this.remoteControlDefaultDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
-            num2 = source.GetPrimitive<bool>(Keys.RemoteControlSensitivity);
-            this.remoteControlSensitivityDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
-            num2 = source.GetPrimitive<bool>(Keys.RemoteControlMicrophone);
-            this.remoteControlMicrophoneDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
-            num2 = source.GetPrimitive<bool>(Keys.RemoteControlMtMix);
-            this.remoteControlMtMixDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
-            num2 = source.GetPrimitive<bool>(Keys.RemoteControlTelecoil);
-            this.remoteControlTelecoilDataItem = (num2.Item1, (DescriptiveDataVersion)num2.Item2);
+            var remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlVolume);
+            this.remoteControlVolumeDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
+            remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlDefault);
+            this.remoteControlDefaultDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
+            remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlSensitivity);
+            this.remoteControlSensitivityDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
+            remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlMicrophone);
+            this.remoteControlMicrophoneDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
+            remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlMtMix);
+            this.remoteControlMtMixDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
+            remoteControl = source.GetPrimitive<bool>(Keys.RemoteControlTelecoil);
+            this.remoteControlTelecoilDataItem = (remoteControl.Item1, (DescriptiveDataVersion)remoteControl.Item2);
             // A V1 bag gives coil data logging the default false, still tagged V2. Re-serialising
             // such a record therefore writes the key with V2.
             if (source.Version == DescriptiveDataVersion.V1)
                 this.dataloggingForCoilDataItem = (false, DescriptiveDataVersion.V2);
             else
             {
-                num1 = source.GetPrimitive<bool>(Keys.DataloggingForCoil);
-                this.dataloggingForCoilDataItem = (num1.Item1, (DescriptiveDataVersion)num1.Item2);
+                datalogging = source.GetPrimitive<bool>(Keys.DataloggingForCoil);
+                this.dataloggingForCoilDataItem = (datalogging.Item1, (DescriptiveDataVersion)datalogging.Item2);
             }
             // Set last, so it is assigned only once every read above has succeeded.
             SourceVersion = source.Version;
