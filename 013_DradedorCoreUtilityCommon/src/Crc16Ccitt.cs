@@ -68,9 +68,9 @@ namespace Dradedor.Core.Utility.Common
 
         protected override void HashCore(byte[] buffer, int offset, int count)
         {
-            // With autoAugmentMessage, the copy gets two zero bytes of room; HashFinal pushes two
-            // zero bytes once, which moves the last message bits all the way through the 16-bit register.
-            byte[] message = new byte[count + (autoAugmentMessage ? 2 : 0)];
+            // With autoAugmentMessage, HashFinal feeds two zero bytes once, which moves the last
+            // message bits all the way through the 16-bit register.
+            byte[] message = new byte[count];
 
             for (int i = 0; i < count; i++)
             {
@@ -120,16 +120,7 @@ namespace Dradedor.Core.Utility.Common
         {
             if (autoAugmentMessage)
             {
-                currentCrc <<= 8;
-                for (int j = 0; j < 16; j++)
-                {
-                    currentCrc = currentCrc << 1;
-                    if ((currentCrc & 0x1000000) != 0)
-                    {
-                        currentCrc ^= (polynomial << 8);
-                    }
-                }
-                currentCrc >>= 8;
+                HashCore(new byte[2], 0, 2);
             }
 
             HashValue = new byte[2];
