@@ -43,12 +43,6 @@ namespace Welsarex.Core.Data
         /// recording task writes while callers read.
         /// </summary>
         private readonly Dictionary<T, Result> results = new Dictionary<T, Result>();
-        /// <summary>
-        /// Auto-reset and set on each new result; Get waits on the results lock, which is pulsed
-        /// for every waiter.
-        /// </summary>
-        private readonly AutoResetEvent signalAdded = new AutoResetEvent(false);
-
         private readonly CancellationTokenSource cancelPointsTask = new CancellationTokenSource();
         private readonly CancellationTokenSource cancelRecordingsTask = new CancellationTokenSource();
 
@@ -101,8 +95,8 @@ namespace Welsarex.Core.Data
         }
 
         /// <summary>
-        /// The result is stored before signalling and notifying, so a caller woken by the signal or
-        /// by OnNext finds it.
+        /// The result is stored before the pulse and the notification, so a caller woken by either
+        /// finds it.
         /// </summary>
         private void HandleAddingRecordings()
         {
@@ -125,7 +119,6 @@ namespace Welsarex.Core.Data
                         results[item.Point] = new Result() { Data = item.Data, Error = item.Error };
                         Monitor.PulseAll(results);
                     }
-                    signalAdded.Set();
                     CallObservers(o => {
                         o.OnNext(item.Point);
                     });
@@ -289,7 +282,6 @@ namespace Welsarex.Core.Data
                     pointsTask.Wait();
                     cancelRecordingsTask.Cancel();
                     recordingTask.Wait();
-                    signalAdded.Dispose();
                     points.Dispose();
                     recordings.Dispose();
                     cancelPointsTask.Dispose();
