@@ -50,6 +50,9 @@ namespace Finetuner.Services.UserManual
             }
                 
             CheckCreateDirectoryOnPath(pathToExtractTheZip);
+            // Files left by an earlier extraction that failed midway are cleared, so extracting
+            // again does not fail on them.
+            ClearFolder(new DirectoryInfo(pathToExtractTheZip));
             
             ExtractTheUserManualArchive(fullPathToStoreZip, pathToExtractTheZip);
             
@@ -102,23 +105,7 @@ namespace Finetuner.Services.UserManual
         {
             try
             {
-                var destinationRoot = Path.GetFullPath(pathToExtractTheZip);
-                using (var archive = ZipFile.OpenRead(fullPathToStoreZip))
-                {
-                    foreach (var entry in archive.Entries)
-                    {
-                        var destination = Path.GetFullPath(Path.Combine(destinationRoot, entry.FullName));
-                        if (!destination.StartsWith(destinationRoot, StringComparison.Ordinal))
-                            throw new IOException("Extracting the entry would place it outside the target directory");
-                        if (string.IsNullOrEmpty(entry.Name))
-                        {
-                            Directory.CreateDirectory(destination);
-                            continue;
-                        }
-                        Directory.CreateDirectory(Path.GetDirectoryName(destination));
-                        entry.ExtractToFile(destination, true);
-                    }
-                }
+                ZipFile.ExtractToDirectory(fullPathToStoreZip, pathToExtractTheZip);
             }
             catch (InvalidDataException)
             {
