@@ -86,8 +86,12 @@ namespace Finetuner.Controls.FeedbackControls
 
         static void OnIsSelectedPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            var control = (LabelSwitch)bindable;
-            control.button.TextColor = (bool)newvalue ? control.SelectedTextColor : control.NotSlectedTextColor;
+            ((LabelSwitch)bindable).ApplySelectionColor();
+        }
+
+        private void ApplySelectionColor()
+        {
+            button.TextColor = IsSelected ? SelectedTextColor : NotSlectedTextColor;
         }
 
         /// <summary>
@@ -99,12 +103,9 @@ namespace Finetuner.Controls.FeedbackControls
             get { return (bool)GetValue(IsSelectedProperty); }
             set
             {
-                // Set the value first so the check below reads the new state.
+                // Set the value first so the colour below follows the new state.
                 SetValue(IsSelectedProperty, value);
-                if (IsSelected)
-                    button.TextColor = SelectedTextColor;
-                else
-                    button.TextColor = NotSlectedTextColor;
+                ApplySelectionColor();
             }
         }
 
@@ -127,7 +128,7 @@ namespace Finetuner.Controls.FeedbackControls
         public LabelSwitch()
         {
             InitializeComponent();
-            button.TextColor = IsSelected ? SelectedTextColor : NotSlectedTextColor;
+            ApplySelectionColor();
         }
 
         /// <summary>
