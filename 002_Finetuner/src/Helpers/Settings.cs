@@ -410,11 +410,12 @@ namespace Finetuner.Helpers
                 // Read the index before its own key is deleted below; once deleted, the per-user
                 // keys could no longer be found.
                 var rcSetupKeys = RemoteControlScreenSetupKeys;
+                Func<string, bool> removeRegularSetting = key => { AppSettings.Remove(key); return true; };
 
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, MainUserKey);
-                ExecuteAndLogException(key => { AppSettings.Remove(key); return true; }, IsDemoModeKey);
+                ExecuteAndLogException(removeRegularSetting, IsDemoModeKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, BackendTokenKey);
-                ExecuteAndLogException(key => { AppSettings.Remove(key); return true; }, NotificationsKey);
+                ExecuteAndLogException(removeRegularSetting, NotificationsKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, PolicyStatesKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, PublicSigningKeyKey);
                 ExecuteAndLogException(AppSecureSettings.DeleteKey, DevicesLocationKey);
