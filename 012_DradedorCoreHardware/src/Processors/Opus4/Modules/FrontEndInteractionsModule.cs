@@ -128,7 +128,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
 
             // ds and u get one padding slot at each end so the second difference at line 130 is
             // defined for every interior point. The last slot keeps the fill value.
-            var ds = Enumerable.Repeat(internals.GroupShapingDelay_ms[L], Math.Max(3, L + 2)).ToArray();     // 构造ds和u
+            var ds = Enumerable.Repeat(internals.GroupShapingDelay_ms[L], L + 2).ToArray();     // 构造ds和u
             var u = Enumerable.Repeat(ds[0], L + 2).ToArray();
 
             for (i = 0; i < L; i++)
@@ -138,7 +138,7 @@ namespace Dradedor.Core.Hardware.Processors.Opus4.Modules
             }
             // The left padding is linearly extrapolated from the first two targets, so the end
             // point adds no curvature term.
-            ds[0] = 2 * ds[1] - ds[2];
+            if (L > 0) ds[0] = 2 * ds[1] - ds[2];
             u[0] = ds[0];
 
             var lambda = 0.05;
