@@ -57,11 +57,8 @@ namespace Finetuner.Repositories.GoalRepository
             // any other user. The updated goal always ends up last.
             var goals = GetAllGoals()?.ToList() ?? new List<DataLoggingGoalStored>();
 
-            if (goals != null)
-            {
-                var existingGoal = goals?.FirstOrDefault(x => x.Id == updatedGoal.Id);
-                if (existingGoal != null) goals.Remove(existingGoal);
-            }
+            var existingGoal = goals.FirstOrDefault(x => x.Id == updatedGoal.Id);
+            if (existingGoal != null) goals.Remove(existingGoal);
             goals.Add(updatedGoal);
 
             localStorageService.AddOrUpdateValue(DataLoggingGoalsKey, JsonConvert.SerializeObject(goals));
