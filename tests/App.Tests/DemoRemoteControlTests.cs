@@ -18,6 +18,19 @@ using Xunit;
 
 public class DemoRemoteControlTests
 {
+    /// <summary>The device details list the left processor, the relay, then the right processor, whatever order they come in.</summary>
+    [Fact]
+    public void DeviceDetails_PlaceTheRelayBetweenTheProcessors()
+    {
+        var left = new Finetuner.Models.MedicalDevice { Type = Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.MedicalDeviceType.Device, Side = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common.Side.Left };
+        var right = new Finetuner.Models.MedicalDevice { Type = left.Type, Side = Welsarex.Priririo.Finetuner.Core.Hardware.Processors.Common.Side.Right };
+        var relay = new Finetuner.Models.MedicalDevice { Type = Welsarex.Priririo.Finetuner.Core.HardwareManager.Scanner.MedicalDeviceType.WirelessRelay };
+        foreach (var devices in new[] { new[] { left, right, relay }, new[] { relay, right, left }, new[] { right, relay, left } })
+        {
+            Assert.Equal(new[] { left, relay, right }, devices.OrderBy(d => d, new Finetuner.ViewModels.Remote_Control.MedicalDevicesDetail.MedicalDeviceTypeComparer()));
+        }
+    }
+
     /// <summary>Welcome -> demo -> scanning -> both demo processors paired to the demo user -> remote control, both sides connected.</summary>
     static RemoteControlPage EnterDemo(AppRun run)
     {

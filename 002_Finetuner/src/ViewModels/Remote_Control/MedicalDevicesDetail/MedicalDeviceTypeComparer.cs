@@ -13,20 +13,20 @@ namespace Finetuner.ViewModels.Remote_Control.MedicalDevicesDetail
     {
         public int Compare(MedicalDevice x, MedicalDevice y)
         {
-            // Relay before a left processor.
-            if (WirelessProcessorHandling(x, y, Side.Left))
+            // Relay before a right processor.
+            if (WirelessProcessorHandling(x, y, Side.Right))
             {
                 return -1;
             }
-            else if (WirelessProcessorHandling(y, x, Side.Left))
-            {
-                return 1;
-            }
-            else if (WirelessProcessorHandling(x, y, Side.Right))
-            {
-                return 1;
-            }
             else if (WirelessProcessorHandling(y, x, Side.Right))
+            {
+                return 1;
+            }
+            else if (WirelessProcessorHandling(x, y, Side.Left))
+            {
+                return 1;
+            }
+            else if (WirelessProcessorHandling(y, x, Side.Left))
             {
                 return -1;
             }
