@@ -99,6 +99,8 @@ public class CoreJobTests
         var encrypted = new EncrypterBlock().HandleEvent(original);
         Assert.Equal("volume 7", new SimpleEncrypter().Decrypt(encrypted.Message));
         Assert.Equal("volume {0}", original.Message);
+        var plain = new EncrypterBlock().HandleEvent(new LogEvent { Message = "set {volume}" });
+        Assert.Equal("set {volume}", new SimpleEncrypter().Decrypt(plain.Message));
     }
 
     [Theory]

@@ -20,7 +20,7 @@ namespace Welsarex.Core.Diagnostics.Loggers
 
             // Arguments are formatted into the message before encryption, because ciphertext can
             // no longer be used as a format string.
-            var messageFormatted = newEvent.EventArgs == null ? newEvent.Message : string.Format(newEvent.Message, newEvent.EventArgs.ToArray());
+            var messageFormatted = newEvent.EventArgs == null || newEvent.EventArgs.Count == 0 ? newEvent.Message : string.Format(newEvent.Message, newEvent.EventArgs.ToArray());
 
             newEvent.Message = encrypter.Encrypt(messageFormatted);
 
