@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Arendi.BleLibrary.Service;
+using Arendi.DotNETLibrary.Log;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common.Encryption;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Common.Packet;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets;
@@ -8,6 +12,7 @@ using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Pack
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.Parsers;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.SlaveResponsePayloads;
 using Welsarex.Priririo.Finetuner.Core.Hardware.WirelessRelay.Communication.Packets.Wi2c;
+using Welsarex.Priririo.Finetuner.Core.HardwareBle.Processor;
 using Xunit;
 
 public class PacketTests
@@ -55,6 +60,32 @@ public class PacketTests
         commands.AddWrite(0x50, new byte[] { 3 });
         Assert.Equal(new[] { I2cTransmitterCode.StartNoStop, I2cTransmitterCode.NoStartNoStop, I2cTransmitterCode.NoStartStop },
             commands.Select(c => ((Wi2cMasterTransmitterCommandPacket)c.CommandPacket).I2cCode));
+    }
+
+    /// <summary>Answers every write with a 4-byte NAK "failed" (status 2), from another thread as a device does.</summary>
+    class NakCharacteristic : ICharacteristic
+    {
+        public event EventHandler<NotificationReceivedEventArgs> NotificationReceived;
+        public CharactisticPermissionFlags Permission => CharactisticPermissionFlags.Write;
+        public ILog Log => null;
+        public void ChangeNotification(bool enable, int timeout, CancellationToken cancellationToken = default) { }
+        public byte[] ReadData(int timeout = 5000, CancellationToken cancellationToken = default) => null;
+        public byte[] ReadData(TimeSpan timeout, CancellationToken cancellationToken = default) => null;
+        public Task<byte[]> ReadDataAsync(int timeout, CancellationToken cancellationToken = default) => null;
+        public void WriteData(byte[] data, WriteType writeType, int timeout, CancellationToken cancellationToken = default) =>
+            Task.Run(() => NotificationReceived?.Invoke(this, new NotificationReceivedEventArgs(new byte[] { 2, 0, 0, 0 })));
+        public Task WriteDataAsync(byte[] data, WriteType writeType, int timeout, CancellationToken cancellationToken = default) => Task.CompletedTask;
+        public void Dispose() { }
+    }
+
+    [Fact]
+    public void BufferedWi2cWrite_FailsWithTheDevicesNak()
+    {
+        var device = new NakCharacteristic();
+        var executor = new BleWi2cBufferedCommandExecutor(new Wi2cSessionData { DeviceKey = Key, Random = Random }, device, device);
+        var commands = new List<Wi2cMasterCommand>();
+        commands.AddWrite(0x50, new byte[] { 1 });
+        Assert.Equal("Wi2c nak failed", Assert.Throws<InvalidOperationException>(() => executor.Execute(commands)).Message);
     }
 
     [Fact]

@@ -157,9 +157,15 @@ namespace Welsarex.Priririo.Finetuner.Core.HardwareBle.Processor
         
         private void ReadCharacteristicOnNotificationReceived(object sender, NotificationReceivedEventArgs e)
         {
+            // An ACK or NAK carries no packet id; it answers the oldest command still waiting.
+            if (e.Data.Length == 4)
+            {
+                _results.Where(r => !r.Value.Task.IsCompleted).OrderBy(r => r.Key).FirstOrDefault().Value?.TrySetResult(e.Data);
+                return;
+            }
+
             // The first 15 bytes are reversed and the packet id is read from the first 4 bytes of
-            // the reversed copy, which are the last 4 of those 15, so a notification shorter than
-            // 15 bytes throws here.
+            // the reversed copy, which are the last 4 of those 15.
             var rev = new byte[15];
             Buffer.BlockCopy(e.Data, 0, rev, 0, rev.Length);
             rev = rev.Reverse().ToArray();
