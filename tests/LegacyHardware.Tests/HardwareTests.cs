@@ -131,6 +131,18 @@ public class HardwareTests
         Assert.Equal(7, other.GetConnectedProcessorInformation(otherPort).Revision);
     }
 
+    [Fact]
+    public void DspSettingImagesOfTheFourSettingsDoNotOverlap()
+    {
+        var images = Enumerable.Range(1, 4)
+            .Select(i => Dradedor.Legacy.Core.Hardware.Processors.Asp2.Asp2Assembler.AssembleDspSettingImages(i, new DspSettingMetadata(), new DspSystemBankMetadata(), new ProgramBankMetadata()))
+            .SelectMany(pair => new[] { pair.setting, pair.workingBank }).OrderBy(image => image.StartAddress).ToList();
+        for (int i = 1; i < images.Count; i++)
+        {
+            Assert.True(images[i - 1].StartAddress + images[i - 1].Content.Length <= images[i].StartAddress);
+        }
+    }
+
     static void ConnectButton(Port port, params II2cDeviceSimulation[] more)
     {
         port.Observer.OnProcessorConnected(new ProcessorConnectedEventArgs(ProcessorType.ButtonProcessor,

@@ -130,9 +130,9 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
                 actualWorkingBankCount += wbMono.Length;
             }
 
-            // The working bank uses the same address as the setting bank above, so for a given i
-            // both images share one location.
-            var workingBank = new Image(108550 + (671 * (i)), actualWorkingBank);
+            // The working banks follow one another in 3355-byte blocks from 108550, so i = 1
+            // starts at 111905, after the four setting banks.
+            var workingBank = new Image(108550 + (3355 * (i)), actualWorkingBank);
 
             return (settingBank, workingBank);
         }
