@@ -2,6 +2,7 @@ using System;
 using Dradedor.Legacy.SignalProcessing.Asp2.FixedPointArithmetic;
 using Dradedor.Legacy.SignalProcessing.Asp2.Metadata;
 using Dradedor.Legacy.SignalProcessing.Asp2.ParameterSets;
+using Dradedor.Legacy.SignalProcessing.Asp2.Utility;
 using Xunit;
 
 public class BankImageTests
@@ -38,6 +39,14 @@ public class BankImageTests
         Assert.Equal(system.SizeInBits() / 8, system.CreateImage(true).Length);
         var setting = new DspSettingParameterSet(0, new DspSettingMetadata(), new DspSystemBankMetadata(), new ProgramBankMetadata());
         Assert.NotEmpty(setting.CreateImage(true));
+    }
+
+    [Fact]
+    public void NelderMeadSearchesEveryAxisFromAZeroStart()
+    {
+        var minimum = SimplexFunction.FindMinimumNelderMead(p => Math.Pow(p.Coords[0] - 1, 2) + Math.Pow(p.Coords[1] - 2, 2),
+            2, 200, new SimplexFunction.Point(new[] { 0.0, 0.0 }), 1e-6);
+        Assert.Equal((1.0, 2.0), (Math.Round(minimum.Coords[0], 1), Math.Round(minimum.Coords[1], 1)));
     }
 
     [Fact]

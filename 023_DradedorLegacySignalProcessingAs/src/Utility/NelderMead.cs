@@ -66,13 +66,12 @@ namespace Dradedor.Legacy.SignalProcessing.Asp2.Utility
             //Initial simplex
             if (x.Count == 0)
             {
-                // Each default vertex moves one coordinate by 5% of its own value. A zero
-                // coordinate gives a vertex equal to init, and the simplex is then degenerate in
-                // that direction.
+                // Each default vertex moves one coordinate by 5% of its own value; a zero
+                // coordinate is moved by 0.05 instead.
                 for (i = 0; i < dimensions; ++i)
                 {
                     var vertex = new List<double>(init);
-                    vertex[i] += init[i] * 0.05;
+                    vertex[i] += init[i] != 0 ? init[i] * 0.05 : 0.05;
                     x.Add(vertex);
                 }
                 // init itself is stored as a vertex, so later steps can change the caller's list.
