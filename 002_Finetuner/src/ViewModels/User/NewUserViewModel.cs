@@ -135,8 +135,8 @@ namespace Finetuner.ViewModels.User
                 return false;
             }
 
-            // Unlike the missing-data screen, a failed picture upload here stops the process and
-            // reports the error, although the user has already been created remotely.
+            // The user has already been created remotely, so a failed picture upload is reported
+            // and the links are still made.
             if (!string.IsNullOrEmpty(imageBase64))
             {
                 var (imageResult, imageErrorInformation) = await RestService.Instance.TryAndHandleRemoteRequest(async () =>
@@ -151,8 +151,6 @@ namespace Finetuner.ViewModels.User
                 else
                 {
                     await DisplayDialog.Invoke("error.png", imageErrorInformation.Title, imageErrorInformation.Description, Resource.AppResource.General_OK_btn);
-                    IsBusy = false;
-                    return false;
                 }
             }
 
@@ -167,8 +165,8 @@ namespace Finetuner.ViewModels.User
             MainUser.Permissions.Add(new Permission() { Role = Role.Administrator, UserId = NewUser.Id, PermissionCodes = new System.Collections.Generic.List<Welsarex.Asgard.Backend.Models.Common.PermissionCode>() { Welsarex.Asgard.Backend.Models.Common.PermissionCode.ReadProcessorInformation, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ModifyProcessorInformation, Welsarex.Asgard.Backend.Models.Common.PermissionCode.CancelCompletedAndInProgressJobs, Welsarex.Asgard.Backend.Models.Common.PermissionCode.InitiateBasicDataDigests, Welsarex.Asgard.Backend.Models.Common.PermissionCode.FetchBasicDataDigests, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ModifyBasicDataDigests, Welsarex.Asgard.Backend.Models.Common.PermissionCode.InitiateHiprecDataDigests, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ModifyHiprecDataDigests, Welsarex.Asgard.Backend.Models.Common.PermissionCode.RequestRemoteAssistance, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ModifyIsobusDeviceDescriptions, Welsarex.Asgard.Backend.Models.Common.PermissionCode.PerformFirmwareUpdates, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ReadLogFiles, Welsarex.Asgard.Backend.Models.Common.PermissionCode.ReadUserInformation } });
             NewUser.Managers.Add(MainUser);
             NewUser.Permissions.Add(new Permission() { Role = Role.Managed, UserId = MainUser.Id });
-            // Local links are only added after both remote calls succeeded, so a failure leaves
-            // the main user's lists unchanged.
+            // Local links are only added after the user was created remotely, so a failure there
+            // leaves the main user's lists unchanged.
             MainUser.ManagedUsers.Add(NewUser);
             MainUserUpdate(MainUser);
             await DisplayDialog.Invoke("success.png", Resource.AppResource.General_Success_dialog,
