@@ -27,8 +27,7 @@ namespace Finetuner.ViewModels.SettingsVM
 		{			
 			this.userManualManagementService = userManualManagementService;
 
-		    // In demo mode the error card is set here, but LoadAsync still runs and may download
-		    // the manual and hide the card again.
+		    // In demo mode the error card is set here; the page does not call LoadAsync then.
 		    if (Settings.IsDemoMode)
 		    {
 		        SetupErrorCard(AppResource.DemoMode_Demo_txt, AppResource.DemoMode_FeatureNotAvailable_error);

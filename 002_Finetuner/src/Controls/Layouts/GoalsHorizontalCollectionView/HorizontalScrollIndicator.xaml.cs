@@ -56,12 +56,12 @@ namespace Finetuner.Controls.Layouts.GoalsHorizontalCollectionView
 
 		private void DrawPageIndicator(object sender, SKPaintSurfaceEventArgs args)
 		{
-			// Height is an int, so these are whole pixels. For height 48: stroke 16, inactive 32,
-			// active 96.
+			// Height is an int, so these are whole pixels. For height 48: stroke 16, spacing 32,
+			// active 96; inactive marks have no length, so their round caps draw dots.
 			var φ = args.Info.Height / 3;
-			var lengthOfInactive = φ * 2;
-			var spacing = (float)0;
-			var lengthOfActive = lengthOfInactive * 3;
+			var spacing = φ * 2;
+			var lengthOfInactive = (float)0;
+			var lengthOfActive = spacing * 3;
 
 			var yPosition = args.Info.Height / 2;
 
@@ -83,8 +83,8 @@ namespace Finetuner.Controls.Layouts.GoalsHorizontalCollectionView
             // order.
             var locations = CoordinatesCalculationHelper.GetLocations((float) ActiveItemNumber, 
 				                                                       NumberOfItems, 
-				                                                       lengthOfInactive, 
 				                                                       spacing, 
+				                                                       lengthOfInactive, 
 				                                                       lengthOfActive, 
 				                                                       yPosition,
 				                                                       φ, 
