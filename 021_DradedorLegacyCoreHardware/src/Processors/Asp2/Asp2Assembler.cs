@@ -130,9 +130,9 @@ namespace Dradedor.Legacy.Core.Hardware.Processors.Asp2
                 actualWorkingBankCount += wbMono.Length;
             }
 
-            // The working banks follow one another in 3355-byte blocks from 108550, so i = 1
-            // starts at 111905, after the four setting banks.
-            var workingBank = new Image(108550 + (3355 * (i)), actualWorkingBank);
+            // The working banks follow one another in blocks of the buffer's size from 108550,
+            // so i = 1 starts at 111905, after the four setting banks.
+            var workingBank = new Image(108550 + (actualWorkingBank.Length * (i)), actualWorkingBank);
 
             return (settingBank, workingBank);
         }
